@@ -1,0 +1,9 @@
+using System.Runtime.Serialization;
+
+namespace BrideDex.Aura.Request
+{
+	[DataContract]
+	public class Single : Base
+	{
+	}
+}

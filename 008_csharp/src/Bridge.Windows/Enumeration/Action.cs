@@ -1,0 +1,11 @@
+namespace BrideDex.Bridge.Windows.Enumeration
+{
+    public enum Action
+    {
+        Start,
+        Stop,
+        Pause,
+        Recycle,
+        Restart
+    }
+}

@@ -1,0 +1,9 @@
+namespace BrideDex.Aura.Response
+{
+    using System.Data;
+
+    public class MatrixDataSet : Base
+    {
+        public DataSet Result { get; set; }
+    }
+}

@@ -1,0 +1,32 @@
+using BrideDex.Aura.Instruments;
+using MongoDB.Driver;
+using System;
+
+namespace BrideDex.Wrapper.MongoDB
+{
+    public class Connection : Disposable
+    {
+        public Connection(ConnectionParameters connectionParameters)
+        {
+            this.Parameters = connectionParameters;
+
+            string preAddress = "mongodb://";
+            if (connectionParameters.Cluster == "S")
+                preAddress = "mongodb+srv://";
+
+            string user = Uri.EscapeUriString(connectionParameters.User);
+            string pwd = Uri.EscapeUriString(connectionParameters.Password);
+            string connectionString = $"{preAddress}{user}:{pwd}@{connectionParameters.ServerUrl}";
+
+            this.MangoClient = new MongoClient(connectionString);
+        }
+
+        public IMongoClient MangoClient { get; set; }
+        public ConnectionParameters Parameters { get; set; }
+
+        protected override void DisposeManagedResources()
+        {
+            base.DisposeManagedResources();
+        }
+    }
+}

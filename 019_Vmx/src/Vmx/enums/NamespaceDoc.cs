@@ -1,0 +1,6 @@
+namespace BrideDex.Wrapper.Vmx.Enums
+{
+	internal class NamespaceDoc
+    {
+    }
+}

@@ -1,0 +1,13 @@
+namespace  BrideDex.Wrapper.Sql.DataContract.Database.Security.Roles
+{
+    public class ApplicationRoleProperties
+    {
+        public Role_General General { get; set; }
+
+        public Securables Securables { get; set; }
+
+        public Role_ExtendedProperties ExtendProperty { get; set; }
+
+
+    }
+}

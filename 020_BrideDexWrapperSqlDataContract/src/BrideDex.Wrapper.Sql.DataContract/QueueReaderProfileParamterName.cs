@@ -1,0 +1,7 @@
+namespace BrideDex.Wrapper.Sql.DataContract
+{
+    public class QueueReaderProfileParamterName
+    {
+        public string Name { get; set; }
+    }
+}

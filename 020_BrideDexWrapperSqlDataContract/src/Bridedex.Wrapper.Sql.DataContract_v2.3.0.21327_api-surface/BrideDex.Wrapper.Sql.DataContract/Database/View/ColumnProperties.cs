@@ -1,0 +1,10 @@
+using BrideDex.Wrapper.Sql.DataContract.Table;
+using System.Runtime.Serialization;
+
+namespace BrideDex.Wrapper.Sql.DataContract.Database.View
+{
+    [DataContract]
+    public class ColumnProperties : Table.ColumnProperties
+    {
+    }
+}

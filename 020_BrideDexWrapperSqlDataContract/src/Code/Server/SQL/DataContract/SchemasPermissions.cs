@@ -1,0 +1,6 @@
+namespace BrideDex.Wrapper.Sql.DataContract
+{
+    public class SchemasPermissions : Securables
+    {
+    } 
+}

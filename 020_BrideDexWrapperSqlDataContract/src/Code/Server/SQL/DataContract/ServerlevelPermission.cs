@@ -1,0 +1,7 @@
+namespace BrideDex.Wrapper.Sql.DataContract
+{
+    public class DatabaseAuditSpecification_General : ServerAuditSpecification_General
+    {
+        
+    }
+}

@@ -1,0 +1,153 @@
+using System;
+using System.Runtime.Serialization;
+using System.Data;
+
+namespace BrideDex.Wrapper.Sql.DataContract
+{
+    [DataContract]
+    public class JobsProperties
+    {
+        [DataMember]
+        public string Name { get; set; }
+        [DataMember]
+        public string Enabled { get; set; }
+        [DataMember]
+        public string Status { get; set; }
+        [DataMember]
+        public string LastRunOutcome { get; set; }
+        [DataMember]
+        public string LastRun { get; set; }
+        [DataMember]
+        public string NextRun { get; set; }
+        [DataMember]
+        public string Category { get; set; }
+        [DataMember]
+        public string Runnable { get; set; }
+        [DataMember]
+        public string Scheduled { get; set; }
+        [DataMember]
+        public int CategotyID { get; set; }
+    }
+
+    [DataContract]
+    public class Jobs_Alerts
+    {
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Enabled { get; set; }
+
+        [DataMember]
+        public string Type { get; set; }
+
+        [DataMember]
+        public DataTable AlterList { get; set; }
+    }
+
+    [DataContract]
+    public class Jobs_General
+    {
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Owner { get; set; }
+
+        [DataMember]
+        public string Category { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public bool IsEnabled { get; set; }
+
+        [DataMember]
+        public string Created { get; set; }
+
+        [DataMember]
+        public string LastModified { get; set; }
+
+        [DataMember]
+        public string LastExecuted { get; set; }
+
+    }
+
+    [DataContract]
+    public class Jobs_Notifications
+    {
+        public bool IsEmail { get; set; }
+
+        public bool IsPage { get; set; }
+
+        public bool IsNetSend { get; set; }
+
+        public bool IsWindowsAuthenticationEventLog { get; set; }
+
+        public bool IsAutomaticallyDeleteJob { get; set; }
+
+        public string EmailOperator { get; set; }
+
+        public string EmailLevel { get; set; }
+
+        public string PageOperator { get; set; }
+
+        public string NetLevel { get; set; }
+
+        public string PageLevel { get; set; }
+
+        public string NetOperator { get; set; }
+
+        public string WindowsApplicationLevel { get; set; }
+
+        public string DeleteLevel { get; set; }
+    }
+
+    [DataContract]
+    public class Jobs_Schedules
+    {
+        [DataMember]
+        public string Id { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Enabled { get; set; }
+
+        [DataMember]
+        public string Description { get; set; }
+
+        [DataMember]
+        public DataTable ScheduledList { get; set; }
+    }
+
+    [DataContract]
+    public class Jobs_Steps
+    {
+        [DataMember]
+        public string Step { get; set; }
+
+        [DataMember]
+        public string Name { get; set; }
+
+        [DataMember]
+        public string Type { get; set; }
+
+        [DataMember]
+        public string OnSuccess { get; set; }
+
+        [DataMember]
+        public string OnFailure { get; set; }
+
+        [DataMember]
+        public DataTable StepTables { get; set; }
+    }
+
+    public class Jobs_Target
+    {
+        public bool IsTargetLocalServer { get; set; }
+        public bool IsTargetMulitpleServer { get; set; }
+    }
+}

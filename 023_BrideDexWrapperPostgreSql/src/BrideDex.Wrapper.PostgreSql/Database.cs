@@ -1,0 +1,175 @@
+using Npgsql;
+using System;
+using System.Data;
+using System.Linq;
+using static BrideDex.Aura.Instruments.Conversion;
+
+namespace BrideDex.Wrapper.PostgreSql
+{
+    public class Database
+    {
+        private readonly Connection connection;
+        private const string GetAllIndexes = "SELECT INDEXNAME, TABLENAME FROM PG_INDEXES WHERE " +
+                "SCHEMANAME= :schema";
+
+        private const string GetDatabases = "SELECT DATNAME FROM PG_DATABASE";
+
+        private const string GetDomainConstraints = "SELECT CONSTRAINT_NAME,CONSTRAINT_SCHEMA " +
+                        "FROM INFORMATION_SCHEMA.DOMAIN_CONSTRAINTS " +
+                        "WHERE DOMAIN_NAME= :domain AND DOMAIN_SCHEMA = :schema";
+
+        private const string GetDomains= "SELECT DOMAIN_NAME, DATA_TYPE " +
+                        "FROM INFORMATION_SCHEMA.DOMAINS WHERE DOMAIN_SCHEMA= :schema";
+        private const string GetIndexColumns = "select a.attname as COLUMN_NAME " +
+                        "from pg_class t, pg_class i, pg_index ix, pg_attribute a " +
+                        "where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid " +
+                        "and a.attnum = any(ix.indkey) and t.relkind = 'r' " +
+                        "and i.relname= :index and t.relname= :table";
+
+        private const string GetSchemas = "SELECT SCHEMA_NAME FROM INFORMATION_SCHEMA.SCHEMATA";
+
+        private const string GetSequences = "SELECT SEQUENCE_NAME, INCREMENT as INCREMENT , " +
+                         "NEXTVAL(SEQUENCE_NAME) NEXT_VALUE " +
+                         "FROM INFORMATION_SCHEMA.SEQUENCES " +
+                         "WHERE SEQUENCE_SCHEMA= :schema";
+
+
+        private const string GetTriggers = "SELECT TRIGGER_NAME, TRIGGER_SCHEMA,  " +
+                         "EVENT_MANIPULATION, EVENT_OBJECT_TABLE " +
+                         "FROM INFORMATION_SCHEMA.TRIGGERS WHERE  " +
+                          "TRIGGER_SCHEMA =:schema";
+
+
+        public Database(Connection connection)
+        {
+            this.connection = connection;
+        }
+        public DataTable Databases() {
+            return ExecuteQuery.GetDataTable(connection, GetDatabases);
+        }
+        public DataTable DomainConstraints(string database,string domain,string schema) {
+            return ExecuteQuery.GetDataTable(connection,GetDomainConstraints,database,
+                DictionaryWithObjects(":domain",domain,":schema",schema));
+        }
+        public DataTable Domains(string database,string schema) {
+            return ExecuteQuery.GetDataTable(connection, GetDomains,database,DictionaryWithObjects(":schema",schema));
+        }
+        public DataTable IndexColumns(string database,string index,string table) {
+            return ExecuteQuery.GetDataTable(connection, GetIndexColumns,database, DictionaryWithObjects(":index", index, ":table", table));
+        }
+        public DataTable Indexes(string database, string schema)
+        {
+            return ExecuteQuery.GetDataTable(connection, GetAllIndexes,database, DictionaryWithObjects(":schema", schema));
+        }
+        public DataTable Schemas(string database)
+        {
+            return ExecuteQuery.GetDataTable(connection, GetSchemas,database);
+        }
+        public DataTable Script(string database, string[] objectname, string schema, string objecttype)
+        {
+            DataTable script=null;
+            switch (objecttype)
+            {
+                case "VIEW":
+                    script = GenerateViewScript(database,objectname, schema);
+                    break;
+                case "FUNCTION":
+                    script = GenerateFunctionScript(database,objectname, schema);
+                    break;
+                case "TRIGGER":
+                    script = GenerateTriggerScript(database, objectname, schema);
+                    break;
+                case "INDEX":
+                    script = GenerateIndexScript(database, objectname, schema);
+                    break;
+                case "RULE":
+                    script = GenerateRuleScript(database, objectname, schema);
+                    break;
+                case "CONSTRAINT":
+                    script = GenerateConstraintScript(database,objectname,schema);
+                    break;
+                case "TABLE":
+                    script = GenerateTableScript(database,objectname,schema);
+                    break;
+                case "DOMAINCONSTRAINT":
+                    script=GenerateDomainConstraintScript(database, objectname, schema);
+                    break;
+            }
+
+            return script;
+        }
+        public DataTable Sequences(string database,string schema)
+        {
+            return ExecuteQuery.GetDataTable(connection, GetSequences,database, DictionaryWithObjects(":schema", schema));
+        }
+        public DataTable Triggers(string database, string schema)
+        {
+            return ExecuteQuery.GetDataTable(connection, GetTriggers, database, DictionaryWithObjects(":schema", schema));
+        }
+        private DataTable GenerateConstraintScript(string database, string[] constraint, string schema)
+        {
+            DataTable oid = ExecuteQuery.GetDataTable(connection, "SELECT  CN.OID FROM PG_CONSTRAINT CN JOIN PG_NAMESPACE NS ON NS.OID=CN.CONNAMESPACE JOIN PG_CLASS CL ON CL.OID = CN.CONRELID WHERE CN.CONNAME = :constraint AND CL.RELNAME = :table AND NS.NSPNAME = :schema ",
+                database,
+                DictionaryWithObjects(":constraint", constraint[0], ":table", constraint[1], ":schema", schema));
+            object oidvalue = oid.Rows[0][0];
+            DataTable script = ExecuteQuery.GetDataTable(connection, "SELECT pg_catalog.pg_get_constraintdef(:oid) AS text", database, DictionaryWithObjects(":oid", oidvalue));
+            return script;
+        }
+        private DataTable GenerateDomainConstraintScript(string database, string[] constraint, string schema)
+        {
+            DataTable oid = ExecuteQuery.GetDataTable(connection, "SELECT CN.OID FROM PG_CONSTRAINT CN JOIN PG_NAMESPACE NS ON NS.OID=CN.CONNAMESPACE WHERE CN.CONNAME = :constraint AND NS.NSPNAME = :schema", database, DictionaryWithObjects(":constraint", constraint[0], ":schema", schema));
+            object oidvalue = oid.Rows[0][0];
+            DataTable script = ExecuteQuery.GetDataTable(connection, "SELECT pg_catalog.pg_get_constraintdef(:oid) AS text", database, DictionaryWithObjects(":oid", oidvalue));
+            return script;
+        }
+
+        private DataTable GenerateFunctionScript(string database, string[] function, string schema)
+        {
+            string query = $"SELECT pg_catalog.pg_get_functiondef('{EscapeLiteral(schema)}.{EscapeLiteral(function[0])}'::regproc) AS text";
+            DataTable resp = ExecuteQuery.GetDataTable(connection, query, database);
+            return resp;
+        }
+        private DataTable GenerateIndexScript(string database, string[] index, string schema)
+        {
+            DataTable resp = ExecuteQuery.GetDataTable(connection, "SELECT INDEXDEF AS text FROM PG_INDEXES WHERE INDEXNAME = :index AND SCHEMANAME = :schema", database, DictionaryWithObjects(":index", index[0], ":schema", schema));
+            return resp;
+        }
+        private DataTable GenerateRuleScript(string database, string[] rule, string schema)
+        {
+            DataTable resp = ExecuteQuery.GetDataTable(connection, "SELECT definition AS text FROM PG_RULES WHERE rulename = :rule AND tablename = :table AND SCHEMANAME = :schema", database, DictionaryWithObjects(":rule", rule[0], ":table", rule[1], ":schema", schema));
+            return resp;
+        }
+        private DataTable GenerateTableScript(string database, string[] table, string schema)
+        {
+            string query = $"select pg_catalog.pg_get_tabledef('{EscapeLiteral(schema)}.{EscapeLiteral(table[0])}') AS text";
+            DataTable resp = ExecuteQuery.GetDataTable(connection, query, database);
+            return resp;
+        }
+        private DataTable GenerateTriggerScript(string database, string[] trigger, string schema)
+        {
+            DataTable oid = ExecuteQuery.GetDataTable(connection,
+                "SELECT TRG.OID FROM pg_trigger trg, pg_class tbl, pg_namespace ns " +
+                " WHERE trg.tgrelid = tbl.oid AND " +
+                " trg.tgname = :trigger AND tbl.relname = :table " +
+                "AND tbl.relnamespace = ns.oid AND ns.nspname = :schema",
+                database,
+                DictionaryWithObjects(":trigger", trigger[0], ":table", trigger[1], ":schema", schema));
+            object oidvalue = oid.Rows[0][0];
+            DataTable script = ExecuteQuery.GetDataTable(connection, "SELECT pg_catalog.pg_get_triggerdef(:trigger) as text", database, DictionaryWithObjects(":trigger", oidvalue));
+            return script;
+        }
+        private DataTable GenerateViewScript(string database, string[] view, string schema)
+        {
+            string query = $"SELECT pg_catalog.pg_get_viewdef('{EscapeLiteral(schema)}.{EscapeLiteral(view[0])}') AS text";
+            DataTable resp = ExecuteQuery.GetDataTable(connection, query, database);
+            return resp;
+        }
+
+        private static string EscapeLiteral(string value)
+        {
+            return value?.Replace("'", "''");
+        }
+
+
+    }
+}

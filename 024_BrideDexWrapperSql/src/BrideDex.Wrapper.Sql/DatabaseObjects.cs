@@ -1,0 +1,22 @@
+namespace BrideDex.Wrapper.Sql
+{
+        public enum DatabaseObjects
+        {
+            Tables,
+            Columns,
+            Keys,
+            Indexes,
+            Constraints,
+            Statistics,
+            Triggers,
+            Functions,
+            AggregateFunctions,
+            UserDefinedType,
+            UserDefinedDataType,
+            UserDefinedTableType,
+            ApplicationRole,
+            DatabaseRole,
+            Views,
+
+        }
+    }

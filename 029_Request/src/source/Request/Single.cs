@@ -1,0 +1,11 @@
+using System;
+using System.Runtime.Serialization;
+
+namespace BrideDex.Aura.Request
+{
+    [DataContract]    
+    public class Single : Base
+    {
+        public Single() { }
+    }
+}
