@@ -1,0 +1,51 @@
+namespace BrideDex.Bridge.VisualStudio.Host
+{
+    using System.Web.Http;
+    using System.Web.Http.SelfHost;
+
+    using BrideDex.Bridge.VisualStudio.Properties;
+
+    using EvviVio.Bridge;
+
+    /// <summary>
+    /// Self-hosts the Bridge API (BridgeController) at Settings.Default.Port.
+    /// </summary>
+    public class BridgeHost
+    {
+        private HttpSelfHostServer server;
+
+        public static BridgeHost Singleton { get; } = new BridgeHost();
+
+        public bool IsRunning => server != null;
+
+        public string Address { get; private set; }
+
+        public void Start()
+        {
+            if (IsRunning)
+            {
+                return;
+            }
+            var settings = Settings.Default;
+            Address = $"{(settings.SSL ? "https" : "http")}://localhost:{settings.Port}";
+            var config = settings.SSL ? new HttpsSelfHostConfiguration(Address) : new HttpSelfHostConfiguration(Address);
+            config.Routes.MapHttpRoute("API", "api/{controller}");
+            config.Formatters.Remove(config.Formatters.JsonFormatter);
+            config.Formatters.Insert(0, new JsonFormatter());
+            var selfHost = new HttpSelfHostServer(config);
+            selfHost.OpenAsync().Wait();
+            server = selfHost;
+        }
+
+        public void Stop()
+        {
+            if (!IsRunning)
+            {
+                return;
+            }
+            server.CloseAsync().Wait();
+            server.Dispose();
+            server = null;
+        }
+    }
+}
