@@ -37,6 +37,22 @@ namespace BackEnd.Tests
             return JObject.Parse(response.Content.ReadAsStringAsync().Result);
         }
 
+        /// <summary>Adds a back-office user with access to every system (once) and signs in over HTTP: the uid.</summary>
+        public static string SignIn()
+        {
+            lock (Http)
+            {
+                if (signedInUser == null)
+                {
+                    signedInUser = "tester-" + Guid.NewGuid().ToString("N");
+                    new BackOffice.Service.User().Add(new EvviVio.Database.USER { USER1 = signedInUser, NAME = "Tester", PASSWORD = "secret" });
+                }
+            }
+            return (string)Value("BackOffice.Service.Authentication, BackOffice.Service", "SignIn", signedInUser, "secret");
+        }
+
+        private static string signedInUser;
+
         /// <summary>Calls and answers the first row, failing with the response's message when it did not succeed.</summary>
         public static JToken Value(string type, string method, params object[] parameters)
         {

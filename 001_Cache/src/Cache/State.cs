@@ -36,8 +36,11 @@ namespace BrideDex.Aura.Cache
 
         public static void Add(string key, object @object) => Add(DEFAULT, key, @object, (CacheItemPolicy) null);
 
-        public static void Add(string key, object @object, TimeSpan slidingExpiration) =>
-            Add(DEFAULT, key, @object, slidingExpiration);
+        public static void Add(string key, object value, TimeSpan expiration) =>
+            Add(DEFAULT, key, value, expiration);
+
+        public static void Add(string key, string value, TimeSpan expiration) =>
+            Add(DEFAULT, key, (object) value, expiration);
 
         public static object Get(string cacheName, string key)
         {

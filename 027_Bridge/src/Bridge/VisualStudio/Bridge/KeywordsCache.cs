@@ -53,7 +53,7 @@ namespace BrideDex.Bridge.VisualStudio.Bridge
             var keywords = string.Empty;
             try
             {
-                keywords =KeywordsProvider.GetKeywords(null, extension);
+                keywords =KeywordsProvider.GetKeywords(Model.BridgeServer.CurrentBridgeServer?.Token, extension);
             }
             catch (Exception)
             {
@@ -66,7 +66,7 @@ namespace BrideDex.Bridge.VisualStudio.Bridge
             var keywords = string.Empty;
             try
             {
-                keywords = KeywordsProvider.GetComments(null, extension);
+                keywords = KeywordsProvider.GetComments(Model.BridgeServer.CurrentBridgeServer?.Token, extension);
             }
             catch (Exception)
             {
