@@ -4,7 +4,7 @@
 set -o pipefail
 cd "$(dirname "$0")"
 dotnet build BackEnd.sln -v q -nologo || exit 1
-[ -x tests/services.sh ] && { tests/services.sh || exit 1; }
+bash tests/services.sh || exit 1
 passed=0; failed=0; status=0
 for project in tests/*/*.csproj; do
   dotnet test "$project" --no-build -nologo 2>&1 | tee /tmp/backend-test.log || status=1

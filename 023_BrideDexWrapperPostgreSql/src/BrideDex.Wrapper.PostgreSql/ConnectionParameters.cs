@@ -30,6 +30,7 @@ namespace BrideDex.Wrapper.PostgreSql
         public string  Port { get; set; }
         public string Server { get; set; }
         public string User { get; set; }
+        public string Database { get; set; }
 
         /// <summary>
         /// To Dispose the managed resources

@@ -1,9 +1,11 @@
 namespace BrideDex.Aura.Response
 {
     using System.Data;
+    using System.Runtime.Serialization;
 
     public class MatrixDataSet : Base
     {
+        [DataMember]
         public DataSet Result { get; set; }
     }
 }

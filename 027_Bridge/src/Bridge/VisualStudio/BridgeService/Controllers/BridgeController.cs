@@ -5,6 +5,7 @@
 namespace EvviVio.Bridge.Controllers
 {
     using System;
+    using System.Linq;
     using System.Web.Http;
 
     using BrideDex.Aura.Instruments.Extension;
@@ -35,7 +36,8 @@ namespace EvviVio.Bridge.Controllers
                             "{0} not available.",
                             request.Type));
                 }
-                var methodInfo = type.GetMethod(request.Method);
+                var methodInfo = type.GetMethods().Where(m => m.Name == request.Method)
+                    .OrderBy(m => m.GetParameters().Length == request.Parameters.Count ? 0 : 1).FirstOrDefault();
                 if (methodInfo == null)
                 {
                     throw new Exception(
