@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System.Collections.Generic;
 using Microsoft.SqlServer.Management.Smo;
 
@@ -656,7 +657,7 @@ namespace BrideDex.Wrapper.Sql
         public void Test()
         {
             Microsoft.SqlServer.Management.Smo.Database db = this.SMOConnection.Databases["pubs"];
-            Microsoft.SqlServer.Management.Smo.Table tbCities = new Table(db, "test1");
+            Microsoft.SqlServer.Management.Smo.Table tbCities = new Smo.Table(db, "test1");
             tbCities.Schema = "dbo";
             Microsoft.SqlServer.Management.Smo.Column colCity = new Column(tbCities, "Col", DataType.VarChar(50));
             tbCities.Columns.Add(colCity);

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Wrapper.Sql.DataContract;
 using Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo.Agent;
@@ -91,7 +92,7 @@ namespace BrideDex.Wrapper.Sql
                 var eOperators = new List<string>();
                 foreach (object op in this.SMOConnection.JobServer.Operators)
                 {
-                    Operator Optr = op as Operator;
+                    Smo.Agent.Operator Optr = op as Smo.Agent.Operator;
                     eOperators.Add(Optr.Name);
 
                 }

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Wrapper.Sql.DataContract;
 using BrideDex.Wrapper.Sql.Utilities;
 using Microsoft.SqlServer.Management.Smo;
@@ -105,7 +106,7 @@ namespace BrideDex.Wrapper.Sql
                 {
                     if (sym.Name == synonymname)
                     {
-                        foreach (ExtendedProperty ex in sym.ExtendedProperties)
+                        foreach (Smo.ExtendedProperty ex in sym.ExtendedProperties)
                         {
                             synonyms_Extended.DatabaseName = db.Name;
                             synonyms_Extended.Collation = db.Collation;

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Aura.Instruments;
 using BrideDex.Wrapper.Sql.DataContract;
 using Microsoft.SqlServer.Management.Sdk.Sfc;
@@ -99,7 +100,7 @@ namespace BrideDex.Wrapper.Sql
             return Conversion.ToString((string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]).Users[username].Script());
         }
         //To get the database user
-        private string[][] GetDatabaseUser(Database database)
+        private string[][] GetDatabaseUser(Smo.Database database)
         {
             var DatabaseUser = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(Microsoft.SqlServer.Management.Smo.User), "DefaultSchema", "Name");
@@ -119,7 +120,7 @@ namespace BrideDex.Wrapper.Sql
             var userproperty = new Users_General();
 
             SMOConnection.SetDefaultInitFields(typeof(Microsoft.SqlServer.Management.Smo.User), "IsSystemObject");
-            foreach (Database databse in SMOConnection.Databases)
+            foreach (Smo.Database databse in SMOConnection.Databases)
             {
 
                 if (database == databse.Name)
@@ -484,7 +485,7 @@ namespace BrideDex.Wrapper.Sql
                 else if (databasename.Users[user] != null)
                 {
 
-                    foreach (View view in databasename.Views)
+                    foreach (Smo.View view in databasename.Views)
                     {
                         if (view.Name == objectname)
                         {
@@ -524,7 +525,7 @@ namespace BrideDex.Wrapper.Sql
 
                         }
 
-                        foreach (StoredProcedure storedprocedure in databasename.StoredProcedures)
+                        foreach (Smo.StoredProcedure storedprocedure in databasename.StoredProcedures)
                         {
                             if (storedprocedure.Name == objectname)
                             {
@@ -950,7 +951,7 @@ namespace BrideDex.Wrapper.Sql
 
             var databasename = SMOConnection.Databases[database];
 
-            foreach (ExtendedProperty extendedproperties in databasename.Roles[role].ExtendedProperties)
+            foreach (Smo.ExtendedProperty extendedproperties in databasename.Roles[role].ExtendedProperties)
             {
 
                 dbproperties.Name = extendedproperties.Name;
@@ -1000,7 +1001,7 @@ namespace BrideDex.Wrapper.Sql
                 if (user_ != null)
                 {
 
-                    foreach (ExtendedProperty extendedproperties in user_.ExtendedProperties)
+                    foreach (Smo.ExtendedProperty extendedproperties in user_.ExtendedProperties)
                     {
 
                         dbproperties.Name = extendedproperties.Name;
@@ -1053,7 +1054,7 @@ namespace BrideDex.Wrapper.Sql
             userdetails.Alter();
             if (!userdetails.ExtendedProperties.Contains(propertyName))
             {
-                userdetails.ExtendedProperties.Add(new ExtendedProperty(userdetails, propertyName, value));
+                userdetails.ExtendedProperties.Add(new Smo.ExtendedProperty(userdetails, propertyName, value));
             }
             else
             {

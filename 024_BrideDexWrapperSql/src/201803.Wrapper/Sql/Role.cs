@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Common;
 using Microsoft.SqlServer.Management.Smo;
 using System;
@@ -124,7 +125,7 @@ namespace BrideDex.Wrapper.Sql
               
 
                
-                Database GetDB = SMOConnection.Databases[database];
+                Smo.Database GetDB = SMOConnection.Databases[database];
                 
                 DataContract.Explicit exp1 = new DataContract.Explicit();
                 DatabaseRole GetRole = GetDB.Roles[role];

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Wrapper.Sql.DataContract;
 using Microsoft.SqlServer.Management.Smo;
 using System;
@@ -26,7 +27,7 @@ namespace BrideDex.Wrapper.Sql
             {
                 throw new ArgumentNullException("Database Name Is Null,Select Any Database Name");
             }
-            Database dbt = SMOConnection.Databases[database];
+            Smo.Database dbt = SMOConnection.Databases[database];
             if (dbt != null)
             {
                 if (string.IsNullOrEmpty(rolename))
@@ -35,7 +36,7 @@ namespace BrideDex.Wrapper.Sql
                 }
                 if (dbt.Roles[rolename] != null)
                 {
-                    ServiceBroker Queues = dbt.ServiceBroker;        
+                    Smo.Broker.ServiceBroker Queues = dbt.ServiceBroker;        
 
 
                     foreach (ObjectPermissionInfo per in dbt.EnumObjectPermissions(rolename))
@@ -224,7 +225,7 @@ namespace BrideDex.Wrapper.Sql
             UserSchema smas = new UserSchema();
             DataTable dbrolstbl = new DataTable();
             List<UserSchema> Schemalst = new List<UserSchema>();
-            Database dbt = SMOConnection.Databases[database];
+            Smo.Database dbt = SMOConnection.Databases[database];
             ApplicationRole ApplicationRole = dbt.ApplicationRoles[role];
             foreach (Schema sma in dbt.Schemas)
             {
@@ -264,7 +265,7 @@ namespace BrideDex.Wrapper.Sql
             {
                 throw new ArgumentNullException("Database Is Null.Please Choose Any Databases");
             }
-            Database dbt = SMOConnection.Databases[database];
+            Smo.Database dbt = SMOConnection.Databases[database];
             DataTable dg = GetApplicationSchemas(database, role);
             foreach (DataRow row in dg.Rows)
             {
@@ -309,8 +310,8 @@ namespace BrideDex.Wrapper.Sql
             {
                 throw new ArgumentNullException("Database Is Null.Please Choose Any Databases");
             }
-            Database dbt = SMOConnection.Databases[database];
-            foreach (ExtendedProperty property in dbt.ApplicationRoles[role].ExtendedProperties)
+            Smo.Database dbt = SMOConnection.Databases[database];
+            foreach (Smo.ExtendedProperty property in dbt.ApplicationRoles[role].ExtendedProperties)
             {
                 ApplicationRoleProperties.Name = property.Name;
                 ApplicationRoleProperties.Value = property.Value.ToString();
@@ -349,7 +350,7 @@ namespace BrideDex.Wrapper.Sql
             ApplicationRole.Alter();
             if (!ApplicationRole.ExtendedProperties.Contains(propertyName))
             {
-                ApplicationRole.ExtendedProperties.Add(new ExtendedProperty(ApplicationRole, propertyName, value));
+                ApplicationRole.ExtendedProperties.Add(new Smo.ExtendedProperty(ApplicationRole, propertyName, value));
             }
             else
             {

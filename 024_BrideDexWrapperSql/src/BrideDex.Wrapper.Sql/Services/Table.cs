@@ -17,11 +17,11 @@ namespace BrideDex.Wrapper.Sql
 		public string[][] GetUserTables(string database = null) => GetTable(database);
 		private string[][] GetTable(string database, bool isSystemObject = false) => GetTable(string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database], isSystemObject);
 
-		private string[][] GetTable(MS.Database database, bool isSystemObject = false)
+		private string[][] GetTable(MS::Database database, bool isSystemObject = false)
 		{
 			List<string[]> lstTables = new List<string[]>();
-			SMOConnection.SetDefaultInitFields(typeof(MS.Table), nameof(MS.Table.IsSystemObject), nameof(MS.Table.Schema), nameof(MS.Table.Name));
-			foreach (MS.Table table in database.Tables)
+			SMOConnection.SetDefaultInitFields(typeof(MS::Table), nameof(MS::Table.IsSystemObject), nameof(MS::Table.Schema), nameof(MS::Table.Name));
+			foreach (MS::Table table in database.Tables)
 			{
 				if (table.IsSystemObject.Equals(isSystemObject))
 					lstTables.Add(new string[] { table.Schema, table.Name });
@@ -32,8 +32,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public string GetScript(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -43,8 +43,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public DTC.Table.Properties GetProperties(string database, string table = null, string schema = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -84,7 +84,7 @@ namespace BrideDex.Wrapper.Sql
 			storage.RowCount = sqlTable.RowCount;
 			storage.DataSpace = sqlTable.DataSpaceUsed;
 
-			foreach (MS.ExtendedProperty item in sqlTable.ExtendedProperties)
+			foreach (MS::ExtendedProperty item in sqlTable.ExtendedProperties)
 			{
 				DTC.ExtendedProperty ep = new();
 				ep.Name = item.Name;
@@ -92,21 +92,21 @@ namespace BrideDex.Wrapper.Sql
 				extendedProperties.Add(ep);
 			}
 
-			tableProperties.Permissions = sqlTable.EnumObjectPermissions().Select<MS.ObjectPermissionInfo, DTC.Permission>(a => Utilities.Prmission.GetPermission(a)).ToList();
+			tableProperties.Permissions = sqlTable.EnumObjectPermissions().Select<MS::ObjectPermissionInfo, DTC.Permission>(a => Utilities.Prmission.GetPermission(a)).ToList();
 			return tableProperties;
 		}
 
 		public List<DTC.Table.ColumnProperties> GetColumProperties(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(MS.Column), true);
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			SMOConnection.SetDefaultInitFields(typeof(MS::Column), true);
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<DTC.Table.ColumnProperties> columnProperties = new();
-			foreach (MS.Column column in sqlTable.Columns)
+			foreach (MS::Column column in sqlTable.Columns)
 			{
 				columnProperties.Add(CreateColumProperties(column));
 			}
@@ -116,13 +116,13 @@ namespace BrideDex.Wrapper.Sql
 		public string GetKeyScript(string key, string table, string schema = null, string database = null)
 		{
 			StringCollection scrpt = new();
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
-			foreach (MS.Index item in sqlTable.Indexes)
+			foreach (MS::Index item in sqlTable.Indexes)
 			{
 				if (item.Name == key)
 				{
@@ -133,7 +133,7 @@ namespace BrideDex.Wrapper.Sql
 			}
 			if (scrpt.Count == 0)
 			{
-				foreach (MS.ForeignKey item in sqlTable.ForeignKeys)
+				foreach (MS::ForeignKey item in sqlTable.ForeignKeys)
 				{
 					if (item.Name == key)
 					{
@@ -147,21 +147,21 @@ namespace BrideDex.Wrapper.Sql
 
 		public string[] GetKeys(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(MS.Index), nameof(MS.Index.IndexKeyType), nameof(MS.Index.Name));
-			SMOConnection.SetDefaultInitFields(typeof(MS.ForeignKey), nameof(MS.ForeignKey.Name));
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			SMOConnection.SetDefaultInitFields(typeof(MS::Index), nameof(MS::Index.IndexKeyType), nameof(MS::Index.Name));
+			SMOConnection.SetDefaultInitFields(typeof(MS::ForeignKey), nameof(MS::ForeignKey.Name));
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<string> lstKeys = new();
-			foreach (MS.Index item in sqlTable.Indexes)
+			foreach (MS::Index item in sqlTable.Indexes)
 			{
-				if (item.IndexKeyType == MS.IndexKeyType.DriPrimaryKey || item.IndexKeyType == MS.IndexKeyType.DriUniqueKey)
+				if (item.IndexKeyType == MS::IndexKeyType.DriPrimaryKey || item.IndexKeyType == MS::IndexKeyType.DriUniqueKey)
 					lstKeys.Add(item.Name);
 			}
-			foreach (MS.ForeignKey item in sqlTable.ForeignKeys)
+			foreach (MS::ForeignKey item in sqlTable.ForeignKeys)
 			{
 				lstKeys.Add(item.Name);
 			}
@@ -170,8 +170,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public string GetConstraintScript(string constraint, string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -181,15 +181,15 @@ namespace BrideDex.Wrapper.Sql
 
 		public string[] GetConstraints(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(MS.Check), nameof(MS.Check.Name));
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			SMOConnection.SetDefaultInitFields(typeof(MS::Check), nameof(MS::Check.Name));
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<string> ls = new List<string>();
-			foreach (MS.Check item in sqlTable.Checks)
+			foreach (MS::Check item in sqlTable.Checks)
 			{
 				ls.Add(item.Name);
 			}
@@ -198,8 +198,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public string GetTriggerScript(string trigger, string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -209,15 +209,15 @@ namespace BrideDex.Wrapper.Sql
 
 		public string[] GetTriggers(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(MS.Trigger), nameof(MS.Trigger.Name));
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			SMOConnection.SetDefaultInitFields(typeof(MS::Trigger), nameof(MS::Trigger.Name));
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<string> ls = new List<string>();
-			foreach (MS.Trigger item in sqlTable.Triggers)
+			foreach (MS::Trigger item in sqlTable.Triggers)
 			{
 				ls.Add(item.Name);
 			}
@@ -226,8 +226,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public string GetIndexeScript(string indexname, string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -237,16 +237,16 @@ namespace BrideDex.Wrapper.Sql
 
 		public List<DTC.Table.Index> GetIndexes(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(MS.Index), nameof(MS.Index.Name), nameof(MS.Index.IsUnique), nameof(MS.Index.IsClustered));
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			SMOConnection.SetDefaultInitFields(typeof(MS::Index), nameof(MS::Index.Name), nameof(MS::Index.IsUnique), nameof(MS::Index.IsClustered));
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<DTC.Table.Index> indexes = new List<DTC.Table.Index>();
 
-			foreach (MS.Index index in sqlTable.Indexes)
+			foreach (MS::Index index in sqlTable.Indexes)
 			{
 				DTC.Table.Index userIndex = new DTC.Table.Index()
 				{
@@ -263,14 +263,14 @@ namespace BrideDex.Wrapper.Sql
 		public string GetStatisticScript(string staname, string table, string schema = null, string database = null)
 		{
 			string scrpt = string.Empty;
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 
-			foreach (MS.Statistic item in sqlTable.Statistics)
+			foreach (MS::Statistic item in sqlTable.Statistics)
 			{
 				if (item.Name == staname)
 				{
@@ -282,14 +282,14 @@ namespace BrideDex.Wrapper.Sql
 		}
 		public List<DTC.Table.Statistic> GetStatistics(string table, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			List<DTC.Table.Statistic> st = new();
-			foreach (MS.Statistic item in sqlTable.Statistics)
+			foreach (MS::Statistic item in sqlTable.Statistics)
 			{
 				DTC.Table.Statistic dTTTTd = new DTC.Table.Statistic();
 				dTTTTd.FileGroup = item.FileGroup;
@@ -304,7 +304,7 @@ namespace BrideDex.Wrapper.Sql
 				dTTTTd.NoAutomaticRecomputation = item.NoAutomaticRecomputation;
 				dTTTTd.Columns = new();
 				dTTTTd.StatisticsName = item.Name;
-				foreach (MS.StatisticColumn x in item.StatisticColumns)
+				foreach (MS::StatisticColumn x in item.StatisticColumns)
 				{
 					dTTTTd.Columns.Add(CreateColumProperties(sqlTable.Columns[x.Name]));
 				}
@@ -313,7 +313,7 @@ namespace BrideDex.Wrapper.Sql
 
 			return st;
 		}
-		DTC.Table.ColumnProperties CreateColumProperties(MS.Column column) => new DTC.Table.ColumnProperties()
+		DTC.Table.ColumnProperties CreateColumProperties(MS::Column column) => new DTC.Table.ColumnProperties()
 		{
 			Name = column.Name,
 			DataType = column.DataType.SqlDataType.ToString(),
@@ -343,8 +343,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public List<DTC.DBExtendedProperties> GetColumnExtendProperties(string table, string schema = null, string database = null, string columnname = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -354,9 +354,9 @@ namespace BrideDex.Wrapper.Sql
 			List<DTC.DBExtendedProperties.ExtPropertiesCls> extPropertiesCls = new List<DTC.DBExtendedProperties.ExtPropertiesCls>();
 			DTC.DBExtendedProperties d = new DTC.DBExtendedProperties();
 			DTC.DBExtendedProperties.ExtPropertiesCls dTCls = new DTC.DBExtendedProperties.ExtPropertiesCls();
-			MS.Column column = sqlTable.Columns[columnname];
+			MS::Column column = sqlTable.Columns[columnname];
 
-			foreach (MS.ExtendedProperty item in column.ExtendedProperties)
+			foreach (MS::ExtendedProperty item in column.ExtendedProperties)
 			{
 				d.DatabaseName = tempDatabase.Name;
 
@@ -390,8 +390,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public DTC.IndexGeneral GetIndexGeneralProperties(string table = null, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -400,7 +400,7 @@ namespace BrideDex.Wrapper.Sql
 			DTC.IndexKeyColumns indexKeyColumns = new DTC.IndexKeyColumns();
 			List<DTC.IndexKeyColumns> IKC = new List<DTC.IndexKeyColumns>();
 			DataTable dt = new DataTable();
-			foreach (MS.Index index in sqlTable.Indexes)
+			foreach (MS::Index index in sqlTable.Indexes)
 			{
 				generalProperties.TableName = sqlTable.Name;
 				generalProperties.IndexName = index.Name;
@@ -419,14 +419,14 @@ namespace BrideDex.Wrapper.Sql
 				else
 					generalProperties.IsUnique = false;
 
-				foreach (MS.IndexedColumn item in index.IndexedColumns)
+				foreach (MS::IndexedColumn item in index.IndexedColumns)
 				{
 					indexKeyColumns.Name = item.Name;
 					if (item.Descending.Equals(true))
 						indexKeyColumns.SortOrder = "Descending";
 					else
 						indexKeyColumns.SortOrder = "Ascending";
-					MS.Column col = sqlTable.Columns[item.Name];
+					MS::Column col = sqlTable.Columns[item.Name];
 					indexKeyColumns.Size = col.DataType.MaximumLength;
 					indexKeyColumns.DataType = col.DataType.ToString();
 					if (col.Identity.Equals(true))
@@ -481,15 +481,15 @@ namespace BrideDex.Wrapper.Sql
 
 		public DTC.IndexOptions GetIndexOptionsProperties(string table = null, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
 				sqlTable = tempDatabase.Tables[table, schema];
 			DTC.IndexOptions op = new DTC.IndexOptions();
 
-			foreach (MS.Index item in sqlTable.Indexes)
+			foreach (MS::Index item in sqlTable.Indexes)
 			{
 				op.IsIgnoreDuplicateValues = item.IgnoreDuplicateKeys;
 				if (item.NoAutomaticRecomputation.Equals(true))
@@ -528,8 +528,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public List<DTC.DBExtendedProperties> GetTableViewExtendProperties(string table = null, string schema = null, string database = null)
 		{
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -539,10 +539,10 @@ namespace BrideDex.Wrapper.Sql
 			List<DTC.DBExtendedProperties.ExtPropertiesCls> extPropertiesCls = new List<DTC.DBExtendedProperties.ExtPropertiesCls>();
 			DTC.DBExtendedProperties d = new DTC.DBExtendedProperties();
 			DTC.DBExtendedProperties.ExtPropertiesCls dTCls = new DTC.DBExtendedProperties.ExtPropertiesCls();
-			foreach (MS.Index item in sqlTable.Indexes)
+			foreach (MS::Index item in sqlTable.Indexes)
 			{
 
-				foreach (MS.ExtendedProperty item1 in item.ExtendedProperties)
+				foreach (MS::ExtendedProperty item1 in item.ExtendedProperties)
 				{
 					d.DatabaseName = tempDatabase.Name;
 
@@ -577,8 +577,8 @@ namespace BrideDex.Wrapper.Sql
 		public string DropTable(string table, bool script = false, string schema = null, string database = null)
 		{
 			string message = "Table Dropped Successfully";
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			MS.Table sqlTable;
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Table sqlTable;
 			if (string.IsNullOrEmpty(schema))
 				sqlTable = tempDatabase.Tables[table];
 			else
@@ -604,25 +604,25 @@ namespace BrideDex.Wrapper.Sql
 			return message;
 		}
 
-		private void SetColumn(DTC.Table.ColumnProperties columnProperties, MS.Column sqlColumn)
+		private void SetColumn(DTC.Table.ColumnProperties columnProperties, MS::Column sqlColumn)
 		{
-			MS.SqlDataType type = (MS.SqlDataType)Enum.Parse(typeof(MS.SqlDataType), columnProperties.DataType, true);
-			MS.DataType sqlType = new MS.DataType(type);
+			MS::SqlDataType type = (MS::SqlDataType)Enum.Parse(typeof(MS::SqlDataType), columnProperties.DataType, true);
+			MS::DataType sqlType = new MS::DataType(type);
 			switch (type)
 			{
-				case MS.SqlDataType.Char:
-				case MS.SqlDataType.NChar:
-				case MS.SqlDataType.NText:
-				case MS.SqlDataType.NVarChar:
-				case MS.SqlDataType.VarBinary:
-				case MS.SqlDataType.VarChar:
+				case MS::SqlDataType.Char:
+				case MS::SqlDataType.NChar:
+				case MS::SqlDataType.NText:
+				case MS::SqlDataType.NVarChar:
+				case MS::SqlDataType.VarBinary:
+				case MS::SqlDataType.VarChar:
 					sqlType.MaximumLength = columnProperties.Length;
 					break;
-				case MS.SqlDataType.Decimal:
-					sqlType = MS.DataType.Decimal(columnProperties.NumericScale, columnProperties.NumericPrecison);
+				case MS::SqlDataType.Decimal:
+					sqlType = MS::DataType.Decimal(columnProperties.NumericScale, columnProperties.NumericPrecison);
 					break;
-				case MS.SqlDataType.Numeric:
-					sqlType = MS.DataType.Numeric(columnProperties.NumericScale, columnProperties.NumericPrecison);
+				case MS::SqlDataType.Numeric:
+					sqlType = MS::DataType.Numeric(columnProperties.NumericScale, columnProperties.NumericPrecison);
 					break;
 			}
 			sqlColumn.DataType = sqlType;
@@ -645,13 +645,13 @@ namespace BrideDex.Wrapper.Sql
 				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.CaptureSql;
 			try
 			{
-				SMOConnection.SetDefaultInitFields(typeof(MS.Column), true);
-				SMOConnection.SetDefaultInitFields(typeof(MS.Table), nameof(MS.Table.IsSystemObject), nameof(MS.Table.Schema), nameof(MS.Table.Name));
-				SMOConnection.SetDefaultInitFields(typeof(MS.IndexedColumn), nameof(MS.IndexedColumn.IndexKeyType));
+				SMOConnection.SetDefaultInitFields(typeof(MS::Column), true);
+				SMOConnection.SetDefaultInitFields(typeof(MS::Table), nameof(MS::Table.IsSystemObject), nameof(MS::Table.Schema), nameof(MS::Table.Name));
+				SMOConnection.SetDefaultInitFields(typeof(MS::Index), nameof(MS::Index.IndexKeyType));
 				SMOConnection.ConnectionContext.BeginTransaction();
-				MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-				MS.Table sqlTable = string.IsNullOrEmpty(schema) ? tempDatabase.Tables[table] : tempDatabase.Tables[table, schema];
-				var existColumns = sqlTable.Columns.Cast<MS.Column>().Select(column => CreateColumProperties(column)).ToList();
+				MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+				MS::Table sqlTable = string.IsNullOrEmpty(schema) ? tempDatabase.Tables[table] : tempDatabase.Tables[table, schema];
+				var existColumns = sqlTable.Columns.Cast<MS::Column>().Select(column => CreateColumProperties(column)).ToList();
 				string exPkColumn = string.Empty;
 				string[] exPkColumns = existColumns.Where(a => a.PrimaryKey).Select(a => a.Name).ToArray();
 				if (exPkColumns.Any())
@@ -660,7 +660,7 @@ namespace BrideDex.Wrapper.Sql
 				string[] newPkColumns = newColumns.Where(a => a.PrimaryKey).Select(a => string.IsNullOrEmpty(a.OldName) ? a.Name : a.OldName).ToArray();
 				if (newPkColumns.Any())
 					newPkColumn = string.Join("-", newPkColumns);
-				MS.Index tempIdx = sqlTable.Indexes.Cast<MS.Index>().FirstOrDefault(tidx => tidx.IndexKeyType == MS.IndexKeyType.DriPrimaryKey);
+				MS::Index tempIdx = sqlTable.Indexes.Cast<MS::Index>().FirstOrDefault(tidx => tidx.IndexKeyType == MS::IndexKeyType.DriPrimaryKey);
 				if (tempIdx != null && !exPkColumn.Equals(newPkColumn, StringComparison.OrdinalIgnoreCase))
 					tempIdx.Drop();
 
@@ -672,7 +672,7 @@ namespace BrideDex.Wrapper.Sql
 				foreach (var mapping in existColumns.Join(newColumns, a => a.Name, a => a.OldName, (a, b) => new { Existing = a, New = b })
 					.Where(a => a.Existing.Compare(a.New, false)).Select(b => b))
 				{
-					MS.Column column = sqlTable.Columns[mapping.New.OldName];
+					MS::Column column = sqlTable.Columns[mapping.New.OldName];
 					if (!mapping.New.Name.Equals(mapping.New.OldName, StringComparison.OrdinalIgnoreCase))
 						column.Rename(mapping.New.Name);
 					if (mapping.Existing.Compare(mapping.New, true))
@@ -682,7 +682,7 @@ namespace BrideDex.Wrapper.Sql
 				//Add New Columns
 				foreach (DTC.Table.ColumnProperties column in newColumns.Where(a => string.IsNullOrEmpty(a.OldName) && !existColumns.Any(b => b.Name.Equals(a.Name, StringComparison.OrdinalIgnoreCase))))
 				{
-					MS.Column sqlColumn = new MS.Column(sqlTable, column.Name);
+					MS::Column sqlColumn = new MS::Column(sqlTable, column.Name);
 					sqlTable.Columns.Add(sqlColumn);
 					SetColumn(column, sqlColumn);
 				}
@@ -692,11 +692,11 @@ namespace BrideDex.Wrapper.Sql
 				{
 					if (newColumns.Any(a => a.PrimaryKey))
 					{
-						MS.Index idx = new MS.Index(sqlTable, "PK_" + table);
-						idx.IndexKeyType = MS.IndexKeyType.DriPrimaryKey;
+						MS::Index idx = new MS::Index(sqlTable, "PK_" + table);
+						idx.IndexKeyType = MS::IndexKeyType.DriPrimaryKey;
 						foreach (string column in newColumns.Where(a => a.PrimaryKey).Select(a => a.Name))
 						{
-							MS.IndexedColumn idxColumn = new MS.IndexedColumn(idx, column);
+							MS::IndexedColumn idxColumn = new MS::IndexedColumn(idx, column);
 							idx.IndexedColumns.Add(idxColumn);
 						}
 						idx.Create();
@@ -721,20 +721,20 @@ namespace BrideDex.Wrapper.Sql
 		public string CreateTable(string table, List<DTC.Table.ColumnProperties> newColumns, bool script = false, string schema = null, string database = null)
 		{
 			string message = "Table Created Successfully";
-			MS.Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
 			if (string.IsNullOrEmpty(schema))
 				schema = "dbo";
-			MS.Table sqlTable = new MS.Table(tempDatabase, table, schema);
-			MS.Index idx = new MS.Index(sqlTable, "PK_" + table);
-			idx.IndexKeyType = MS.IndexKeyType.DriPrimaryKey;
+			MS::Table sqlTable = new MS::Table(tempDatabase, table, schema);
+			MS::Index idx = new MS::Index(sqlTable, "PK_" + table);
+			idx.IndexKeyType = MS::IndexKeyType.DriPrimaryKey;
 			foreach (DTC.Table.ColumnProperties column in newColumns)
 			{
-				MS.Column sqlColumn = new MS.Column(sqlTable, column.Name);
+				MS::Column sqlColumn = new MS::Column(sqlTable, column.Name);
 				sqlTable.Columns.Add(sqlColumn);
 				SetColumn(column, sqlColumn);
 				if (column.PrimaryKey)
 				{
-					MS.IndexedColumn idxColumn = new MS.IndexedColumn(idx, column.Name);
+					MS::IndexedColumn idxColumn = new MS::IndexedColumn(idx, column.Name);
 					idx.IndexedColumns.Add(idxColumn);
 				}
 			}
@@ -763,8 +763,8 @@ namespace BrideDex.Wrapper.Sql
 
 		public string[] GetSqlDataTypes()
 		{
-			List<string> ls = typeof(MS.SqlDataType).GetFields().Select(a => a.Name).ToList();
-			foreach (string item in new string[] { "value__", nameof(MS.SqlDataType.None), nameof(MS.SqlDataType.SysName), nameof(MS.SqlDataType.UserDefinedTableType), nameof(MS.SqlDataType.UserDefinedType), nameof(MS.SqlDataType.UserDefinedDataType) })
+			List<string> ls = typeof(MS::SqlDataType).GetFields().Select(a => a.Name).ToList();
+			foreach (string item in new string[] { "value__", nameof(MS::SqlDataType.None), nameof(MS::SqlDataType.SysName), nameof(MS::SqlDataType.UserDefinedTableType), nameof(MS::SqlDataType.UserDefinedType), nameof(MS::SqlDataType.UserDefinedDataType) })
 			{ ls.Remove(item); }
 			return ls.ToArray();
 		}

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Data.SqlClient;
 using System.Collections.Generic;
@@ -7,6 +8,7 @@ using System.Linq;
 using BrideDex.Wrapper.Sql.DataContract.Database.Storage.FullTextCataLog;
 using BrideDex.Wrapper.Sql.Utilities;
 using BrideDex.Wrapper.Sql.DataContract;
+using General = BrideDex.Wrapper.Sql.DataContract.Database.Storage.FullTextCataLog.General;
 
 namespace BrideDex.Wrapper.Sql
 {
@@ -55,7 +57,7 @@ namespace BrideDex.Wrapper.Sql
             return GetFullTextStoplist((String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]));
         }
 
-        string[][] GetFullTextCatalog(Database database)
+        string[][] GetFullTextCatalog(Smo.Database database)
         {
             List<string[]> strings = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(FullTextCatalog), true);
@@ -66,7 +68,7 @@ namespace BrideDex.Wrapper.Sql
             return strings.ToArray();
 
         }
-        string[][] GetParialSchema(Database database)
+        string[][] GetParialSchema(Smo.Database database)
         {
             List<string[]> strings = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(PartitionScheme), true);
@@ -77,7 +79,7 @@ namespace BrideDex.Wrapper.Sql
             return strings.ToArray();
 
         }
-        string[][] GetPartialFunction(Database database)
+        string[][] GetPartialFunction(Smo.Database database)
         {
             List<string[]> strings = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(PartitionFunction), true);
@@ -88,7 +90,7 @@ namespace BrideDex.Wrapper.Sql
             return strings.ToArray();
 
         }
-        string[][] GetFullTextStoplist(Database database)
+        string[][] GetFullTextStoplist(Smo.Database database)
         {
             List<string[]> strings = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(FullTextStopList), true);

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
@@ -34,7 +35,7 @@ namespace BrideDex.Wrapper.Sql
         /// <returns></returns>
         public string GetAggregateFunctionScript(string funname, string schema = null, string database = null)
         {
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;
@@ -57,7 +58,7 @@ namespace BrideDex.Wrapper.Sql
         public string[][] GetAggregateFunctions(string database = null)
         {
             List<string[]> strings = new List<string[]>();
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;
@@ -90,7 +91,7 @@ namespace BrideDex.Wrapper.Sql
             DBExtendedProperties properties = new DBExtendedProperties();
             List<DBExtendedProperties.ExtPropertiesCls> extPropertiesClses = new List<DBExtendedProperties.ExtPropertiesCls>();
             SMOConnection.SetDefaultInitFields(typeof(UserDefinedAggregate), true);
-            Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
+            Smo.Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
 
             UserDefinedAggregate userDefinedAggregate = (String.IsNullOrEmpty(schema)) ? db.UserDefinedAggregates[fnName] : db.UserDefinedAggregates[fnName, schema];
 
@@ -103,7 +104,7 @@ namespace BrideDex.Wrapper.Sql
             THF.CreateDate = userDefinedAggregate.CreateDate;
             THF.Schema = userDefinedAggregate.Schema;
 
-            foreach (ExtendedProperty item in userDefinedAggregate.ExtendedProperties)
+            foreach (Smo.ExtendedProperty item in userDefinedAggregate.ExtendedProperties)
             {
                 properties.DatabaseName = db.Name;
                 properties.Collation = db.Collation;
@@ -152,7 +153,7 @@ namespace BrideDex.Wrapper.Sql
             DBExtendedProperties properties = new DBExtendedProperties();
             List<DBExtendedProperties.ExtPropertiesCls> extendedProperties = new List<DBExtendedProperties.ExtPropertiesCls>();
             SMOConnection.SetDefaultInitFields(typeof(UserDefinedFunction), true);
-            Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
+            Smo.Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
 
             UserDefinedFunction userDefinedFunction = (String.IsNullOrEmpty(schema)) ? db.UserDefinedFunctions[fnName] : db.UserDefinedFunctions[fnName, schema];
 
@@ -185,7 +186,7 @@ namespace BrideDex.Wrapper.Sql
             THF.FunctionType = userDefinedFunction.FunctionType.ToString();
             THF.Schema = userDefinedFunction.Schema;
 
-            foreach (ExtendedProperty item in userDefinedFunction.ExtendedProperties)
+            foreach (Smo.ExtendedProperty item in userDefinedFunction.ExtendedProperties)
             {
                 properties.DatabaseName = db.Name;
                 properties.Collation = db.Collation;
@@ -232,7 +233,7 @@ namespace BrideDex.Wrapper.Sql
         /// <returns></returns>
         public string GetFunctionScript(string funname, string schema = null, string database = null)
         {
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;
@@ -260,7 +261,7 @@ namespace BrideDex.Wrapper.Sql
 
             SMOConnection.SetDefaultInitFields(typeof(UserDefinedFunction), new string[] { "IsSystemObject", "FunctionType" });
             List<string[]> function = new List<string[]>();
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
@@ -21,7 +22,7 @@ namespace BrideDex.Wrapper.Sql
         {
             return GetSymmetricKey(String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
         }
-        string[][] GetSymmetricKey(Database database)
+        string[][] GetSymmetricKey(Smo.Database database)
         {
             List<string[]> strings = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(SymmetricKey), new string[] { "Owner", "Name" });

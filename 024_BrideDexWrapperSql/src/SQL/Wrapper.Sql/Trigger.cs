@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
@@ -22,7 +23,7 @@ namespace BrideDex.Wrapper.Sql
         /// <returns></returns>
         public string GetTriggerScript(string trgname, string database = null)
         {
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;
@@ -45,7 +46,7 @@ namespace BrideDex.Wrapper.Sql
         {
             List<string> sTings = new List<string>();
             SMOConnection.SetDefaultInitFields(typeof(DatabaseDdlTrigger), new string[] { "Name" });
-            Database db;
+            Smo.Database db;
             if (String.IsNullOrEmpty(database))
             {
                 db = Database;

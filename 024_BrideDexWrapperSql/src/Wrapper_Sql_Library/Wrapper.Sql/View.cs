@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Linq;
@@ -98,7 +99,7 @@ namespace BrideDex.Wrapper.Sql
 		public string[] GetTriggers(string view, string schema = null, string database = null)
 		{
 			var databaseInfo = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-			SMOConnection.SetDefaultInitFields(typeof(Trigger), "Name");
+			SMOConnection.SetDefaultInitFields(typeof(Smo.Trigger), "Name");
 			Microsoft.SqlServer.Management.Smo.View smoView;
 			if (string.IsNullOrEmpty(schema))
 			{
@@ -110,7 +111,7 @@ namespace BrideDex.Wrapper.Sql
 			}
 
 			var triggerList = new List<string>();
-			foreach (Trigger trigger in smoView.Triggers)
+			foreach (Smo.Trigger trigger in smoView.Triggers)
 			{
 				triggerList.Add(trigger.Name);
 			}

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -14,7 +15,7 @@ namespace BrideDex.Wrapper.Sql
     {
         private void StoredProcedureRoleObjectPermission(int permissiontype, ObjectPermissionSet permissionset, string grantorname, string granteename, string database)
         {
-            StoredProcedure storedprocedure = this.SMOConnection.Databases[database].StoredProcedures[granteename];
+            Smo.StoredProcedure storedprocedure = this.SMOConnection.Databases[database].StoredProcedures[granteename];
             if (permissiontype == Convert.ToInt32(PermissionState.Grant))
             {
                 storedprocedure.Grant(permissionset, grantorname);
@@ -477,7 +478,7 @@ namespace BrideDex.Wrapper.Sql
                 {
                     permissionsexplicitquery.RemoveAt(1);
                 }
-                Database databasees = this.SMOConnection.Databases[database];
+                Smo.Database databasees = this.SMOConnection.Databases[database];
 
                 DataContract.Explicit perobjectinfo = new DataContract.Explicit();
 

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Wrapper.Sql.DataContract.Database.Service_Broker;
 using Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo.Broker;
@@ -54,7 +55,7 @@ namespace BrideDex.Wrapper.Sql
                         {
                             messageTypeProperties.MessageTypeValidation = "None";
                         }
-                        else if (messageType.MessageTypeValidation.Equals(MessageTypeValidation.WellFormedXml))
+                        else if (messageType.MessageTypeValidation.Equals(MessageTypeValidation.Xml))
                         {
                             messageTypeProperties.MessageTypeValidation = "Xml";
                         }
@@ -373,7 +374,7 @@ namespace BrideDex.Wrapper.Sql
             var sqldatabase = string.IsNullOrEmpty(database) ? this.Database : this.SMOConnection.Databases[database];
             return GetBrokerPriority(sqldatabase);
         }
-        private string[][] GetMessageType(Database database, bool IssystemObject)
+        private string[][] GetMessageType(Smo.Database database, bool IssystemObject)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(MessageType), true);
@@ -386,7 +387,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetServiceContract(Database database, bool Isststemobject)
+        private string[][] GetServiceContract(Smo.Database database, bool Isststemobject)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(ServiceContract), true);
@@ -399,7 +400,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetQueue(Database database, bool Issystemobject)
+        private string[][] GetQueue(Smo.Database database, bool Issystemobject)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(ServiceQueue), true);
@@ -412,7 +413,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetBrokerService(Database database, bool IsSystemobject = false)
+        private string[][] GetBrokerService(Smo.Database database, bool IsSystemobject = false)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(BrokerService), true);
@@ -425,7 +426,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetServiceRoute(Database database)
+        private string[][] GetServiceRoute(Smo.Database database)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(ServiceRoute), true);
@@ -436,7 +437,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetServiceBinding(Database database)
+        private string[][] GetServiceBinding(Smo.Database database)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(RemoteServiceBinding), true);
@@ -447,7 +448,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return output.ToArray();
         }
-        private string[][] GetBrokerPriority(Database database)
+        private string[][] GetBrokerPriority(Smo.Database database)
         {
             List<string[]> output = new List<string[]>();
             this.SMOConnection.SetDefaultInitFields(typeof(BrokerPriority), true);

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
 using System.Data.SqlClient;
@@ -51,19 +52,19 @@ namespace BrideDex.Wrapper.Sql
 
         public String GetUserDefinedDataTypeScript(string tname, string schema = null, string database = null)
         {
-            Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+            Smo.Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
             UserDefinedDataType udt = String.IsNullOrEmpty(schema) ? db.UserDefinedDataTypes[tname] : db.UserDefinedDataTypes[tname, schema];
             return Conversion.ToString(udt.Script());
         }
         public String GetUserDefinedTypeScript(string tname, string schema = null, string database = null)
         {
-            Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+            Smo.Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
             UserDefinedType udt = String.IsNullOrEmpty(schema) ? db.UserDefinedTypes[tname] : db.UserDefinedTypes[tname, schema];
             return Conversion.ToString(udt.Script());
         }
         public String GetUserDefinedTableTypeScript(string tname, string schema = null, string database = null)
         {
-            Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+            Smo.Database db = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
             UserDefinedTableType udt = String.IsNullOrEmpty(schema) ? db.UserDefinedTableTypes[tname] : db.UserDefinedTableTypes[tname, schema];
             return Conversion.ToString(udt.Script());
         }
@@ -71,7 +72,7 @@ namespace BrideDex.Wrapper.Sql
         {
             DBExtendedProperties prop = new DBExtendedProperties();
             List<DBExtendedProperties.ExtPropertiesCls> li = new List<DBExtendedProperties.ExtPropertiesCls>();
-            Database database1 = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+            Smo.Database database1 = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
             UserDefinedDataType udt = database1.UserDefinedDataTypes[type];
             var udtprop = new UserDefinedDataTypeProperties();
             udtprop.ExtendedProperties = new List<DBExtendedProperties>();
@@ -85,7 +86,7 @@ namespace BrideDex.Wrapper.Sql
             udtprop.Precission = udt.NumericPrecision;
             udtprop.Storage = udt.Length + 1;
             
-            foreach (ExtendedProperty ex in udt.ExtendedProperties)
+            foreach (Smo.ExtendedProperty ex in udt.ExtendedProperties)
             {
                 prop.DatabaseName = database1.Name;
                 prop.Collation = database1.Collation;
@@ -110,7 +111,7 @@ namespace BrideDex.Wrapper.Sql
         {
             DBExtendedProperties prop = new DBExtendedProperties();
             List<DBExtendedProperties.ExtPropertiesCls> li = new List<DBExtendedProperties.ExtPropertiesCls>();
-            Database database1 = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
+            Smo.Database database1 = String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
             UserDefinedTableType udt = database1.UserDefinedTableTypes[type];
             var udtprop = new UserDefinedTableTypeProperties();
             udtprop.ExtendedProperties = new List<DBExtendedProperties>();            
@@ -122,7 +123,7 @@ namespace BrideDex.Wrapper.Sql
             udtprop.CreateDate = udt.CreateDate;
             udtprop.IsSystemObject = false;
             
-            foreach (ExtendedProperty ex in udt.ExtendedProperties)
+            foreach (Smo.ExtendedProperty ex in udt.ExtendedProperties)
             {
                 prop.DatabaseName = database1.Name;
                 prop.Collation = database1.Collation;
@@ -158,7 +159,7 @@ namespace BrideDex.Wrapper.Sql
             return coldetails;
         }       
 
-        private String[] GetSystemDataTypes(Database database)
+        private String[] GetSystemDataTypes(Smo.Database database)
         {
             List<String> ls = new List<String>();
          
@@ -169,7 +170,7 @@ namespace BrideDex.Wrapper.Sql
             return ls.ToArray();
         }
 
-        private String[][] GetUserDefinedDataTypes(Database database)
+        private String[][] GetUserDefinedDataTypes(Smo.Database database)
         {
             System.Collections.Generic.List<String[]> ls = new System.Collections.Generic.List<String[]>();
 
@@ -180,7 +181,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return ls.ToArray();
         }
-        private String[][] GetUserDefinedTableTypes(Database database)
+        private String[][] GetUserDefinedTableTypes(Smo.Database database)
         {
             System.Collections.Generic.List<String[]> ls = new System.Collections.Generic.List<String[]>();
 
@@ -191,7 +192,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return ls.ToArray();
         }
-        private String[][] GetUserDefinedTypes(Database database)
+        private String[][] GetUserDefinedTypes(Smo.Database database)
         {
             System.Collections.Generic.List<String[]> ls = new System.Collections.Generic.List<String[]>();
 
@@ -202,7 +203,7 @@ namespace BrideDex.Wrapper.Sql
             }
             return ls.ToArray();
         }
-        private String[] GetXMLSchemaCollections(Database database)
+        private String[] GetXMLSchemaCollections(Smo.Database database)
         {
             List<String> ls = new List<String>();
             SMOConnection.SetDefaultInitFields(typeof(XmlSchemaCollection), "Name");
@@ -305,7 +306,7 @@ namespace BrideDex.Wrapper.Sql
             var prop = new DBExtendedProperties();
             var prop1 = new DBExtendedProperties.ExtPropertiesCls();
             Microsoft.SqlServer.Management.Smo.Column c = tablename.Columns[columnname];
-            foreach (ExtendedProperty ex in c.ExtendedProperties)
+            foreach (Smo.ExtendedProperty ex in c.ExtendedProperties)
             {
                 prop.DatabaseName = database1.Name;
                 prop.Collation = database1.Collation;

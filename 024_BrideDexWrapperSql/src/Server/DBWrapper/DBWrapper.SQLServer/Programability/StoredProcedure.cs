@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Aura.Instruments;
 using Microsoft.SqlServer.Management.Smo;
 using System;
@@ -34,7 +35,7 @@ namespace BrideDex.Wrapper.Sql
         /// <returns></returns>
         public string GetScript(string spname, string schema = null, string database = null)
         {
-            Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
+            Smo.Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
             Microsoft.SqlServer.Management.Smo.StoredProcedure sp;
             if (String.IsNullOrEmpty(schema))
             {
@@ -58,7 +59,7 @@ namespace BrideDex.Wrapper.Sql
             List<DBExtendedProperties.ExtPropertiesCls> extPropertiesClses = new List<DBExtendedProperties.ExtPropertiesCls>();
             DBExtendedProperties properties = new DBExtendedProperties();
             SMOConnection.SetDefaultInitFields(typeof(Microsoft.SqlServer.Management.Smo.StoredProcedure), true);
-            Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
+            Smo.Database db = (String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]);
 
             Microsoft.SqlServer.Management.Smo.StoredProcedure sp = (String.IsNullOrEmpty(schema)) ? db.StoredProcedures[spName] : db.StoredProcedures[spName, schema];
 
@@ -78,7 +79,7 @@ namespace BrideDex.Wrapper.Sql
             THF.Recompile = sp.Recompile;
             THF.Replicated = sp.ForReplication;
             THF.Schema = sp.Schema;
-            foreach (ExtendedProperty item in sp.ExtendedProperties)
+            foreach (Smo.ExtendedProperty item in sp.ExtendedProperties)
             {
                 properties.DatabaseName = db.Name;
                 properties.Collation = db.Collation;
@@ -121,7 +122,7 @@ namespace BrideDex.Wrapper.Sql
             return GetStoredProcedure((String.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database]), isSystemObject);
         }
 
-        string[][] GetStoredProcedure(Database database, bool isSystemObject = false)
+        string[][] GetStoredProcedure(Smo.Database database, bool isSystemObject = false)
         {
 
             List<string[]> strings = new List<string[]>();

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 namespace BrideDex.Wrapper.Sql
 {
     using Microsoft.SqlServer.Management.Smo;
@@ -60,7 +61,7 @@ namespace BrideDex.Wrapper.Sql
             switch (permissiontype)
             {
                 case 68:
-                    Table _tTable = SMOConnection.Databases[database].Tables[granteename];
+                    Smo.Table _tTable = SMOConnection.Databases[database].Tables[granteename];
                     var _tpermission = _tTable.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
 
@@ -77,13 +78,13 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 71:
-                    Table _gTable = SMOConnection.Databases[database].Tables[granteename];
+                    Smo.Table _gTable = SMOConnection.Databases[database].Tables[granteename];
                     _gTable.Grant(permissionset, grantorname);
                 break;
 
 
                 case 82:
-                    Table _rTable = SMOConnection.Databases[database].Tables[granteename];
+                    Smo.Table _rTable = SMOConnection.Databases[database].Tables[granteename];
 
                     int _i2 = 0;
                     foreach (ObjectPermissionInfo permission in _rTable.EnumObjectPermissions())
@@ -97,7 +98,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
                 case 87:
-                    Table _wTable = SMOConnection.Databases[database].Tables[granteename];
+                    Smo.Table _wTable = SMOConnection.Databases[database].Tables[granteename];
                     _wTable.Grant(permissionset, grantorname, true);
                 break;
             }
@@ -203,7 +204,7 @@ namespace BrideDex.Wrapper.Sql
             switch (permissiontype)
             {
                 case 68:
-                    View _dview = SMOConnection.Databases[database].Views[granteename];
+                    Smo.View _dview = SMOConnection.Databases[database].Views[granteename];
                     var _dpermission = _dview.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
 
@@ -220,13 +221,13 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 71:
-                    View _gview = SMOConnection.Databases[database].Views[granteename];
+                    Smo.View _gview = SMOConnection.Databases[database].Views[granteename];
                     _gview.Grant(permissionset, grantorname);
                 break;
 
 
                 case 82:
-                    View _rview = SMOConnection.Databases[database].Views[granteename];
+                    Smo.View _rview = SMOConnection.Databases[database].Views[granteename];
 
                     int _i2 = 0;
                     foreach (ObjectPermissionInfo permission in _rview.EnumObjectPermissions())
@@ -241,7 +242,7 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 87:
-                    View _wview = SMOConnection.Databases[database].Views[granteename];
+                    Smo.View _wview = SMOConnection.Databases[database].Views[granteename];
                     _wview.Grant(permissionset, grantorname, true);
                 break;
             }
@@ -350,7 +351,7 @@ namespace BrideDex.Wrapper.Sql
             switch (permissiontype)
             {
                 case 68:
-                    User _dUser = SMOConnection.Databases[database].Users[granteename];
+                    Smo.User _dUser = SMOConnection.Databases[database].Users[granteename];
                     var _dpermission = _dUser.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
 
@@ -367,14 +368,14 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 71:
-                    User _gUser = SMOConnection.Databases[database].Users[granteename];
+                    Smo.User _gUser = SMOConnection.Databases[database].Users[granteename];
                     _gUser.Grant(permissionset, grantorname);
                     _gUser.Alter();
                 break;
 
 
                 case 82:
-                    User _rUser = SMOConnection.Databases[database].Users[granteename];
+                    Smo.User _rUser = SMOConnection.Databases[database].Users[granteename];
 
                     int _i2 = 0;
                     foreach (ObjectPermissionInfo permission in _rUser.EnumObjectPermissions())
@@ -389,7 +390,7 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 87:
-                    User _wUser = SMOConnection.Databases[database].Users[granteename];
+                    Smo.User _wUser = SMOConnection.Databases[database].Users[granteename];
                     _wUser.Grant(permissionset, grantorname, true);
                 break;
             }

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using BrideDex.Aura.Enumeration;
 using BrideDex.Wrapper.Sql.DataContract;
 using Microsoft.SqlServer.Management.Common;
@@ -19,7 +20,7 @@ namespace BrideDex.Wrapper.Sql
       List<Securables_Secuarble> secur = new List<Securables_Secuarble>();
       if (string.IsNullOrEmpty(database))
         throw new ArgumentNullException("Database Name Is Null,Select Any Database Name");
-      Database datab = this.SMOConnection.Databases[database];
+      Smo.Database datab = this.SMOConnection.Databases[database];
       if (datab != null)
       {
         if (string.IsNullOrEmpty(rolename))

@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Collections.Generic;
@@ -164,7 +165,7 @@ namespace BrideDex.Wrapper.Sql
         /// Gets Database Roles
         /// </summary>
         /// <param name="database">Database Name</param>
-        private string[][] GetDatabaseRoles(Database database)
+        private string[][] GetDatabaseRoles(Smo.Database database)
         {
             List<string[]> list = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(DatabaseRole), "Owner", "Name");
@@ -178,7 +179,7 @@ namespace BrideDex.Wrapper.Sql
         /// Gets Application Roles
         /// </summary>
         /// <param name="database">Database Name</param>
-        private string[][] GetApplicationRole(Database database)
+        private string[][] GetApplicationRole(Smo.Database database)
         {
             List<string[]> list = new List<string[]>();
             SMOConnection.SetDefaultInitFields(typeof(ApplicationRole), "DefaultSchema", "Name");
@@ -196,7 +197,7 @@ namespace BrideDex.Wrapper.Sql
         private Role_General GetProperties(string database, string rolename)
         {
             Role_General properties = new Role_General();
-            SMOConnection.SetDefaultInitFields(typeof(User), "IsSystemObject");
+            SMOConnection.SetDefaultInitFields(typeof(Smo.User), "IsSystemObject");
             var roles = SMOConnection.Databases[database].Roles[rolename];
             properties.RoleName = roles.Name;
             properties.Owner = roles.Owner;
@@ -258,7 +259,7 @@ namespace BrideDex.Wrapper.Sql
             {
                 throw new ArgumentNullException("Database Is Null.Please Choose Any Databases");  
             }
-            Database databases = SMOConnection.Databases[database];
+            Smo.Database databases = SMOConnection.Databases[database];
             DataTable dataTable1 = GetApplicationSchemas(database, role);
             foreach (DataRow row in dataTable1.Rows)
             {
@@ -419,7 +420,7 @@ namespace BrideDex.Wrapper.Sql
                 throw new ArgumentNullException("Database Is Null.Please Choose Any Databases");
             }
             var database1 = SMOConnection.Databases[database];
-            foreach (ExtendedProperty extprp in database1.Roles[role].ExtendedProperties)
+            foreach (Smo.ExtendedProperty extprp in database1.Roles[role].ExtendedProperties)
             {
                 roleProperties.Name = extprp.Name;
                 roleProperties.Value = extprp.Value.ToString();
@@ -463,7 +464,7 @@ namespace BrideDex.Wrapper.Sql
             roles.Alter();
             if (!roles.ExtendedProperties.Contains(propertyName))
             {
-                roles.ExtendedProperties.Add(new ExtendedProperty(
+                roles.ExtendedProperties.Add(new Smo.ExtendedProperty(
                     roles, propertyName, value
                 ));
             }
@@ -515,7 +516,7 @@ namespace BrideDex.Wrapper.Sql
                 }
                 if (database1.Roles[rolename] != null)
                 {
-                    foreach (View view in database1.Views)
+                    foreach (Smo.View view in database1.Views)
                     {
                         if (view.Name == objectname)
                         {
@@ -536,7 +537,7 @@ namespace BrideDex.Wrapper.Sql
                             return type;
                         }
                     }
-                    foreach (StoredProcedure stdproc in database1.StoredProcedures)
+                    foreach (Smo.StoredProcedure stdproc in database1.StoredProcedures)
                     {
                         if (stdproc.Name == objectname)
                         {
@@ -565,7 +566,7 @@ namespace BrideDex.Wrapper.Sql
                             }
                         }
                     }
-                    foreach (Synonym synonym in database1.Synonyms)
+                    foreach (Smo.Synonym synonym in database1.Synonyms)
                     {
                         if (synonym.Name == objectname)
                         {
@@ -598,7 +599,7 @@ namespace BrideDex.Wrapper.Sql
                 }
                 if (database1.ApplicationRoles[rolename] != null)
                 {
-                    foreach (View view in database1.Views)
+                    foreach (Smo.View view in database1.Views)
                     {
                         if (view.Name == objectname)
                         {
@@ -619,7 +620,7 @@ namespace BrideDex.Wrapper.Sql
                             return type;
                         }
                     }
-                    foreach (StoredProcedure stdproc in database1.StoredProcedures)
+                    foreach (Smo.StoredProcedure stdproc in database1.StoredProcedures)
                     {
                         if (stdproc.Name == objectname)
                         {
@@ -648,7 +649,7 @@ namespace BrideDex.Wrapper.Sql
                             }
                         }
                     }
-                    foreach (Synonym synonym in database1.Synonyms)
+                    foreach (Smo.Synonym synonym in database1.Synonyms)
                     {
                         if (synonym.Name == objectname)
                         {

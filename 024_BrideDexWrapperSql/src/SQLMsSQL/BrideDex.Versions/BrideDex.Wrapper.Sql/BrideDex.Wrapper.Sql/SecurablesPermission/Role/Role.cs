@@ -1,3 +1,4 @@
+using Smo = Microsoft.SqlServer.Management.Smo;
 using System;
 using System.Data;
 using Microsoft.SqlServer.Management.Smo;
@@ -18,7 +19,7 @@ namespace BrideDex.Wrapper.Sql
                 throw new ArgumentNullException("Database Is Null.Please Choose Any Databases");
             }
 
-            Database dbase = SMOConnection.Databases[database];
+            Smo.Database dbase = SMOConnection.Databases[database];
 
             if (string.IsNullOrEmpty(role))
             {

@@ -1,9 +1,10 @@
+using System;
 using System.Data;
 using System.Text;
 
 namespace BrideDex.Aura.Instruments
 {
-    public static class DataExtension
+    public static class DataTableExtension
     {
         /// <summary>
         /// Names the table's columns, in their order, with the headers a client shows.
@@ -15,6 +16,23 @@ namespace BrideDex.Aura.Instruments
                 table.Columns[i].ColumnName = headers[i];
             }
             return table;
+        }
+
+        /// <summary>
+        /// Adds a column whose Hide property ("S": hidden) a client reads from its extended properties.
+        /// </summary>
+        public static DataColumn AddExtendedColumn(this DataColumnCollection columns, string name, string hide) =>
+            columns.AddExtendedColumn(name, typeof(string), null, hide);
+
+        public static DataColumn AddExtendedColumn(this DataColumnCollection columns, string name, Type type, object defaultValue, string hide)
+        {
+            var column = columns.Add(name, type);
+            if (defaultValue != null)
+            {
+                column.DefaultValue = defaultValue;
+            }
+            column.ExtendedProperties["Hide"] = hide;
+            return column;
         }
 
         /// <summary>
