@@ -6,6 +6,8 @@ namespace BrideDex.Aura.Enumeration
     public enum Authentication
     {
         Credential,
-        Windows
+        Windows,
+        SqlServerAuthentication = Credential,
+        WindowsAuthentication = Windows
     }
 }

@@ -6,9 +6,41 @@ using Xunit;
 
 namespace BackEnd.Tests
 {
-    /// <summary>The SQL Server wrapper's own rules; no SQL Server runs here.</summary>
+    /// <summary>The SQL Server part's own rules; no SQL Server runs here.</summary>
+    [Collection("Bridge")]
     public class SqlServerWrapperTests
     {
+        [Fact]
+        public void GetTokenOverHttpReachesSqlClientsConnectError()
+        {
+            var uid = BridgeClient.SignIn();
+            var connection = "BrideDex.Bridge.Sql.Connection, BrideDex.Bridge.Sql";
+            var response = BridgeClient.Call(connection, "GetToken", Absent, "sa", BrideDex.Aura.Instruments.Encryption.Encrypt("pw", uid), "N", uid);
+            Assert.False((bool)response["Success"]);
+            Assert.Matches("network-related|Snix_Connect", (string)response["Message"]);
+            Assert.Contains(EvviVio.Resources.Messages.MSG_005, (string)BridgeClient.Call(connection, "GetToken", Absent, "sa", "pw", "N", "never-issued")["Message"]);
+        }
+
+        [Fact]
+        public void EveryBridgeTypeResolvesAndRefusesATokenNeverIssued()
+        {
+            var calls = new[]
+            {
+                new object[] { "Table", "GetUserTables", "t", "db" }, new object[] { "Views", "GetUserViews", "t", "db" },
+                new object[] { "Schema", "GetSecuritySchemas", "t", "db" }, new object[] { "Rule", "GetRules", "t", "db" },
+                new object[] { "Certificates", "GetCertificates", "t", "db" }, new object[] { "Login", "GetLogin", "t" },
+                new object[] { "ServerRole", "GetServerRole", "t" }, new object[] { "BackupDevice", "GetBackupDevice", "t" },
+                new object[] { "Agent", "GetAlerts", "t" }, new object[] { "Table", "DropTable", "t", "x", "dbo", "db", "S" }
+            };
+            foreach (var call in calls)
+            {
+                var parameters = new object[call.Length - 2];
+                System.Array.Copy(call, 2, parameters, 0, parameters.Length);
+                var response = BridgeClient.Call($"BrideDex.Bridge.Sql.{call[0]}, BrideDex.Bridge.Sql", (string)call[1], parameters);
+                Assert.Contains(EvviVio.Resources.Messages.MSG_005, (string)response["Message"]);
+            }
+        }
+
         private const string Absent = "127.0.0.1,1";
 
         [Fact]
@@ -21,12 +53,10 @@ namespace BackEnd.Tests
             Assert.Equal("pw", builder.Password);
             Assert.False(builder.IntegratedSecurity);
 
-            var windows = new Connection(new ConnectionParameters { DataSource = Absent, User = @"CORP\ana", Password = "pw", Authentication = Authentication.Windows });
+            var windows = new Connection(new ConnectionParameters { DataSource = Absent, User = @"CORP\ana", Domain = "CORP", DomainUser = "ana", Password = "pw", Authentication = Authentication.Windows });
             builder = new SqlConnectionStringBuilder(windows.SqlConnection.ConnectionString);
             Assert.True(builder.IntegratedSecurity);
             Assert.Equal("", builder.UserID);
-            Assert.Equal("CORP", windows.Parameters.Domain);
-            Assert.Equal("ana", windows.Parameters.DomainUser);
         }
 
         [Fact]

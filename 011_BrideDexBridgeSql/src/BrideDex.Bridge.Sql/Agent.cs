@@ -1,3 +1,4 @@
+using BrideDex.Aura.Instruments;
 using BrideDex.Wrapper.Sql;
 using BrideDex.Wrapper.Sql.DataContract;
 using System.Data;
@@ -6,7 +7,7 @@ namespace BrideDex.Bridge.Sql
 {
     public class Agent
     {
-        SQLServerAgent sqlagent;
+        Wrapper.Sql.SQLServerAgent sqlagent;
 
         Jobs jobs;
 
@@ -18,43 +19,43 @@ namespace BrideDex.Bridge.Sql
 
         public static DataTable GetJobs(string token)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetJobs().ToDataTable("Job", "Name");
         }
 
         public static DataTable GetAlerts(string token)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetAlerts().ToDataTable("Alert", "Name");
         }
 
         public static DataTable GetOperators(string token)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetOperators().ToDataTable("Operator", "Name");
         }
 
         public static DataTable GetLogs(string token)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetErrorLogs();
         }
 
         public static DataTable GetLogDetails(string token, long archive)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetErrorLogProperties(archive);
         }
 
         public static DataTable GetJobActivity(string token)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetJobActivityTable();
         }
 
         public static string ChangeJobState(string token, string jobname, string state)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.ChangeJobState(jobname, state);
         }
 
@@ -215,7 +216,7 @@ namespace BrideDex.Bridge.Sql
 
         public static string GetScript(string token,string jobname)
         {
-            SQLServerAgent agent = Connection.GetAgent(token);
+            Wrapper.Sql.SQLServerAgent agent = Connection.GetAgent(token);
             return agent.GetScript(jobname);
         }
     }

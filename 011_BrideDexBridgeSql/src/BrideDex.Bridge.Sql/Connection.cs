@@ -75,19 +75,19 @@ namespace BrideDex.Bridge.Sql
             return new Wrapper.Sql.Database(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Table GetTable(String token)
+        public static Wrapper.Sql.Table GetTable(String token)
         {
-            return new Table(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Table(GetTokenConnection(token).SqlConnection);
         }
 
-        public static View GetView(String token)
+        public static Wrapper.Sql.View GetView(String token)
         {
-            return new View(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.View(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Synonym GetSynonym(String token)
+        public static Wrapper.Sql.Synonym GetSynonym(String token)
         {
-            return new Synonym(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Synonym(GetTokenConnection(token).SqlConnection);
         }
 
         public static Wrapper.Sql.StoredProcedure GetStoredProcedure(String token)
@@ -100,9 +100,9 @@ namespace BrideDex.Bridge.Sql
             return new Wrapper.Sql.Function(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Trigger GetDatabaseTrigger(String token)
+        public static Wrapper.Sql.Trigger GetDatabaseTrigger(String token)
         {
-            return new Trigger(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Trigger(GetTokenConnection(token).SqlConnection);
         }
 
         public static Wrapper.Sql.Assemblies GetAssembly(String token)
@@ -110,9 +110,9 @@ namespace BrideDex.Bridge.Sql
             return new Wrapper.Sql.Assemblies(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Types GetTypes(String token)
+        public static Wrapper.Sql.Types GetTypes(String token)
         {
-            return new Types(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Types(GetTokenConnection(token).SqlConnection);
         }
         public static Wrapper.Sql.Rule GetRule(String token)
         {
@@ -123,44 +123,44 @@ namespace BrideDex.Bridge.Sql
             return new Wrapper.Sql.Default(GetTokenConnection(token).SqlConnection);
         }
 
-        public static SqlLogs GetSqlLogs(String token)
+        public static Wrapper.Sql.SqlLogs GetSqlLogs(String token)
         {
-            return new SqlLogs(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.SqlLogs(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Login GetLogin(String token)
+        public static Wrapper.Sql.Login GetLogin(String token)
         {
-            return new Login(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Login(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Credential GetCredentials(String token)
+        public static Wrapper.Sql.Credential GetCredentials(String token)
         {
-            return new Credential(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Credential(GetTokenConnection(token).SqlConnection);
         }
 
-        public static ServerRole GetServerRole(String token)
+        public static Wrapper.Sql.ServerRole GetServerRole(String token)
         {
-            return new ServerRole(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.ServerRole(GetTokenConnection(token).SqlConnection);
         }
 
-        public static CryptographicProvider GetCryptographicProviders(String token)
+        public static Wrapper.Sql.CryptographicProvider GetCryptographicProviders(String token)
         {
-            return new CryptographicProvider(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.CryptographicProvider(GetTokenConnection(token).SqlConnection);
         }
 
-        public static Audit GetAudits(String token)
+        public static Wrapper.Sql.Audit GetAudits(String token)
         {
-            return new Audit(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.Audit(GetTokenConnection(token).SqlConnection);
         }
 
-        public static ServerAuditSpecification GetServerAuditSpecification(String token)
+        public static Wrapper.Sql.ServerAuditSpecification GetServerAuditSpecification(String token)
         {
-            return new ServerAuditSpecification(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.ServerAuditSpecification(GetTokenConnection(token).SqlConnection);
         }
 
-        public static User GetUser(String token)
+        public static Wrapper.Sql.User GetUser(String token)
         {
-            return new User(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.User(GetTokenConnection(token).SqlConnection);
         }
 
         public static Wrapper.Sql.Role GetRole(String token)
@@ -193,14 +193,14 @@ namespace BrideDex.Bridge.Sql
             return new Wrapper.Sql.DatabaseAuditSpecification(GetTokenConnection(token).SqlConnection);
         }
 
-        public static BackupDevice GetBackupDevice(String token)
+        public static Wrapper.Sql.BackupDevice GetBackupDevice(String token)
         {
-            return new BackupDevice(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.BackupDevice(GetTokenConnection(token).SqlConnection);
         }
 
-        public static SQLServerAgent GetAgent(string token)
+        public static Wrapper.Sql.SQLServerAgent GetAgent(string token)
         {
-            return new SQLServerAgent(GetTokenConnection(token).SqlConnection);
+            return new Wrapper.Sql.SQLServerAgent(GetTokenConnection(token).SqlConnection);
         }
 
         public static Wrapper.Sql.Alerts GetAlert(string token)

@@ -1,5 +1,7 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
 using System.Text;
 
 namespace BrideDex.Aura.Instruments
@@ -14,6 +16,37 @@ namespace BrideDex.Aura.Instruments
             for (var i = 0; i < headers.Length && i < table.Columns.Count; i++)
             {
                 table.Columns[i].ColumnName = headers[i];
+            }
+            return table;
+        }
+
+        /// <summary>
+        /// One column of values: named <paramref name="name"/>, shown as <paramref name="header"/>.
+        /// </summary>
+        public static DataTable ToDataTable(this IEnumerable<string> values, string header, string name)
+        {
+            var table = new DataTable();
+            table.Columns.Add(name).Caption = header;
+            foreach (var value in values)
+            {
+                table.Rows.Add(value);
+            }
+            return table;
+        }
+
+        /// <summary>
+        /// Rows of values, in the order of the columns: each column shown as its key and named as its value.
+        /// </summary>
+        public static DataTable ToDataTable(this IEnumerable<string[]> rows, OrderedDictionary<string, string> columns)
+        {
+            var table = new DataTable();
+            foreach (var column in columns)
+            {
+                table.Columns.Add(column.Value).Caption = column.Key;
+            }
+            foreach (var row in rows)
+            {
+                table.Rows.Add(row.Take(columns.Count).Cast<object>().ToArray());
             }
             return table;
         }

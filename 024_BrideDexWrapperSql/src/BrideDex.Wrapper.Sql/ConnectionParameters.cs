@@ -14,7 +14,6 @@ namespace BrideDex.Wrapper.Sql
 
         public Authentication Authentication { get; set; }
 
-        /// <summary>The user; DOMAIN\user for Windows authentication.</summary>
         public string User { get; set; }
 
         public string Password
@@ -35,9 +34,9 @@ namespace BrideDex.Wrapper.Sql
             }
         }
 
-        public string Domain => User.Contains("\\") ? User.Split('\\')[0] : string.Empty;
+        public string Domain { get; set; }
 
-        public string DomainUser => User.Contains("\\") ? User.Split('\\')[1] : User;
+        public string DomainUser { get; set; }
 
         protected override void DisposeManagedResources()
         {

@@ -17,6 +17,19 @@ namespace BrideDex.Wrapper.Sql
             ApplicationRole,
             DatabaseRole,
             Views,
+            // The singular names the bridge parses a client's object type with.
+            Table = Tables,
+            Key = Keys,
+            Index = Indexes,
+            Constraint = Constraints,
+            Statistic = Statistics,
+            Trigger = Triggers,
+            View = Views,
+            Type = UserDefinedType,
+            UserdefinedDataType = UserDefinedDataType,
+            UserdefinedTableTpe = UserDefinedTableType,
+            ApplicationRoles = ApplicationRole,
+            DataBaseRoles = DatabaseRole,
 
         }
     }

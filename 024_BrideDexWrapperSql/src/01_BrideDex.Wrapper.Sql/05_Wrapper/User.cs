@@ -186,7 +186,7 @@ namespace BrideDex.Wrapper.Sql
             var databasename = SMOConnection.Databases[database];
 
             var user_ = databasename.Users[user];
-            foreach (Schema schema in databasename.Schemas)
+            foreach (Smo.Schema schema in databasename.Schemas)
             {
                 if ((!schema.Name.StartsWith("INFO") & !schema.Name.StartsWith(dbDbo) & !schema.Name.StartsWith("sys")))
                 {

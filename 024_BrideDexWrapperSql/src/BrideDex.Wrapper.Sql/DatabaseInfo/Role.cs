@@ -227,7 +227,7 @@ namespace BrideDex.Wrapper.Sql
             List<UserSchema> Schemalst = new List<UserSchema>();
             Smo.Database dbt = SMOConnection.Databases[database];
             ApplicationRole ApplicationRole = dbt.ApplicationRoles[role];
-            foreach (Schema sma in dbt.Schemas)
+            foreach (Smo.Schema sma in dbt.Schemas)
             {
                 if (sma.Owner==ApplicationRole.Name)
                 {
@@ -285,7 +285,7 @@ namespace BrideDex.Wrapper.Sql
             {
                 foreach (UserSchema ss in Schemalst.Where(users => users.SchemaName == s).ToList())
                 { 
-                    Schema sma = dbt.Schemas[ss.SchemaName];
+                    Smo.Schema sma = dbt.Schemas[ss.SchemaName];
                     if (s == sma.Name && ApplicationRole.Name != sma.Owner)
                     {
                         sma.Owner = ApplicationRole.Name;

@@ -14,7 +14,7 @@ namespace BrideDex.Bridge.Sql
         {
             Wrapper.Sql.Certificates certificates = Connection.GetCertificates(token);
             var certif = certificates.GetCertificates(database);
-            StringDictionary output = new StringDictionary();
+            OrderedDictionary<string, string> output = new OrderedDictionary<string, string>();
 
             output.Add("Owner", "Owner");
             output.Add("Name", "Name");

@@ -302,7 +302,7 @@ namespace BrideDex.Wrapper.Sql
             switch (permissiontype)
             {
                 case 68:
-                    Schema _dSchema = SMOConnection.Databases[database].Schemas[granteename];
+                    Smo.Schema _dSchema = SMOConnection.Databases[database].Schemas[granteename];
                     var _dpermission = _dSchema.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
 
@@ -319,14 +319,14 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 71:
-                    Schema _gSchema = SMOConnection.Databases[database].Schemas[granteename];
+                    Smo.Schema _gSchema = SMOConnection.Databases[database].Schemas[granteename];
                     _gSchema.Grant(permissionset, grantorname);
                     _gSchema.Alter();
                 break;
 
 
                 case 82:
-                    Schema _rSchema = SMOConnection.Databases[database].Schemas[granteename];
+                    Smo.Schema _rSchema = SMOConnection.Databases[database].Schemas[granteename];
 
                     int _i2 = 0;
                     foreach (ObjectPermissionInfo permission in _rSchema.EnumObjectPermissions())
@@ -341,7 +341,7 @@ namespace BrideDex.Wrapper.Sql
 
 
                 case 87:
-                    Schema _wSchema = SMOConnection.Databases[database].Schemas[granteename];
+                    Smo.Schema _wSchema = SMOConnection.Databases[database].Schemas[granteename];
                     _wSchema.Grant(permissionset, grantorname, true);
                 break;
             }

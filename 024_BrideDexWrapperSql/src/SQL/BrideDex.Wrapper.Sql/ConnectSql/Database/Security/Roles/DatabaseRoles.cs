@@ -217,7 +217,7 @@ namespace BrideDex.Wrapper.Sql
             List<UserSchema> lstSchema = new List<UserSchema>();
             var newdatabase = SMOConnection.Databases[database];
             var roles = newdatabase.Roles[role];
-            foreach (Schema schema in newdatabase.Schemas)
+            foreach (Smo.Schema schema in newdatabase.Schemas)
             {
                 if (schema.Owner == roles.Name)
                 {
@@ -281,7 +281,7 @@ namespace BrideDex.Wrapper.Sql
             {
                 foreach (UserSchema schemalist in lstSchema.Where(users => users.SchemaName == lstschema))
                 {
-                    Schema schemas = databases.Schemas[schemalist.SchemaName];
+                    Smo.Schema schemas = databases.Schemas[schemalist.SchemaName];
                     if (lstschema == schemas.Name && role1.Name != schemas.Owner)
                     {
                         schemas.Owner = role1.Name;
