@@ -8,6 +8,8 @@ namespace BrideDex.Aura.Enumeration
         Credential,
         Windows,
         SqlServerAuthentication = Credential,
-        WindowsAuthentication = Windows
+        WindowsAuthentication = Windows,
+        SQLServerAuthentication = Credential,
+        Database = Credential
     }
 }

@@ -30,16 +30,16 @@ namespace BrideDex.Wrapper.Oracle
             return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":owner", owner));
         }
 
-        public DataTable Dependencies(string objname, string owner)
+        public DataTable Dependencies(string oname, string owner)
         {
             string query = @"SELECT NAME,OWNER,TYPE,REFERENCED_OWNER, REFERENCED_NAME,  REFERENCED_TYPE FROM ALL_DEPENDENCIES WHERE REFERENCED_NAME= :object AND REFERENCED_OWNER = :owner";
-            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":object", objname, ":owner", owner));
+            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":object", oname, ":owner", owner));
         }
 
-        public DataTable References(string objname, string owner)
+        public DataTable References(string oname, string owner)
         {
             string query = @"SELECT NAME,OWNER,TYPE,REFERENCED_OWNER, REFERENCED_NAME,  REFERENCED_TYPE FROM ALL_DEPENDENCIES WHERE NAME= :object AND OWNER = :owner";
-            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":object", objname, ":owner", owner));
+            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":object", oname, ":owner", owner));
         }
         public DataTable Synonyms(string owner)
         {
@@ -51,10 +51,10 @@ namespace BrideDex.Wrapper.Oracle
             string query = @"SELECT SEQUENCE_NAME, MIN_VALUE,MAX_VALUE,INCREMENT_BY,LAST_NUMBER FROM ALL_SEQUENCES WHERE SEQUENCE_OWNER = :owner";
             return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":owner", owner));
         }
-        public DataTable Script(string objectname, string owner, string objecttype)
+        public DataTable Script(string name, string schema, string type)
         {
             string query = @"SELECT DBMS_METADATA.GET_DDL(:type,:object, :schema) QUERY FROM DUAL";
-            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":type", objecttype, ":object", objectname, ":schema", owner));
+            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":type", type, ":object", name, ":schema", schema));
         }
 
         public DataTable Triggers(string owner)

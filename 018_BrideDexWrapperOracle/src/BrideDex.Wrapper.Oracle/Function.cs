@@ -16,10 +16,10 @@ namespace BrideDex.Wrapper.Oracle
             string query = @"SELECT OBJECT_NAME, OWNER, CREATED FROM ALL_OBJECTS WHERE OWNER = :owner AND OBJECT_TYPE='FUNCTION'";
             return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":owner", owner));
         }
-        public DataTable Arguments(string function, string owner)
+        public DataTable Arguments(string fname, string owner)
         {
             string query = @"SELECT NVL(ARGUMENT_NAME,IN_OUT) ARGUMENT_NAME, POSITION, DATA_TYPE, DATA_LENGTH, DATA_PRECISION, DATA_SCALE,DEFAULT_VALUE FROM ALL_ARGUMENTS WHERE OBJECT_NAME= :functionname AND OWNER = :owner ORDER BY POSITION";
-            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":functionname", function, ":owner", owner));
+            return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":functionname", fname, ":owner", owner));
         }
     }
 }

@@ -14,35 +14,35 @@ namespace BrideDex.Wrapper.Oracle
 			this.connection = connection;
 		}
        
-		public DataTable Constraints(string table, string owner)
+		public DataTable Constraints(string tname, string owner)
 		{
 			string query = @"SELECT CONSTRAINT_NAME,OWNER,CONSTRAINT_TYPE,TABLE_NAME, R_OWNER, R_CONSTRAINT_NAME FROM ALL_CONSTRAINTS WHERE TABLE_NAME=:tablename AND OWNER = :owner";
-			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", table, ":owner", owner));
+			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":owner", owner));
 		}
-		public DataTable ConstraintColumns(string table, string constraint)
+		public DataTable ConstraintColumns(string tname, string constraint)
 		{
 			string query = @"SELECT A.COLUMN_NAME, A.POSITION, A.TABLE_NAME, C.R_CONSTRAINT_NAME FROM ALL_CONS_COLUMNS A JOIN ALL_CONSTRAINTS C  ON A.CONSTRAINT_NAME = C.CONSTRAINT_NAME WHERE C.TABLE_NAME = :tablename AND C.CONSTRAINT_NAME= :constraintname";
-			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", table, ":constraintname", constraint));
+			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":constraintname", constraint));
 		}
-		public DataTable Indexes(string table, string owner)
+		public DataTable Indexes(string tname, string owner)
 		{
 			string query = @"SELECT INDEX_NAME, INDEX_TYPE, UNIQUENESS,OWNER,TABLESPACE_NAME  from ALL_INDEXES where TABLE_NAME = :tablename AND TABLE_OWNER = :owner";
-			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", table, ":owner", owner));
+			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":owner", owner));
 		}
 		public DataTable IndexColumns(string index, string owner)
 		{
 			string query = @"SELECT COLUMN_NAME,COLUMN_POSITION, DESCEND FROM ALL_IND_COLUMNS WHERE INDEX_OWNER= :owner AND INDEX_NAME = :indexname";
 			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":owner", owner, ":indexname", index));
 		}
-		public DataTable Triggers(string table, string owner)
+		public DataTable Triggers(string tname, string owner)
 		{
 			string query = @"SELECT TRIGGER_NAME,TABLE_NAME,TRIGGER_TYPE,TRIGGERING_EVENT,STATUS,COLUMN_NAME from ALL_TRIGGERS WHERE TABLE_NAME=:tablename AND TABLE_OWNER= :owner";
-			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", table, ":owner", owner));
+			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":owner", owner));
 		}
-		public DataTable Columns(string table, string owner)
+		public DataTable Columns(string tname, string owner)
 		{
 			string query = @"SELECT  A.COLUMN_NAME,A.DATA_TYPE,A.DATA_LENGTH,A.DATA_PRECISION,A.DATA_SCALE,A.NULLABLE,A.DATA_DEFAULT, CASE WHEN CC.COLUMN_NAME IS NULL THEN 'N' ELSE 'Y' END AS IsPrimaryKey from ALL_TAB_COLUMNS A LEFT JOIN ALL_CONSTRAINTS C ON C.TABLE_NAME= A.TABLE_NAME AND C.OWNER = A.OWNER AND C.CONSTRAINT_TYPE='P' LEFT JOIN ALL_CONS_COLUMNS CC ON CC.CONSTRAINT_NAME = C.CONSTRAINT_NAME AND CC.COLUMN_NAME=A.COLUMN_NAME WHERE A.TABLE_NAME = :tablename AND A.OWNER = :owner ORDER BY A.COLUMN_ID";
-			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", table, ":owner", owner));
+			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":owner", owner));
 		}
         public DataTable Tables(string owner)
         {
@@ -88,9 +88,9 @@ namespace BrideDex.Wrapper.Oracle
         /// <param name="existColumns"></param>
         /// <param name="newColumns"></param>
         /// <returns></returns>
-        public string AlterTable(string tname, string schema, List<Column> existColumns, List<Column> newColumns)
+        public string AlterTable(string tname, string schema, List<Column> oldColumns, List<Column> newColumns)
         {
-            return TableScripter.Alter(tname, schema, existColumns, newColumns, this);
+            return TableScripter.Alter(tname, schema, oldColumns, newColumns, this);
         }
 	}
 }

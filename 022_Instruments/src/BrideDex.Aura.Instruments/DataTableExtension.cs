@@ -11,11 +11,11 @@ namespace BrideDex.Aura.Instruments
         /// <summary>
         /// Names the table's columns, in their order, with the headers a client shows.
         /// </summary>
-        public static DataTable AssignHeader(this DataTable table, params string[] headers)
+        public static DataTable AssignHeader(this DataTable table, params string[] fieldNames)
         {
-            for (var i = 0; i < headers.Length && i < table.Columns.Count; i++)
+            for (var i = 0; i < fieldNames.Length && i < table.Columns.Count; i++)
             {
-                table.Columns[i].ColumnName = headers[i];
+                table.Columns[i].ColumnName = fieldNames[i];
             }
             return table;
         }
@@ -54,8 +54,8 @@ namespace BrideDex.Aura.Instruments
         /// <summary>
         /// Adds a column whose Hide property ("S": hidden) a client reads from its extended properties.
         /// </summary>
-        public static DataColumn AddExtendedColumn(this DataColumnCollection columns, string name, string hide) =>
-            columns.AddExtendedColumn(name, typeof(string), null, hide);
+        public static DataColumn AddExtendedColumn(this DataColumnCollection columns, string columnName, string columnType) =>
+            columns.AddExtendedColumn(columnName, typeof(string), null, columnType);
 
         public static DataColumn AddExtendedColumn(this DataColumnCollection columns, string name, Type type, object defaultValue, string hide)
         {

@@ -71,13 +71,13 @@ namespace BrideDex.Bridge.Oracle
         {
             dataset = new System.Data.DataSet();
             result = string.Empty;
-            OracleCommand cmd = new OracleCommand(cmdText: query, connection: connection.OracleConnection);
+            OracleCommand cmd = new OracleCommand(cmdText: query, conn: connection.OracleConnection);
             cmd.CommandTimeout = Config.GetTimeOut();
 
             if (nonquery == "N")
             {
                 OracleDataAdapter da = new OracleDataAdapter(selectCommand: cmd);
-                da.Fill(dataset: dataset);
+                da.Fill(dataSet: dataset);
                 result = dataset.QueryResult();
             }
             else
