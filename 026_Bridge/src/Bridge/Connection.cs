@@ -1,5 +1,6 @@
 using BackOffice.Service;
 using BrideDex.Aura.Cache;
+using AuthenticationSystem = BrideDex.Aura.Enumeration.AuthenticationSystem;
 using BrideDex.Aura.Instruments;
 using BrideDex.Aura.Response;
 using BrideDex.Wrapper.MongoDB;
