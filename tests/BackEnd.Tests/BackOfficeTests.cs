@@ -8,7 +8,6 @@ using EvviVio.Database;
 using EvviVio.Resources;
 using Xunit;
 using static BackEnd.Tests.BridgeClient;
-using Token = BrideDex.Bridge.Windows.Token;
 
 namespace BackEnd.Tests
 {
@@ -130,7 +129,7 @@ namespace BackEnd.Tests
 
             var settings = (SettingsBase)Type.GetType("BrideDex.Bridge.VisualStudio.Properties.Settings, BrideDex.Bridge.VisualStudio")
                 .GetProperty("Default").GetValue(null);
-            Token.InitBridgeServer("localhost", (long)(int)settings["Port"], "N", token, "N");
+            Value("BrideDex.Bridge.Windows.Token, BrideDex.Bridge.VisualStudio", "InitBridgeServer", "localhost", (int)settings["Port"], "N", token, "N");
             settings["LogErrors"] = true;
             try
             {
@@ -155,7 +154,7 @@ namespace BackEnd.Tests
             Assert.Equal("", (string)Value(Provider, "GetKeywords", token, "unlisted"));
             Assert.Equal("", (string)Value(Provider, "GetComments", token, "unlisted"));
 
-            Token.InitBridgeServer("localhost", 12300, "N", token, "N");
+            Value("BrideDex.Bridge.Windows.Token, BrideDex.Bridge.VisualStudio", "InitBridgeServer", "localhost", 12300, "N", token, "N");
             Assert.Contains("namespace", BrideDex.Bridge.VisualStudio.Bridge.KeywordsCache.GetKeywords("cs"));
             Assert.Equal("//", BrideDex.Bridge.VisualStudio.Bridge.KeywordsCache.GetComments("cs"));
             Assert.Equal(BrideDex.Bridge.VisualStudio.Bridge.KeywordsCache.GetKeywords("cs"), BrideDex.Aura.Cache.State.Get("Keywordscs"));

@@ -28,6 +28,10 @@ namespace BrideDex.Aura.Instruments
             return result.ToString();
         }
 
+        /// <summary>The date as yyyy-MM-dd HH:mm:ss; empty for no date.</summary>
+        public static string ToDateString(this System.DateTime date) =>
+            date == System.DateTime.MinValue ? string.Empty : date.ToString("yyyy-MM-dd HH:mm:ss", System.Globalization.CultureInfo.InvariantCulture);
+
         /// <summary>S (sim) for true, N (não) for false.</summary>
         public static string ToSN(this bool value) => value ? "S" : "N";
     }

@@ -25,7 +25,7 @@ namespace BrideDex.Aura.Instruments
             }
         }
 
-        public static string Decrpyt(string strValue, string token)
+        public static string Decrpyt(this string strValue, string token)
         {
             var data = Convert.FromBase64String(strValue);
             using (var aes = CreateAes(token))

@@ -1,5 +1,6 @@
 namespace BrideDex.Bridge.VisualStudio.Host
 {
+    using System;
     using System.Web.Http;
     using System.Web.Http.SelfHost;
 
@@ -30,6 +31,9 @@ namespace BrideDex.Bridge.VisualStudio.Host
             Address = $"{(settings.SSL ? "https" : "http")}://localhost:{settings.Port}";
             var config = settings.SSL ? new HttpsSelfHostConfiguration(Address) : new HttpSelfHostConfiguration(Address);
             config.Routes.MapHttpRoute("API", "api/{controller}");
+            // Mono's self-host holds a pool thread for each request it waits for: few waiters keep
+            // threads free to answer.
+            config.MaxConcurrentRequests = Environment.ProcessorCount;
             config.Formatters.Remove(config.Formatters.JsonFormatter);
             config.Formatters.Insert(0, new JsonFormatter());
             var selfHost = new HttpSelfHostServer(config);
@@ -43,7 +47,7 @@ namespace BrideDex.Bridge.VisualStudio.Host
             {
                 return;
             }
-            server.CloseAsync().Wait();
+            server.CloseAsync().Wait(TimeSpan.FromSeconds(10));
             server.Dispose();
             server = null;
         }
