@@ -13,6 +13,11 @@ namespace BrideDex.Aura.Instruments
         {
         }
 
+        public ExtendedDataColumn(string name, string hide)
+            : this(name, typeof(string), 0, hide)
+        {
+        }
+
         public ExtendedDataColumn(string name, Type type, int length, string hide = "N")
             : base(name, type)
         {

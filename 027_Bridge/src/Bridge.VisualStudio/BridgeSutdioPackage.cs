@@ -2,6 +2,7 @@ using BrideDex.Bridge.VisualStudio.Host;
 using BrideDex.Bridge.VisualStudio.GUI;
 using BrideDex.Bridge.VisualStudio.Wrapper;
 using Microsoft.VisualStudio.Shell;
+using Microsoft.VisualStudio.Shell.Interop;
 using System.ComponentModel.Design;
 using System;
 using System.Linq;

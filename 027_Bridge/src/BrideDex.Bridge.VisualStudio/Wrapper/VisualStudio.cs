@@ -16,6 +16,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
     using Microsoft.VisualStudio.Shell.Interop;
     using Microsoft.VisualStudio.TestTools.UnitTesting;
     using VSLangProj;
+    using Constants = EnvDTE.Constants;
     using Model;
     using Reflector;
     using Aura.Cache;

@@ -1,4 +1,4 @@
-namespace BrideDex.Bridge.VisualStudio {
+namespace BrideDex.Bridge.VisualStudio.GUI {
     /// <summary>
     ///   A strongly-typed resource class, for looking up localized strings, etc.
     /// </summary>
