@@ -7,7 +7,7 @@ dotnet build BackEnd.sln -v q -nologo || exit 1
 bash tests/services.sh || exit 1
 passed=0; failed=0; status=0
 for project in tests/*/*.csproj; do
-  dotnet test "$project" --no-build -nologo 2>&1 | tee /tmp/backend-test.log || status=1
+  xvfb-run -a -s "-screen 0 1024x768x24" dotnet test "$project" --no-build -nologo 2>&1 | tee /tmp/backend-test.log || status=1
   line=$(grep -E "(Passed|Failed)! +- Failed: +[0-9]+, Passed: +[0-9]+" /tmp/backend-test.log | tail -1)
   failed=$((failed + $(echo "$line" | sed -E 's/.*Failed: +([0-9]+),.*/\1/;t;s/.*/0/')))
   passed=$((passed + $(echo "$line" | sed -E 's/.*Passed: +([0-9]+),.*/\1/;t;s/.*/0/')))

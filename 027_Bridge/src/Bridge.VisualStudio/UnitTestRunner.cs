@@ -33,10 +33,13 @@ namespace BrideDex.Bridge.VisualStudio
                         message = $"Expected {expected.ExceptionType.Name} was not thrown.";
                     }
                 }
-                catch (TargetInvocationException error) when (expected == null || !expected.ExceptionType.IsInstanceOfType(error.InnerException))
+                catch (TargetInvocationException error)
                 {
-                    outcome = "Failed";
-                    message = error.InnerException?.Message;
+                    if (expected == null || !expected.ExceptionType.IsInstanceOfType(error.InnerException))
+                    {
+                        outcome = "Failed";
+                        message = error.InnerException?.Message;
+                    }
                 }
                 finally
                 {

@@ -2,6 +2,8 @@ namespace BrideDex.Bridge.VisualStudio.Host
 {
     using System;
     using System.Web.Http;
+    using System.Collections.Generic;
+    using System.Web.Http.Dispatcher;
     using System.Web.Http.SelfHost;
 
     using BrideDex.Bridge.VisualStudio.Properties;
@@ -34,6 +36,9 @@ namespace BrideDex.Bridge.VisualStudio.Host
             // Mono's self-host holds a pool thread for each request it waits for: few waiters keep
             // threads free to answer.
             config.MaxConcurrentRequests = Environment.ProcessorCount;
+            // The API has one controller: looking for others would load every type of every assembly,
+            // and some (the Visual Studio package's) need Visual Studio to load.
+            config.Services.Replace(typeof(IHttpControllerTypeResolver), new BridgeControllerResolver());
             config.Formatters.Remove(config.Formatters.JsonFormatter);
             config.Formatters.Insert(0, new JsonFormatter());
             var selfHost = new HttpSelfHostServer(config);
@@ -51,5 +56,11 @@ namespace BrideDex.Bridge.VisualStudio.Host
             server.Dispose();
             server = null;
         }
+    }
+
+    internal class BridgeControllerResolver : IHttpControllerTypeResolver
+    {
+        public ICollection<System.Type> GetControllerTypes(IAssembliesResolver assembliesResolver) =>
+            new[] { typeof(EvviVio.Bridge.Controllers.BridgeController) };
     }
 }
