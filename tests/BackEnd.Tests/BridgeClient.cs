@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Net.Http;
 using System.Text;
 using BrideDex.Bridge.VisualStudio.Host;
@@ -52,6 +53,9 @@ namespace BackEnd.Tests
         }
 
         private static string signedInUser;
+
+        /// <summary>One column of a table's rows.</summary>
+        public static string[] Column(JArray rows, string header) => rows.Select(r => (string)r[header]).ToArray();
 
         /// <summary>Calls and answers the first row, failing with the response's message when it did not succeed.</summary>
         public static JToken Value(string type, string method, params object[] parameters)

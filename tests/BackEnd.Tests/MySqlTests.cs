@@ -44,8 +44,6 @@ INSERT INTO customer VALUES (1, 'Ana'), (2, 'Rui'); INSERT INTO orders (customer
         private static JArray Rows(string type, string method, params object[] parameters) =>
             (JArray)Value(string.Format(Bridge, type), method, parameters);
 
-        private static string[] Column(JArray rows, string header) => rows.Select(r => (string)r[header]).ToArray();
-
         /// <summary>A table definition as a client sends it: a Response.Table of the Columns' headers.</summary>
         private static JObject Definition(params object[][] rows)
         {

@@ -54,8 +54,6 @@ INSERT INTO shop.orders (id, customer_id, qty) VALUES (10, 1, 3);", db).ExecuteN
         private static JArray Rows(string type, string method, params object[] parameters) =>
             (JArray)Value(string.Format(Bridge, type), method, parameters);
 
-        private static string[] Column(JArray rows, string header) => rows.Select(r => (string)r[header]).ToArray();
-
         [Fact]
         public void GetTokenSignsInWithTheEncryptedPassword()
         {

@@ -35,5 +35,9 @@ namespace BrideDex.Wrapper.Sql
         public string DatabaseName { get; }
 
         public Microsoft.SqlServer.Management.Smo.Database Database => SMOConnection.Databases[DatabaseName];
+
+        /// <summary>The named database, or the connection's when none is named.</summary>
+        protected Microsoft.SqlServer.Management.Smo.Database SelectDatabase(string database) =>
+            string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }

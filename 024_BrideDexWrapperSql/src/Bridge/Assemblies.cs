@@ -18,7 +18,7 @@ namespace BrideDex.Wrapper.Sql
 
         public AssemblyProperties GetProperties(string database = null, string assemblyname = null)
         {
-            Smo.SqlAssembly assembly = Select(database).Assemblies[assemblyname];
+            Smo.SqlAssembly assembly = SelectDatabase(database).Assemblies[assemblyname];
             return new AssemblyProperties
             {
                 AssemblyName = assembly.Name,
@@ -31,10 +31,8 @@ namespace BrideDex.Wrapper.Sql
 
         private string[][] GetAssemblies(string database, bool isSystemObject)
         {
-            return Select(database).Assemblies.Cast<Smo.SqlAssembly>().Where(a => a.IsSystemObject == isSystemObject)
+            return SelectDatabase(database).Assemblies.Cast<Smo.SqlAssembly>().Where(a => a.IsSystemObject == isSystemObject)
                 .Select(a => new[] { a.Owner, a.Name }).ToArray();
         }
-
-        private Smo.Database Select(string database) => string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }

@@ -13,8 +13,7 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's asymmetric keys: owner and name.</summary>
         public string[][] GetAsymmetricKeys(string database = null)
         {
-            var db = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-            return db.AsymmetricKeys.Cast<Smo.AsymmetricKey>().Select(a => new[] { a.Owner, a.Name }).ToArray();
+            return SelectDatabase(database).AsymmetricKeys.Cast<Smo.AsymmetricKey>().Select(a => new[] { a.Owner, a.Name }).ToArray();
         }
     }
 }

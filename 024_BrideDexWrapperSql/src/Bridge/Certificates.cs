@@ -13,8 +13,7 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's certificates: owner and name.</summary>
         public string[][] GetCertificates(string database = null)
         {
-            var db = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
-            return db.Certificates.Cast<Smo.Certificate>().Select(a => new[] { a.Owner, a.Name }).ToArray();
+            return SelectDatabase(database).Certificates.Cast<Smo.Certificate>().Select(a => new[] { a.Owner, a.Name }).ToArray();
         }
     }
 }

@@ -15,13 +15,13 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's audit specifications: audit and name.</summary>
         public string[][] GetDatabaseAuditSpecifications(string database = null)
         {
-            return Select(database).DatabaseAuditSpecifications.Cast<Smo.DatabaseAuditSpecification>()
+            return SelectDatabase(database).DatabaseAuditSpecifications.Cast<Smo.DatabaseAuditSpecification>()
                 .Select(a => new[] { a.AuditName, a.Name }).ToArray();
         }
 
         public DatabaseAuditSpecification_General GetAuditSpecificationProprty(string database, string auditspecificationname = null)
         {
-            var specification = Select(database).DatabaseAuditSpecifications[auditspecificationname];
+            var specification = SelectDatabase(database).DatabaseAuditSpecifications[auditspecificationname];
             var actions = new DataTable("Actions") { Columns = { "AuditActionType", "ObjectClass", "Object", "Principal" } };
             foreach (Smo.AuditSpecificationDetail detail in specification.EnumAuditSpecificationDetails())
             {
@@ -29,7 +29,5 @@ namespace BrideDex.Wrapper.Sql
             }
             return new DatabaseAuditSpecification_General { Name = specification.Name, Audit = specification.AuditName, Actions = actions };
         }
-
-        private Smo.Database Select(string database) => string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }

@@ -14,15 +14,13 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's defaults: schema and name.</summary>
         public string[][] GetDefault(string database = null)
         {
-            return Select(database).Defaults.Cast<Smo.Default>().Select(a => new[] { a.Schema, a.Name }).ToArray();
+            return SelectDatabase(database).Defaults.Cast<Smo.Default>().Select(a => new[] { a.Schema, a.Name }).ToArray();
         }
 
         public string GetDefaultScript(string defaultname, string schema, string database = null)
         {
-            var defaults = Select(database).Defaults;
+            var defaults = SelectDatabase(database).Defaults;
             return Conversion.ToString((string.IsNullOrEmpty(schema) ? defaults[defaultname] : defaults[defaultname, schema]).Script());
         }
-
-        private Smo.Database Select(string database) => string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }

@@ -14,15 +14,13 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's rules: schema and name.</summary>
         public string[][] GetRules(string database = null)
         {
-            return Select(database).Rules.Cast<Smo.Rule>().Select(a => new[] { a.Schema, a.Name }).ToArray();
+            return SelectDatabase(database).Rules.Cast<Smo.Rule>().Select(a => new[] { a.Schema, a.Name }).ToArray();
         }
 
         public string GetRuleScipt(string rulename, string schema, string database = null)
         {
-            var rules = Select(database).Rules;
+            var rules = SelectDatabase(database).Rules;
             return Conversion.ToString((string.IsNullOrEmpty(schema) ? rules[rulename] : rules[rulename, schema]).Script());
         }
-
-        private Smo.Database Select(string database) => string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }

@@ -16,20 +16,18 @@ namespace BrideDex.Wrapper.Sql
         /// <summary>The database's schemas: owner and name.</summary>
         public string[][] GetSecuritySchema(string database = null)
         {
-            return Select(database).Schemas.Cast<Smo.Schema>().Select(a => new[] { a.Owner, a.Name }).ToArray();
+            return SelectDatabase(database).Schemas.Cast<Smo.Schema>().Select(a => new[] { a.Owner, a.Name }).ToArray();
         }
 
         public SchemaProperties GetSchemaProperties(string database = null, string schemaname = null)
         {
-            Smo.Schema schema = Select(database).Schemas[schemaname];
+            Smo.Schema schema = SelectDatabase(database).Schemas[schemaname];
             return new SchemaProperties { General = new SchemasGeneral { SchemaName = schema.Name, OwnerName = schema.Owner } };
         }
 
         public string GetSchemaScript(string schema, string database = null)
         {
-            return Conversion.ToString(Select(database).Schemas[schema].Script());
+            return Conversion.ToString(SelectDatabase(database).Schemas[schema].Script());
         }
-
-        private Smo.Database Select(string database) => string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
     }
 }
