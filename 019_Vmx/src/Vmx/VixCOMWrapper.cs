@@ -32,12 +32,16 @@ namespace BrideDex.Wrapper.Vmx
         internal object[] Wait(IJob job, params int[] properties)
         {
             object results = null;
-            var error = job.Wait(properties, ref results);
+            Check(job.Wait(properties, ref results));
+            return (object[])results;
+        }
+
+        internal void Check(ulong error)
+        {
             if (Lib.ErrorIndicatesFailure(error))
             {
                 throw new Exception(Lib.GetErrorText(error, null));
             }
-            return (object[])results;
         }
     }
 
@@ -53,9 +57,13 @@ namespace BrideDex.Wrapper.Vmx
         /// <summary>The .vmx paths of the virtual machines the host finds.</summary>
         public IEnumerable<string> FindItems(VIX_FIND searchType)
         {
-            foreach (var item in VixCOMWrapper.Instance.Wait(host.FindItems((int)searchType, null), Constants.VIX_PROPERTY_FOUND_ITEM_LOCATION))
+            var job = host.FindItems((int)searchType, null);
+            VixCOMWrapper.Instance.Wait(job);
+            for (var i = 0; i < job.GetNumProperties(Constants.VIX_PROPERTY_FOUND_ITEM_LOCATION); i++)
             {
-                yield return (string)item;
+                object item = null;
+                VixCOMWrapper.Instance.Check(job.GetNthProperties(i, new[] { Constants.VIX_PROPERTY_FOUND_ITEM_LOCATION }, ref item));
+                yield return (string)((object[])item)[0];
             }
         }
 
@@ -95,12 +103,12 @@ namespace BrideDex.Wrapper.Vmx
         public object[] GetProperties(params int[] properties)
         {
             object results = null;
-            var error = vm.GetProperties(properties, ref results);
-            if (VixCOMWrapper.Instance.Lib.ErrorIndicatesFailure(error))
-            {
-                throw new Exception(VixCOMWrapper.Instance.Lib.GetErrorText(error, null));
-            }
+            VixCOMWrapper.Instance.Check(vm.GetProperties(properties, ref results));
             return (object[])results;
         }
+
+        /// <summary>A variable of the VM (VIX_VM_GUEST_VARIABLE: one the guest's tools set).</summary>
+        public string ReadVariable(int variableType, string name) =>
+            (string)VixCOMWrapper.Instance.Wait(vm.ReadVariable(variableType, name, 0, null), Constants.VIX_PROPERTY_JOB_RESULT_VM_VARIABLE_STRING)[0];
     }
 }

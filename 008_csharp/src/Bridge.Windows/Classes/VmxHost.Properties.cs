@@ -14,7 +14,7 @@ namespace BrideDex.Bridge.Windows
             return new[]
             {
                 System.IO.Path.GetFileNameWithoutExtension(vmxpath), properties[0], vmxpath, properties[1], properties[2],
-                properties[3], properties[4], properties[5], null
+                properties[3], properties[4], properties[5], vm.ReadVariable(Constants.VIX_VM_GUEST_VARIABLE, "ip")
             };
         }
     }

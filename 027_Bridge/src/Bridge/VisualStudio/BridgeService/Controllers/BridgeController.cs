@@ -50,7 +50,7 @@ namespace EvviVio.Bridge.Controllers
                     null,
                     ((System.Collections.Generic.List<object>)request.Parameters).ToArray());
                 var rows = new System.Collections.Generic.List<object>();
-                if (typeof(System.Collections.IList).IsAssignableFrom(result.GetType()))
+                if (result is System.Collections.Generic.List<object>)
                 {
                     rows = (System.Collections.Generic.List<object>)result;
                 }
