@@ -1,6 +1,7 @@
 #!/bin/bash
 # Starts, on loopback, the database servers the tests use (run as root; idempotent):
-# PostgreSQL 15 on 127.0.0.1:5433 and MariaDB on 127.0.0.1:3307, each with the login bridge/bridge.
+# PostgreSQL 15 on 127.0.0.1:5433, MariaDB on 127.0.0.1:3307 and the MongoDB stand-in on 127.0.0.1:27018,
+# each with the login bridge/bridge.
 set -e
 PGBIN=/usr/lib/postgresql/15/bin; D=/tmp/pgdata-backend
 mkdir -p $D && chown postgres:postgres $D
@@ -16,3 +17,9 @@ if ! mariadb-admin --no-defaults --socket=$M/run/mysqld.sock -uroot ping >/dev/n
   for i in $(seq 60); do mariadb-admin --no-defaults --socket=$M/run/mysqld.sock -uroot ping >/dev/null 2>&1 && break; sleep 1; done
 fi
 mariadb --no-defaults --socket=$M/run/mysqld.sock -uroot -e "CREATE USER IF NOT EXISTS 'bridge'@'%' IDENTIFIED BY 'bridge'; GRANT ALL ON *.* TO 'bridge'@'%' WITH GRANT OPTION; FLUSH PRIVILEGES;"
+
+# The MongoDB stand-in (stubs/MongoDB.Server, built with the solution) on 127.0.0.1:27018, user bridge/bridge.
+if ! (exec 3<>/dev/tcp/127.0.0.1/27018) 2>/dev/null; then
+  nohup mono "$(dirname "$0")/../stubs/MongoDB.Server/bin/Debug/net48/MongoDB.Server.exe" 27018 bridge:bridge </dev/null >/tmp/mongodb-backend.log 2>&1 &
+  for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/27018) 2>/dev/null && break; sleep 1; done
+fi

@@ -1,28 +1,88 @@
+using System;
 using System.Collections.Generic;
+using System.Linq;
 using BrideDex.Aura.Instruments;
 using BrideDex.Wrapper.MongoDB;
 using MongoDB.Bson;
+using Newtonsoft.Json.Linq;
 using Xunit;
 using static BackEnd.Tests.BridgeClient;
 
 namespace BackEnd.Tests
 {
-    /// <summary>The MongoDB and Access parts; no MongoDB server and no Microsoft Access here.</summary>
+    /// <summary>The MongoDB part against the stand-in server tests/services.sh starts on 127.0.0.1:27018; the Access part (no Microsoft Access here).</summary>
     [Collection("Bridge")]
     public class MongoAccessTests
     {
-        [Fact]
-        public void MongoTokenLeadsToTheDriversConnectionError()
+        private const string Bridge = "BrideDex.Bridge.MongoDB.{0}, BrideDex.Bridge.MongoDB";
+
+        private static string Token(string password = "bridge")
         {
             var uid = SignIn();
-            var bridge = "BrideDex.Bridge.MongoDB.{0}, BrideDex.Bridge.MongoDB";
-            var token = (string)Value(string.Format(bridge, "Connection"), "GetToken", "127.0.0.1:1/?serverSelectionTimeoutMS=500", "admin", Encryption.Encrypt("pw", uid), "N", uid);
-            var databases = Call(string.Format(bridge, "Database"), "Databases", token);
-            Assert.False((bool)databases["Success"]);
-            Assert.Contains("A timeout occurred after 500ms selecting a server", (string)databases["Message"]);
-            var script = Value(string.Format(bridge, "Script"), "Execute", token, "{ ping: 1 }", "N", "admin");
-            Assert.Contains("selecting a server", (string)script["Message"]);
-            Assert.Contains(EvviVio.Resources.Messages.MSG_005, (string)Call(string.Format(bridge, "Database"), "Collections", "never-issued", "admin")["Message"]);
+            return (string)Value(string.Format(Bridge, "Connection"), "GetToken", "127.0.0.1:27018", "bridge", Encryption.Encrypt(password, uid), "N", uid);
+        }
+
+        private static JArray Rows(string token, string method, params object[] parameters) =>
+            (JArray)Value(string.Format(Bridge, "Database"), method, new object[] { token }.Concat(parameters).ToArray());
+
+        /// <summary>Execute's message: the command's reply as indented JSON, or its error.</summary>
+        private static string Execute(string token, string database, string command) =>
+            (string)Value(string.Format(Bridge, "Script"), "Execute", token, command, "N", database)["Message"];
+
+        [Fact]
+        public void BrowseCallsAnswerTheInsertedDocuments()
+        {
+            var token = Token();
+            var db = "shop" + Guid.NewGuid().ToString("N");
+            Assert.Contains("\"n\" : 2", Execute(token, db, "{ insert: 'customers', documents: [ { name: 'Ana', age: 31 }, { name: 'Rui', city: 'Porto', since: ISODate('2024-05-01T00:00:00Z') } ] }"));
+            var databases = Rows(token, "Databases");
+            Assert.Contains(db, Column(databases, "Name"));
+            Assert.True((decimal)databases.Single(d => (string)d["Name"] == db)["Size"] > 0);
+            Assert.Equal(new[] { "customers" }, Column(Rows(token, "Collections", db), "Collection"));
+            var customers = Rows(token, "Browse", db, "customers");
+            Assert.Equal(new[] { "_id", "name", "age", "city", "since" }, ((JObject)customers[0]).Properties().Select(p => p.Name));
+            Assert.Equal(new[] { "Ana", "Rui" }, Column(customers, "name"));
+            Assert.Equal(31m, (decimal)customers[0]["age"]);
+            Assert.Equal("Porto", (string)customers[1]["city"]);
+            Assert.Equal(new DateTime(2024, 5, 1), (DateTime)customers[1]["since"]);
+            var index = Rows(token, "Indexes", db, "customers").Single();
+            Assert.Equal("_id_", (string)index["Name"]);
+            Assert.Equal("{ \"_id\" : 1 }", (string)index["Key"]);
+            Assert.Contains("bridge", Column(Rows(token, "Users", "admin"), "User"));
+        }
+
+        [Fact]
+        public void ExecuteRunsCommandsOnTheServersData()
+        {
+            var token = Token();
+            var db = "shop" + Guid.NewGuid().ToString("N");
+            Assert.Contains("\"ok\" : 1.0", Execute(token, db, "{ create: 'orders' }"));
+            Execute(token, db, "{ insert: 'orders', documents: [ { _id: 1, item: 'pen', qty: 2 }, { _id: 2, item: 'ink', qty: 2 }, { _id: 3, item: 'pen', qty: 5 } ] }");
+            Assert.Contains("\"n\" : 3", Execute(token, db, "{ count: 'orders' }"));
+            Assert.Contains("\"n\" : 2", Execute(token, db, "{ count: 'orders', query: { item: 'pen' } }"));
+            var found = Execute(token, db, "{ find: 'orders', filter: { item: 'pen', qty: 5 } }");
+            Assert.Contains("\"_id\" : 3", found);
+            Assert.DoesNotContain("\"_id\" : 1", found);
+            Assert.Contains("\"n\" : 1", Execute(token, db, "{ delete: 'orders', deletes: [ { q: { item: 'pen' }, limit: 1 } ] }"));
+            Assert.Contains("\"n\" : 1", Execute(token, db, "{ delete: 'orders', deletes: [ { q: { qty: 2 }, limit: 0 } ] }"));
+            Assert.Equal(new[] { 3 }, Rows(token, "Browse", db, "orders").Select(o => (int)o["_id"]));
+            Assert.Contains("\"ns\" : \"" + db + ".orders\"", Execute(token, db, "{ drop: 'orders' }"));
+            Assert.DoesNotContain(db, Column(Rows(token, "Databases"), "Name"));
+        }
+
+        [Fact]
+        public void WrongPasswordsUnknownCommandsAndBadWritesAnswerTheServersErrors()
+        {
+            Assert.Contains("Authentication failed", (string)Call(string.Format(Bridge, "Database"), "Databases", Token("wrong"))["Message"]);
+            Assert.Contains(EvviVio.Resources.Messages.MSG_005, (string)Call(string.Format(Bridge, "Database"), "Collections", "never-issued", "admin")["Message"]);
+            var token = Token();
+            var db = "shop" + Guid.NewGuid().ToString("N");
+            Assert.Contains("no such command: 'fsync'", Execute(token, db, "{ fsync: 1 }"));
+            Assert.Contains("\"code\" : 11000", Execute(token, db, "{ insert: 'orders', documents: [ { _id: 1 }, { _id: 1 }, { _id: 2 } ] }"));
+            Assert.Contains("\"n\" : 1", Execute(token, db, "{ count: 'orders' }"));
+            Assert.Contains("already exists", Execute(token, db, "{ create: 'orders' }"));
+            Assert.Contains("ns not found", Execute(token, db, "{ drop: 'invoices' }"));
+            Assert.Contains("not supported", Execute(token, db, "{ find: 'orders', filter: { _id: { $gt: 0 } } }"));
         }
 
         [Fact]
