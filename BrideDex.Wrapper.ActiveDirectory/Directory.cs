@@ -177,7 +177,7 @@ namespace BrideDex.Wrapper.ActiveDirectory
 
         private static IEnumerable<DirectoryEntry> Find(string domain, string container, string filter)
         {
-            var root = Utils.ConvertDomainNameToDN(domain);
+            var root = Utils.ConvertDomainNameToDN(ADManager.FriendlyDomainToLdapDomain(domain));
             var path = "LDAP://" + (container == null ? root : container + "," + root);
             using (var searcher = new DirectorySearcher(new DirectoryEntry(path), filter))
             {

@@ -105,5 +105,14 @@ namespace BackEnd.Tests
             Assert.Equal("pässword", Encryption.Decrpyt(secret, "uid-1"));
             Assert.ThrowsAny<Exception>(() => Encryption.Decrpyt(secret, "uid-2"));
         }
+
+        [Fact]
+        public void AssignHeaderShowsHeadersAndKeepsTheNamesTheCallersRead()
+        {
+            var columns = new System.Data.DataTable { Columns = { "COLUMN_NAME", "DATA_TYPE" } }.AssignHeader("Name", "Type", "Length");
+            columns.Rows.Add("ID", "NUMBER");
+            Assert.Equal("ID", columns.Rows[0]["COLUMN_NAME"]);
+            Assert.Equal(new[] { "Name", "Type" }, columns.Columns.Cast<System.Data.DataColumn>().Select(c => c.Caption));
+        }
     }
 }

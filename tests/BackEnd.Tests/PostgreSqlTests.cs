@@ -61,8 +61,8 @@ INSERT INTO shop.orders (id, customer_id, qty) VALUES (10, 1, 3);", db).ExecuteN
             var uid = SignIn();
             var connection = string.Format(Bridge, "Connection");
             var token = (string)Value(connection, "GetToken", "127.0.0.1", 5433, "bridge", Encryption.Encrypt("bridge", uid), uid);
-            Assert.Contains(Db, Column(Rows("Database", "Databases", token), "Database"));
-            Assert.Contains("shop", Column(Rows("Database", "Schemas", Token(), Db), "Schema"));
+            Assert.Contains(Db, Column(Rows("Database", "Databases", token), "datname"));
+            Assert.Contains("shop", Column(Rows("Database", "Schemas", Token(), Db), "schema_name"));
 
             Assert.Contains("password authentication failed", (string)Call(connection, "GetToken", "127.0.0.1", 5433, "bridge", Encryption.Encrypt("wrong", uid), uid)["Message"]);
             Assert.Contains(Messages.MSG_005, (string)Call(connection, "GetToken", "127.0.0.1", 5433, "bridge", "x", "never-issued")["Message"]);
@@ -70,39 +70,39 @@ INSERT INTO shop.orders (id, customer_id, qty) VALUES (10, 1, 3);", db).ExecuteN
         }
 
         [Fact]
-        public void BrowseAnswersTheObjectsUnderTheBridgesHeaders()
+        public void BrowseAnswersTheObjectsTheServerHolds()
         {
             Assert.NotNull(Made);
             var token = Token();
-            Assert.Contains("orders_touch", Column(Rows("Database", "Triggers", token, Db, "shop"), "Name"));
-            Assert.Contains("orders_qty_idx", Column(Rows("Database", "Indexes", token, Db, "shop"), "Name"));
-            Assert.Equal(new[] { "qty" }, Column(Rows("Database", "IndexColumns", token, Db, "orders_qty_idx", "orders"), "Column"));
+            Assert.Contains("orders_touch", Column(Rows("Database", "Triggers", token, Db, "shop"), "trigger_name"));
+            Assert.Contains("orders_qty_idx", Column(Rows("Database", "Indexes", token, Db, "shop"), "indexname"));
+            Assert.Equal(new[] { "qty" }, Column(Rows("Database", "IndexColumns", token, Db, "orders_qty_idx", "orders"), "column_name"));
             var sequence = Rows("Database", "Sequences", token, Db, "shop").Single();
-            Assert.Equal("order_seq", (string)sequence["Name"]);
-            Assert.Equal("5", (string)sequence["Increment"]);
-            Assert.Equal("positive", (string)Rows("Database", "Domains", token, Db, "shop").Single()["Name"]);
-            Assert.Equal("positive_check", (string)Rows("Database", "DomainConstraints", token, Db, "positive", "shop").Single()["Name"]);
+            Assert.Equal("order_seq", (string)sequence["sequence_name"]);
+            Assert.Equal("5", (string)sequence["increment"]);
+            Assert.Equal("positive", (string)Rows("Database", "Domains", token, Db, "shop").Single()["domain_name"]);
+            Assert.Equal("positive_check", (string)Rows("Database", "DomainConstraints", token, Db, "positive", "shop").Single()["constraint_name"]);
 
-            Assert.Equal(new[] { "customer", "orders" }, Column(Rows("Table", "Tables", token, Db, "shop"), "Name").OrderBy(n => n));
+            Assert.Equal(new[] { "customer", "orders" }, Column(Rows("Table", "Tables", token, Db, "shop"), "table_name").OrderBy(n => n));
             var columns = Rows("Table", "Columns", token, Db, "customer", "shop");
-            Assert.Equal(new[] { "id", "name" }, Column(columns, "Name").OrderBy(n => n));
-            Assert.Equal("40", (string)columns.Single(c => (string)c["Name"] == "name")["MaxLenght"]);
-            Assert.Equal(new[] { "orders_pk", "orders_qty_idx" }, Column(Rows("Table", "Indexes", token, Db, "orders", "shop"), "Name").OrderBy(n => n));
-            Assert.Equal(new[] { "id" }, Column(Rows("Table", "IndexColumns", token, Db, "orders_pk", "orders"), "Column"));
-            Assert.Contains("FOREIGN KEY", Column(Rows("Table", "Constraints", token, Db, "orders", "shop"), "Type"));
+            Assert.Equal(new[] { "id", "name" }, Column(columns, "column_name").OrderBy(n => n));
+            Assert.Equal("40", (string)columns.Single(c => (string)c["column_name"] == "name")["character_maximum_length"]);
+            Assert.Equal(new[] { "orders_pk", "orders_qty_idx" }, Column(Rows("Table", "Indexes", token, Db, "orders", "shop"), "indexname").OrderBy(n => n));
+            Assert.Equal(new[] { "id" }, Column(Rows("Table", "IndexColumns", token, Db, "orders_pk", "orders"), "column_name"));
+            Assert.Contains("FOREIGN KEY", Column(Rows("Table", "Constraints", token, Db, "orders", "shop"), "constraint_type"));
             var foreignKey = Rows("Table", "ConstraintColumns", token, Db, "orders_customer_fk", "orders").Single();
-            Assert.Equal("customer_id", (string)foreignKey["Name"]);
-            Assert.Equal("customer", (string)foreignKey["ReferencedTable"]);
-            Assert.Equal("INSERT", (string)Rows("Table", "Triggers", token, Db, "orders", "shop").Single()["EventManipulation"]);
-            Assert.Equal("customer_keep", (string)Rows("Table", "Rules", token, Db, "customer", "shop").Single()["Name"]);
+            Assert.Equal("customer_id", (string)foreignKey["column_name"]);
+            Assert.Equal("customer", (string)foreignKey["referenced_table"]);
+            Assert.Equal("INSERT", (string)Rows("Table", "Triggers", token, Db, "orders", "shop").Single()["event_manipulation"]);
+            Assert.Equal("customer_keep", (string)Rows("Table", "Rules", token, Db, "customer", "shop").Single()["rulename"]);
 
-            Assert.Equal("customer_orders", (string)Rows("View", "Views", token, Db, "shop").Single()["Name"]);
-            Assert.Equal(new[] { "name", "qty" }, Column(Rows("View", "Columns", token, Db, "customer_orders", "shop"), "Name").OrderBy(n => n));
-            var specific = (string)Rows("Function", "Functions", token, Db, "shop").Single(f => (string)f["RoutineName"] == "add_qty")["Name"];
+            Assert.Equal("customer_orders", (string)Rows("View", "Views", token, Db, "shop").Single()["table_name"]);
+            Assert.Equal(new[] { "name", "qty" }, Column(Rows("View", "Columns", token, Db, "customer_orders", "shop"), "column_name").OrderBy(n => n));
+            var specific = (string)Rows("Function", "Functions", token, Db, "shop").Single(f => (string)f["routine_name"] == "add_qty")["specific_name"];
             var arguments = Rows("Function", "Arguments", token, Db, specific, "shop");
-            Assert.Equal(new[] { "a", "b" }, Column(arguments, "Name"));
-            Assert.Equal("integer", (string)arguments[0]["Type"]);
-            Assert.Contains("bridge", Column(Rows("User", "GetAllUsers", token), "Name"));
+            Assert.Equal(new[] { "a", "b" }, Column(arguments, "parameter_name"));
+            Assert.Equal("integer", (string)arguments[0]["data_type"]);
+            Assert.Contains("bridge", Column(Rows("User", "GetAllUsers", token), "usename"));
         }
 
         [Fact]

@@ -78,6 +78,7 @@ namespace BackEnd.Tests
             Assert.Equal((int)Objectclassvalues.Assymetrickey, role.GetObjectClassValues("AsymmetricKey"));
             Assert.Equal(0, role.GetObjectClassValues("Unknown"));
             Assert.Equal("shop", role.DatabaseName);
+            Assert.Equal("master", new Role(new SqlConnection($"Data Source={Absent};User ID=sa;Password=pw"), null).DatabaseName);
             Assert.Equal(DatabaseObjects.Tables, (DatabaseObjects)System.Enum.Parse(typeof(DatabaseObjects), "table", true));
             Assert.Equal(DatabaseObjects.DatabaseRole, (DatabaseObjects)System.Enum.Parse(typeof(DatabaseObjects), "DataBaseRoles", true));
         }

@@ -9,13 +9,13 @@ namespace BrideDex.Aura.Instruments
     public static class DataTableExtension
     {
         /// <summary>
-        /// Names the table's columns, in their order, with the headers a client shows.
+        /// Gives the table's columns, in their order, the headers a client shows (as captions; the names stay).
         /// </summary>
         public static DataTable AssignHeader(this DataTable table, params string[] fieldNames)
         {
             for (var i = 0; i < fieldNames.Length && i < table.Columns.Count; i++)
             {
-                table.Columns[i].ColumnName = fieldNames[i];
+                table.Columns[i].Caption = fieldNames[i];
             }
             return table;
         }

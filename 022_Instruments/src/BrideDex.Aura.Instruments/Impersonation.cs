@@ -51,7 +51,8 @@ namespace BrideDex.Aura.Instruments
             var options = new ConnectionOptions
             {
                 Impersonation = ImpersonationLevel.Impersonate,
-                Authentication = AuthenticationLevel.PacketPrivacy
+                Authentication = AuthenticationLevel.PacketPrivacy,
+                EnablePrivileges = true
             };
             // WMI refuses credentials for a connection to the local machine.
             var local = string.IsNullOrEmpty(machine) || machine == "." ||

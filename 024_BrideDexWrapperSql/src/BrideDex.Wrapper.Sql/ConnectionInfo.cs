@@ -29,7 +29,7 @@ namespace BrideDex.Wrapper.Sql
         protected DatabaseInfo(SqlConnection connection, string database = null)
             : base(connection)
         {
-            DatabaseName = string.IsNullOrEmpty(database) ? connection.Database : database;
+            DatabaseName = !string.IsNullOrEmpty(database) ? database : string.IsNullOrEmpty(connection.Database) ? "master" : connection.Database;
         }
 
         public string DatabaseName { get; }

@@ -8,7 +8,8 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
     using System.Reflection;
 
     /// <summary>
-    /// The assemblies of the machine's global assembly cache (.NET Framework's under %WINDIR%, or Mono's gac).
+    /// The assemblies of the machine's global assembly cache (.NET Framework's under %WINDIR%: the 4.0 one and
+    /// the 2.0-3.5 one without its native images; or Mono's gac).
     /// </summary>
     public class GlobalAssemblyCache : IEnumerable<AssemblyName>
     {
@@ -17,9 +18,11 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
             var roots = new[]
             {
                 Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "Microsoft.NET", "assembly"),
+                Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Windows), "assembly"),
                 Path.Combine(Path.GetDirectoryName(typeof(object).Assembly.Location), "..", "gac")
             };
-            foreach (var file in roots.Where(Directory.Exists).SelectMany(root => Directory.EnumerateFiles(root, "*.dll", SearchOption.AllDirectories)))
+            foreach (var file in roots.Where(Directory.Exists).SelectMany(root => Directory.EnumerateFiles(root, "*.dll", SearchOption.AllDirectories))
+                         .Where(file => !file.Contains("NativeImages_")))
             {
                 AssemblyName name = null;
                 try

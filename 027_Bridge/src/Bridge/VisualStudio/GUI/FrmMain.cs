@@ -66,11 +66,30 @@ namespace BrideDex.Bridge.VisualStudio.GUI
             this.serviceProvider = serviceProvider;
         }
 
+        /// <summary>Selects, in Solution Explorer, the item of the project with that unique name (also inside solution folders).</summary>
         public void SelectProjectByName(string projectName)
         {
             var dte = (EnvDTE80.DTE2)serviceProvider.GetService(typeof(EnvDTE.DTE));
-            var solutionName = System.IO.Path.GetFileNameWithoutExtension(dte.Solution.FullName);
-            dte.ToolWindows.SolutionExplorer.GetItem(solutionName + "\\" + projectName).Select(EnvDTE.vsUISelectionType.vsUISelectionTypeSelect);
+            (Find(dte.ToolWindows.SolutionExplorer.UIHierarchyItems, projectName) ?? throw new ArgumentException($"{projectName} is not in Solution Explorer."))
+                .Select(EnvDTE.vsUISelectionType.vsUISelectionTypeSelect);
+        }
+
+        private static EnvDTE.UIHierarchyItem Find(EnvDTE.UIHierarchyItems items, string projectName)
+        {
+            foreach (EnvDTE.UIHierarchyItem item in items)
+            {
+                var project = item.Object as EnvDTE.Project ?? (item.Object as EnvDTE.ProjectItem)?.SubProject;
+                if (project?.UniqueName == projectName)
+                {
+                    return item;
+                }
+                var found = project == null || project.Kind == EnvDTE80.ProjectKinds.vsProjectKindSolutionFolder ? Find(item.UIHierarchyItems, projectName) : null;
+                if (found != null)
+                {
+                    return found;
+                }
+            }
+            return null;
         }
     }
 }
