@@ -83,6 +83,35 @@ namespace BackEnd.Tests
         }
 
         [Fact]
+        public void ARebuiltAssemblyIsReadAnewAndACopyElsewhereIsNotMistakenForIt()
+        {
+            var token = StudioToken();
+            var folder = Path.Combine(Path.GetTempPath(), "geo-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "copy"));
+            var file = Path.Combine(folder, "MSTestSample.dll");
+            var copy = Path.Combine(folder, "copy", "MSTestSample.dll");
+            var rebuilt = Path.Combine(Paths.CurrentDirectory, "Rebuilt", "MSTestSample.dll");
+            string[] Classes(string path)
+            {
+                Value(Service, "OpenReflectionAssembly", token, path);
+                var sample = ((JArray)Value(Service, "GetReflectionChilds", token, path, "")).Single(n => (string)n["Name"] == "MSTestSample");
+                return Column((JArray)Value(Service, "GetReflectionChilds", token, path, (string)sample["Id"]), "Name");
+            }
+            string Outcome(string path, string type, string method) => (string)Value(Service, "RunUnitTest", token, path, type, method)["UnitTest"][0]["Outcome"];
+
+            File.Copy(Path.Combine(Paths.CurrentDirectory, "MSTestSample.dll"), file);
+            Assert.DoesNotContain("AddedByTheRebuild", Classes(file));
+            Assert.Equal("Passed", Outcome(file, "MSTestSample.Arithmetic", "Adds"));
+            File.Copy(rebuilt, copy);
+            Assert.Contains("AddedByTheRebuild", Classes(copy));
+            Assert.Equal("Passed", Outcome(copy, "MSTestSample.AddedByTheRebuild", "IsNew"));
+            File.Delete(file);
+            File.Copy(rebuilt, file);
+            Assert.Contains("AddedByTheRebuild", Classes(file));
+            Assert.Equal("Passed", Outcome(file, "MSTestSample.AddedByTheRebuild", "IsNew"));
+        }
+
+        [Fact]
         public void UnitTestsRunWithTheirInitializeAndExpectedExceptions()
         {
             var token = StudioToken();
@@ -95,6 +124,17 @@ namespace BackEnd.Tests
             var failed = Value(Service, "RunUnitTest", token, file, "MSTestSample.Arithmetic", "FailsOnPurpose")["UnitTest"][0];
             Assert.Equal("Failed", (string)failed["Outcome"]);
             Assert.Contains("forty-two is not forty-one", (string)failed["Message"]);
+
+            var later = Value(Service, "RunUnitTest", token, file, "MSTestSample.AsyncTests", "LaterFails")["UnitTest"].Single();
+            Assert.Equal("Failed", (string)later["Outcome"]);
+            Assert.Contains("Expected:<1>. Actual:<2>", (string)later["Message"]);
+            Assert.Equal("Passed", (string)Value(Service, "RunUnitTest", token, file, "MSTestSample.AsyncTests", "LaterPasses")["UnitTest"][0]["Outcome"]);
+            var rows = (JArray)Value(Service, "RunUnitTest", token, file, "MSTestSample.Squares", "SquareOf")["UnitTest"];
+            Assert.Equal(new[] { "MSTestSample.Squares.SquareOf (2, 4)", "MSTestSample.Squares.SquareOf (3, 9)", "MSTestSample.Squares.SquareOf (4, 15)" }, Column(rows, "Test"));
+            Assert.Equal(new[] { "Passed", "Passed", "Failed" }, Column(rows, "Outcome"));
+            var uninvoked = Value(Service, "RunUnitTest", token, file, "MSTestSample.Squares", "NeedsASide")["UnitTest"].Single();
+            Assert.Equal("Failed", (string)uninvoked["Outcome"]);
+            Assert.Contains("parameter", (string)uninvoked["Message"]);
         }
     }
 }

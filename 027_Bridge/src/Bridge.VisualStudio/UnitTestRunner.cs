@@ -1,67 +1,132 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
+using BrideDex.Bridge.VisualStudio.Reflector;
 using Microsoft.VisualStudio.TestTools.UnitTesting;
 
 namespace BrideDex.Bridge.VisualStudio
 {
     /// <summary>
-    /// Runs one MSTest test method of an assembly: its class's TestInitialize, the method and TestCleanup.
+    /// Runs one MSTest test method of an assembly as MSTest does: its class's TestInitialize, the method (awaited when it
+    /// returns a Task, once per DataRow) and TestCleanup. Each run has an application domain of its own, unloaded after
+    /// it, so the assembly is the file as it is now.
     /// </summary>
     public static class UnitTestRunner
     {
         public static DataSet Run(string file, string type, string method)
         {
-            var result = new DataTable("UnitTest") { Columns = { "Test", "Outcome", { "Duration", typeof(double) }, "Message" } };
-            var testClass = Assembly.LoadFrom(file).GetType(type, true);
-            var testMethod = testClass.GetMethod(method) ?? throw new Exception($"{type}.{method} not found.");
-            var expected = testMethod.GetCustomAttribute<ExpectedExceptionAttribute>();
-            var watch = Stopwatch.StartNew();
-            string outcome = "Passed", message = string.Empty;
-            var instance = Activator.CreateInstance(testClass);
+            var domain = AssemblyReflectionManager.CreateDomain("UnitTest " + file);
             try
             {
-                Invoke<TestInitializeAttribute>(testClass, instance);
+                return ((TestRun)domain.CreateInstanceFromAndUnwrap(typeof(TestRun).Assembly.Location, typeof(TestRun).FullName)).Run(file, type, method);
+            }
+            finally
+            {
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>The run, inside the test's domain: one result row per DataRow, or one.</summary>
+        public class TestRun : MarshalByRefObject
+        {
+            public DataSet Run(string file, string type, string method)
+            {
+                var result = new DataTable("UnitTest") { Columns = { "Test", "Outcome", { "Duration", typeof(double) }, "Message" } };
+                var testClass = Assembly.LoadFrom(file).GetType(type, true);
+                var testMethod = testClass.GetMethod(method) ?? throw new Exception($"{type}.{method} not found.");
+                var rows = testMethod.GetCustomAttributes<DataRowAttribute>().ToList();
+                if (rows.Count == 0)
+                {
+                    result.Rows.Add(Run(testClass, testMethod, null, $"{type}.{method}"));
+                }
+                foreach (var row in rows)
+                {
+                    result.Rows.Add(Run(testClass, testMethod, row.Data, $"{type}.{method} ({row.DisplayName ?? string.Join(", ", row.Data)})"));
+                }
+                var dataSet = new DataSet("UnitTests");
+                dataSet.Tables.Add(result);
+                return dataSet;
+            }
+
+            /// <summary>Test, outcome, duration and message; a method that can't be invoked fails with the reason.</summary>
+            private static object[] Run(Type testClass, MethodInfo testMethod, object[] arguments, string name)
+            {
+                var expected = testMethod.GetCustomAttribute<ExpectedExceptionAttribute>();
+                var watch = Stopwatch.StartNew();
+                string outcome = "Passed", message = string.Empty;
                 try
                 {
-                    testMethod.Invoke(instance, null);
-                    if (expected != null)
+                    var instance = Activator.CreateInstance(testClass);
+                    Invoke<TestInitializeAttribute>(testClass, instance);
+                    try
                     {
-                        outcome = "Failed";
-                        message = $"Expected {expected.ExceptionType.Name} was not thrown.";
+                        Exception thrown = null;
+                        try
+                        {
+                            Await(testMethod, instance, arguments);
+                        }
+                        catch (TestException error)
+                        {
+                            thrown = error.InnerException;
+                        }
+                        if (expected == null ? thrown != null : !expected.ExceptionType.IsInstanceOfType(thrown))
+                        {
+                            outcome = "Failed";
+                            message = thrown?.Message ?? $"Expected {expected.ExceptionType.Name} was not thrown.";
+                        }
                     }
+                    finally
+                    {
+                        Invoke<TestCleanupAttribute>(testClass, instance);
+                    }
+                }
+                catch (Exception error)
+                {
+                    outcome = "Failed";
+                    message = (error.InnerException ?? error).Message;
+                }
+                return new object[] { name, outcome, watch.Elapsed.TotalMilliseconds, message };
+            }
+
+            private static void Invoke<TAttribute>(Type testClass, object instance) where TAttribute : Attribute
+            {
+                foreach (var step in testClass.GetMethods().Where(m => m.IsDefined(typeof(TAttribute), true)))
+                {
+                    Await(step, instance, null);
+                }
+            }
+
+            /// <summary>Invokes the method and waits for the Task it returns; what the method throws comes as a TestException.</summary>
+            private static void Await(MethodInfo method, object instance, object[] arguments)
+            {
+                Task task;
+                try
+                {
+                    task = method.Invoke(instance, arguments) as Task;
                 }
                 catch (TargetInvocationException error)
                 {
-                    if (expected == null || !expected.ExceptionType.IsInstanceOfType(error.InnerException))
-                    {
-                        outcome = "Failed";
-                        message = error.InnerException?.Message;
-                    }
+                    throw new TestException(error.InnerException);
                 }
-                finally
+                try
                 {
-                    Invoke<TestCleanupAttribute>(testClass, instance);
+                    task?.GetAwaiter().GetResult();
+                }
+                catch (Exception error)
+                {
+                    throw new TestException(error);
                 }
             }
-            catch (TargetInvocationException error)
-            {
-                outcome = "Failed";
-                message = error.InnerException?.Message;
-            }
-            result.Rows.Add($"{type}.{method}", outcome, watch.Elapsed.TotalMilliseconds, message);
-            var dataSet = new DataSet("UnitTests");
-            dataSet.Tables.Add(result);
-            return dataSet;
         }
 
-        private static void Invoke<TAttribute>(Type testClass, object instance) where TAttribute : Attribute
+        private class TestException : Exception
         {
-            foreach (var step in testClass.GetMethods().Where(m => m.IsDefined(typeof(TAttribute), true)))
+            internal TestException(Exception thrown) : base(thrown.Message, thrown)
             {
-                step.Invoke(instance, null);
             }
         }
     }

@@ -1,23 +1,31 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
 using System.Reflection;
 
 namespace BrideDex.Bridge.VisualStudio.Reflector
 {
     /// <summary>
-    /// Keeps the loaded assemblies by path, each with the proxy that reflects on it.
+    /// Loads assemblies into the application domains named by their callers, each assembly with the proxy that
+    /// reflects on it there. Unloading a domain unloads its assemblies: a file loaded again is read as it is now.
     /// </summary>
     public class AssemblyReflectionManager
     {
-        private readonly Dictionary<string, AssemblyReflectionProxy> proxies = new Dictionary<string, AssemblyReflectionProxy>();
+        private readonly Dictionary<string, AppDomain> domains = new Dictionary<string, AppDomain>();
+        private readonly Dictionary<string, KeyValuePair<string, AssemblyReflectionProxy>> proxies = new Dictionary<string, KeyValuePair<string, AssemblyReflectionProxy>>();
 
-        /// <summary>Loads the assembly's tree (types and members the filters accept, all when null) under its path.</summary>
+        /// <summary>Loads the assembly's tree (types and members the filters accept, all when null) into the named domain.</summary>
         public void LoadAssembly(string assemblyPath, string domainName, object context = null,
             Func<Type, object, bool> typeFilter = null, Func<MemberInfo, object, bool> memberFilter = null)
         {
-            var proxy = new AssemblyReflectionProxy();
+            if (!domains.TryGetValue(domainName, out var domain))
+            {
+                domains[domainName] = domain = CreateDomain(domainName);
+            }
+            var proxy = (AssemblyReflectionProxy)domain.CreateInstanceFromAndUnwrap(typeof(AssemblyReflectionProxy).Assembly.Location, typeof(AssemblyReflectionProxy).FullName);
             proxy.LoadAssembly(assemblyPath, context, typeFilter, memberFilter);
-            proxies[assemblyPath] = proxy;
+            proxies[assemblyPath] = new KeyValuePair<string, AssemblyReflectionProxy>(domainName, proxy);
         }
 
         public TResult Reflect<TResult>(string assemblyPath, object context, Func<AssemblyDefinition, object, TResult> func)
@@ -26,10 +34,25 @@ namespace BrideDex.Bridge.VisualStudio.Reflector
             {
                 throw new Exception($"{assemblyPath} is not loaded.");
             }
-            return proxy.Reflect(context, func);
+            return proxy.Value.Reflect(context, func);
         }
 
-        public void UnloadDomain(string assemblyPath) => proxies.Remove(assemblyPath);
+        public void UnloadDomain(string domainName)
+        {
+            if (domains.TryGetValue(domainName, out var domain))
+            {
+                foreach (var path in proxies.Where(p => p.Value.Key == domainName).Select(p => p.Key).ToList())
+                {
+                    proxies.Remove(path);
+                }
+                domains.Remove(domainName);
+                AppDomain.Unload(domain);
+            }
+        }
+
+        /// <summary>A domain based in this assembly's folder, where the proxy's assembly and its references are.</summary>
+        internal static AppDomain CreateDomain(string name) =>
+            AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(AssemblyReflectionProxy).Assembly.Location) });
     }
 
     /// <summary>
