@@ -284,20 +284,22 @@ namespace Microsoft.TeamFoundation.Client
         /// <summary>The collection's services, for the signed-in user.</summary>
         public T GetService<T>()
         {
-            var user = server.SignIn();
-            var collection = Open();
-            object service = typeof(T) == typeof(VersionControlServer) ? new VersionControlServer(collection, user)
-                : typeof(T) == typeof(IBuildServer) ? new BuildServer(collection, user)
-                : typeof(T) == typeof(WorkItemStore) ? new WorkItemStore(collection, user)
-                : typeof(T) == typeof(IGroupSecurityService) ? new GroupSecurityService(collection)
-                : (object)new CommonStructureService(collection);
+            var user = Open();
+            object service = typeof(T) == typeof(VersionControlServer) ? new VersionControlServer(data, user)
+                : typeof(T) == typeof(IBuildServer) ? new BuildServer(data, user)
+                : typeof(T) == typeof(WorkItemStore) ? new WorkItemStore(data, user)
+                : typeof(T) == typeof(IGroupSecurityService) ? new GroupSecurityService(data)
+                : (object)new CommonStructureService(data);
             return (T)service;
         }
 
-        private CollectionData Open()
+        /// <summary>Signs in to the collection: the signed-in user.</summary>
+        private Identity Open()
         {
-            server.SignIn();
-            return data ?? throw new TeamFoundationServerException($"The team project collection {Name} does not exist on {server.Uri}, or you are not authorized to access it.");
+            var user = server.SignIn();
+            return data == null
+                ? throw new TeamFoundationServerException($"The team project collection {Name} does not exist on {server.Uri}, or you are not authorized to access it.")
+                : user;
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Data;
 using System.Diagnostics;
 using System.Linq;
@@ -64,15 +63,7 @@ namespace BrideDex.Bridge.VisualStudio
                     Invoke<TestInitializeAttribute>(testClass, instance);
                     try
                     {
-                        Exception thrown = null;
-                        try
-                        {
-                            Await(testMethod, instance, arguments);
-                        }
-                        catch (TestException error)
-                        {
-                            thrown = error.InnerException;
-                        }
+                        var thrown = Await(testMethod, instance, arguments);
                         if (expected == null ? thrown != null : !expected.ExceptionType.IsInstanceOfType(thrown))
                         {
                             outcome = "Failed";
@@ -96,12 +87,19 @@ namespace BrideDex.Bridge.VisualStudio
             {
                 foreach (var step in testClass.GetMethods().Where(m => m.IsDefined(typeof(TAttribute), true)))
                 {
-                    Await(step, instance, null);
+                    var thrown = Await(step, instance, null);
+                    if (thrown != null)
+                    {
+                        throw new TargetInvocationException(thrown);
+                    }
                 }
             }
 
-            /// <summary>Invokes the method and waits for the Task it returns; what the method throws comes as a TestException.</summary>
-            private static void Await(MethodInfo method, object instance, object[] arguments)
+            /// <summary>
+            /// Invokes the method and waits for the Task it returns: what the method threw, or null. A method that
+            /// can't be invoked throws.
+            /// </summary>
+            private static Exception Await(MethodInfo method, object instance, object[] arguments)
             {
                 Task task;
                 try
@@ -110,23 +108,17 @@ namespace BrideDex.Bridge.VisualStudio
                 }
                 catch (TargetInvocationException error)
                 {
-                    throw new TestException(error.InnerException);
+                    return error.InnerException;
                 }
                 try
                 {
                     task?.GetAwaiter().GetResult();
+                    return null;
                 }
                 catch (Exception error)
                 {
-                    throw new TestException(error);
+                    return error;
                 }
-            }
-        }
-
-        private class TestException : Exception
-        {
-            internal TestException(Exception thrown) : base(thrown.Message, thrown)
-            {
             }
         }
     }
