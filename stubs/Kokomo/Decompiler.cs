@@ -22,7 +22,9 @@ namespace Kokomo.PeInspector
     {
         public string Decompile(MemberInfo member)
         {
-            var file = member.Module.Assembly.Location;
+            // The assembly's own file, beside its references (Location is its shadow copy)
+            var assembly = member.Module.Assembly;
+            var file = string.IsNullOrEmpty(assembly.Location) ? null : new Uri(assembly.CodeBase).LocalPath;
             if (string.IsNullOrEmpty(file))
             {
                 throw new Exception($"{member.Name} has no assembly file to decompile.");

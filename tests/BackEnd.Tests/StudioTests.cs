@@ -105,10 +105,14 @@ namespace BackEnd.Tests
             File.Copy(rebuilt, copy);
             Assert.Contains("AddedByTheRebuild", Classes(copy));
             Assert.Equal("Passed", Outcome(copy, "MSTestSample.AddedByTheRebuild", "IsNew"));
-            File.Delete(file);
-            File.Copy(rebuilt, file);
+            // Rebuilds rewrite the file in place: the rebuilt, then the first build, then the rebuilt one run before reopening.
+            File.Copy(rebuilt, file, true);
             Assert.Contains("AddedByTheRebuild", Classes(file));
+            File.Copy(Path.Combine(Paths.CurrentDirectory, "MSTestSample.dll"), file, true);
+            Assert.DoesNotContain("AddedByTheRebuild", Classes(file));
+            File.Copy(rebuilt, file, true);
             Assert.Equal("Passed", Outcome(file, "MSTestSample.AddedByTheRebuild", "IsNew"));
+            Assert.Contains("AddedByTheRebuild", Classes(file));
         }
 
         [Fact]

@@ -50,9 +50,12 @@ namespace BrideDex.Bridge.VisualStudio.Reflector
             }
         }
 
-        /// <summary>A domain based in this assembly's folder, where the proxy's assembly and its references are.</summary>
+        /// <summary>
+        /// A domain based in this assembly's folder, where the proxy's assembly and its references are. It shadow-copies
+        /// the files it loads, so a client's rebuild never rewrites a file the runtime has mapped.
+        /// </summary>
         internal static AppDomain CreateDomain(string name) =>
-            AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(AssemblyReflectionProxy).Assembly.Location) });
+            AppDomain.CreateDomain(name, null, new AppDomainSetup { ApplicationBase = Path.GetDirectoryName(typeof(AssemblyReflectionProxy).Assembly.Location), ShadowCopyFiles = "true" });
     }
 
     /// <summary>

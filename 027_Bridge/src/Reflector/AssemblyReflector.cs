@@ -13,9 +13,6 @@ namespace BrideDex.Bridge.VisualStudio.Reflector
     {
         internal static void OpenAssembly(string file)
         {
-            // Unload the domain of the assembly opened before from that file, so the file is read as it is now
-            (Get(file) as AssemblyReflectionManager)?.UnloadDomain(file);
-
             // Create a container to host the classes loaded from the client assembly
             var container = new AssemblyReflectionManager();
             container.LoadAssembly(file, file);
