@@ -7,6 +7,8 @@ namespace BrideDex.Bridge.Windows
 {
     public class Services
     {
+        private static readonly TimeSpan StatusTimeout = TimeSpan.FromSeconds(30);
+
         #region public methods
 
         public static System.Data.DataSet GetServices(string tokenid)
@@ -87,7 +89,7 @@ namespace BrideDex.Bridge.Windows
                         else if (sc.Status != ServiceControllerStatus.Running)
                         {
                             sc.Start();
-                            sc.WaitForStatus(ServiceControllerStatus.Running);
+                            sc.WaitForStatus(ServiceControllerStatus.Running, StatusTimeout);
                         }
 
                         break;
@@ -95,24 +97,24 @@ namespace BrideDex.Bridge.Windows
                         if ((sc.Status == ServiceControllerStatus.Running) || (sc.Status == ServiceControllerStatus.Paused))
                         {
                             sc.Stop();
-                            sc.WaitForStatus(ServiceControllerStatus.Stopped);
+                            sc.WaitForStatus(ServiceControllerStatus.Stopped, StatusTimeout);
                         }
                         break;
                     case Action.Pause:
                         if (sc.Status == ServiceControllerStatus.Running)
                         {
                             sc.Pause();
-                            sc.WaitForStatus(ServiceControllerStatus.Paused);
+                            sc.WaitForStatus(ServiceControllerStatus.Paused, StatusTimeout);
                         }
                         break;
                     case Action.Restart:
                         if ((sc.Status == ServiceControllerStatus.Running) || (sc.Status == ServiceControllerStatus.Paused))
                         {
                             sc.Stop();
-                            sc.WaitForStatus(ServiceControllerStatus.Stopped);
+                            sc.WaitForStatus(ServiceControllerStatus.Stopped, StatusTimeout);
                         }
                         sc.Start();
-                        sc.WaitForStatus(ServiceControllerStatus.Running);
+                        sc.WaitForStatus(ServiceControllerStatus.Running, StatusTimeout);
                         break;
                 }
             }
