@@ -16,7 +16,15 @@ namespace BrideDex.Bridge.Windows
         {
             get
             {
-                return Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(this.password));
+                IntPtr bstr = Marshal.SecureStringToBSTR(this.password);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             set
             { 
