@@ -17,7 +17,7 @@ namespace BrideDex.Wrapper.PostgreSql
 
         private const string GetConstraints = "SELECT CONSTRAINT_NAME,CONSTRAINT_TYPE FROM INFORMATION_SCHEMA.TABLE_CONSTRAINTS WHERE (CONSTRAINT_TYPE='PRIMARY KEY' OR CONSTRAINT_TYPE='FOREIGN KEY') AND TABLE_NAME = :table AND TABLE_SCHEMA = :schema";
 
-        private const string GetIndexColumns = "select a.attname as COLUMN_NAME from pg_class t, pg_class i, pg_index ix, pg_attribute a where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid and a.attnum = any(ix.indkey) and t.relkind = 'r' and i.relname= :index and t.relname= :table";
+        private const string GetIndexColumns = "select a.attname as COLUMN_NAME from pg_class t, pg_class i, pg_index ix, pg_attribute a where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid and a.attnum = any(ix.indkey) and t.relkind = 'r' and i.relname= :index and t.relname= :table order by array_position(ix.indkey::int2[], a.attnum)";
 
         private const string GetTableColumns = "SELECT COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, NUMERIC_SCALE, IS_NULLABLE, COLUMN_DEFAULT, IS_IDENTITY  FROM INFORMATION_SCHEMA.COLUMNS WHERE TABLE_NAME= :table AND TABLE_SCHEMA = :schema";
 
