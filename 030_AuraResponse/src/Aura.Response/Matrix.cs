@@ -6,6 +6,7 @@ using System.Runtime.Serialization;
 
 namespace BrideDex.Aura.Response
 {
+    [DataContract]
     public class Matrix : Base
     {
         [DataMember]
@@ -17,8 +18,10 @@ namespace BrideDex.Aura.Response
         }
     }
 
+    [DataContract]
     public class MatrixDataSet : Base
     {
+        [DataMember]
         public System.Data.DataSet Result { get; set; }
     }
 

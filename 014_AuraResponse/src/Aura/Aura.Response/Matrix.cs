@@ -3,6 +3,7 @@ namespace BrideDex.Aura.Response
     using System.Collections.Generic;
     using System.Runtime.Serialization;
 
+    [DataContract]
     public class Matrix : Base
     {
         public Matrix()

@@ -3,6 +3,7 @@ namespace BrideDex.Aura.Response
     using System.Data;
     using System.Runtime.Serialization;
 
+    [DataContract]
     public class MatrixDataSet : Base
     {
         [DataMember]
