@@ -14,8 +14,8 @@ namespace BrideDex.Wrapper.MongoDB
             if (connectionParameters.Cluster == "S")
                 preAddress = "mongodb+srv://";
 
-            string user = Uri.EscapeUriString(connectionParameters.User);
-            string pwd = Uri.EscapeUriString(connectionParameters.Password);
+            string user = Uri.EscapeDataString(connectionParameters.User);
+            string pwd = Uri.EscapeDataString(connectionParameters.Password);
             string connectionString = $"{preAddress}{user}:{pwd}@{connectionParameters.ServerUrl}";
 
             this.MangoClient = new MongoClient(connectionString);
