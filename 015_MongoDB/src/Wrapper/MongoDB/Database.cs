@@ -104,7 +104,7 @@ namespace BrideDex.Wrapper.MongoDB
                         {
                             case "C":
                                 if (!element.Value.IsBsonNull)
-                                    row[element.Name] = element.Value.AsString;
+                                    row[element.Name] = element.Value.ToString();
                                 break;
                             case "N":
                                 if (!element.Value.IsBsonNull)
