@@ -15,7 +15,7 @@ namespace BrideDex.Wrapper.Access
         /// </summary>
         public string Password
         {
-            get => password == null ? null : Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(password));
+            get => ReadSecure(password);
             set
             {
                 var passwordChars = value.ToCharArray();
@@ -32,7 +32,7 @@ namespace BrideDex.Wrapper.Access
         /// </summary>
         public string DatabasePassword
         {
-            get => dbpassword == null ? null : Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(dbpassword));
+            get => ReadSecure(dbpassword);
             set
             {
                 var passwordChars = value.ToCharArray();
@@ -42,6 +42,20 @@ namespace BrideDex.Wrapper.Access
                     dbpassword.AppendChar(passwordChar);
                 }
                 dbpassword.MakeReadOnly();
+            }
+        }
+
+        private static string ReadSecure(SecureString value)
+        {
+            if (value == null) return null;
+            var ptr = Marshal.SecureStringToBSTR(value);
+            try
+            {
+                return Marshal.PtrToStringUni(ptr);
+            }
+            finally
+            {
+                Marshal.ZeroFreeBSTR(ptr);
             }
         }
 
