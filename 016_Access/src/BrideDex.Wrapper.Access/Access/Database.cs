@@ -281,7 +281,7 @@ namespace BrideDex.Wrapper.Access
                         {
                             builder.Append(" NOT NULL ");
                         }
-                        if (field.DefaultValue != null)
+                        if (field.DefaultValue != null && field.DefaultValue.ToString() != string.Empty)
                         {
                             builder.AppendFormat(" DEFAULT {0}", field.DefaultValue);
                         }
