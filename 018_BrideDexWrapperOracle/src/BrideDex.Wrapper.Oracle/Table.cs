@@ -21,7 +21,7 @@ namespace BrideDex.Wrapper.Oracle
 		}
 		public DataTable ConstraintColumns(string tname, string constraint)
 		{
-			string query = @"SELECT A.COLUMN_NAME, A.POSITION, A.TABLE_NAME, C.R_CONSTRAINT_NAME FROM ALL_CONS_COLUMNS A JOIN ALL_CONSTRAINTS C  ON A.CONSTRAINT_NAME = C.CONSTRAINT_NAME WHERE C.TABLE_NAME = :tablename AND C.CONSTRAINT_NAME= :constraintname";
+			string query = @"SELECT A.COLUMN_NAME, A.POSITION, A.TABLE_NAME, C.R_CONSTRAINT_NAME FROM ALL_CONS_COLUMNS A JOIN ALL_CONSTRAINTS C  ON A.CONSTRAINT_NAME = C.CONSTRAINT_NAME AND A.OWNER = C.OWNER AND A.TABLE_NAME = C.TABLE_NAME WHERE C.TABLE_NAME = :tablename AND C.CONSTRAINT_NAME= :constraintname";
 			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":constraintname", constraint));
 		}
 		public DataTable Indexes(string tname, string owner)
@@ -41,7 +41,7 @@ namespace BrideDex.Wrapper.Oracle
 		}
 		public DataTable Columns(string tname, string owner)
 		{
-			string query = @"SELECT  A.COLUMN_NAME,A.DATA_TYPE,A.DATA_LENGTH,A.DATA_PRECISION,A.DATA_SCALE,A.NULLABLE,A.DATA_DEFAULT, CASE WHEN CC.COLUMN_NAME IS NULL THEN 'N' ELSE 'Y' END AS IsPrimaryKey from ALL_TAB_COLUMNS A LEFT JOIN ALL_CONSTRAINTS C ON C.TABLE_NAME= A.TABLE_NAME AND C.OWNER = A.OWNER AND C.CONSTRAINT_TYPE='P' LEFT JOIN ALL_CONS_COLUMNS CC ON CC.CONSTRAINT_NAME = C.CONSTRAINT_NAME AND CC.COLUMN_NAME=A.COLUMN_NAME WHERE A.TABLE_NAME = :tablename AND A.OWNER = :owner ORDER BY A.COLUMN_ID";
+			string query = @"SELECT  A.COLUMN_NAME,A.DATA_TYPE,A.DATA_LENGTH,A.DATA_PRECISION,A.DATA_SCALE,A.NULLABLE,A.DATA_DEFAULT, CASE WHEN CC.COLUMN_NAME IS NULL THEN 'N' ELSE 'Y' END AS IsPrimaryKey from ALL_TAB_COLUMNS A LEFT JOIN ALL_CONSTRAINTS C ON C.TABLE_NAME= A.TABLE_NAME AND C.OWNER = A.OWNER AND C.CONSTRAINT_TYPE='P' LEFT JOIN ALL_CONS_COLUMNS CC ON CC.CONSTRAINT_NAME = C.CONSTRAINT_NAME AND CC.OWNER = C.OWNER AND CC.COLUMN_NAME=A.COLUMN_NAME WHERE A.TABLE_NAME = :tablename AND A.OWNER = :owner ORDER BY A.COLUMN_ID";
 			return ExecuteQuery.GetDataTable(connection, query, Conversion.DictionaryWithObjects(":tablename", tname, ":owner", owner));
 		}
         public DataTable Tables(string owner)
