@@ -11,7 +11,7 @@ namespace BrideDex.Wrapper.Oracle
 		}
 		public DataTable AllUsers()
 		{
-			string query = @"SELECT USERNAME, CREATED FROM ALL_USERS;";
+			string query = @"SELECT USERNAME, CREATED FROM ALL_USERS";
 			return ExecuteQuery.GetDataTable(connection, query);
 		}
 	}
