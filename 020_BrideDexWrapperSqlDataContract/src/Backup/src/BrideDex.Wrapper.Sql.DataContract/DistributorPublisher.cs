@@ -6,13 +6,19 @@ namespace BrideDex.Wrapper.Sql.DataContract
     [DataContract]
     public class DistributorPublisher
     {
+        [DataMember]
         public string Publisher { get; set; }
+        [DataMember]
         public string DistributionDatabases { get; set; }
 
+        [DataMember]
         public AgentConnectionToPublisher Connection { get; set; }
+        [DataMember]
         public Miscellaneous Misellaneousconnection { get; set; }
 
+        [DataMember]
         public string AdministrativePassword { get; set; }
+        [DataMember]
         public string AdministrativeConfirmPassword { get; set; }
     }
     public class AgentConnectionToPublisher
