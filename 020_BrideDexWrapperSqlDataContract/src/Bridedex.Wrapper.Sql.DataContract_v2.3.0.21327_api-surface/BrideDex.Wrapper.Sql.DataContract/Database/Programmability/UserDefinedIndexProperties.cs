@@ -6,21 +6,21 @@ namespace BrideDex.Wrapper.Sql.DataContract.Programmability
     [DataContract]
     public class UserDefinedIndexProperties
     {
-        public string TableName { get; set; }
-        public string IndexName { get; set; }
-        public string IndexType { get; set; }
-        public bool IsUnique { get; set; }
-        public List<IndexColumns> IndexColumns { get; set; }
+        [DataMember] public string TableName { get; set; }
+        [DataMember] public string IndexName { get; set; }
+        [DataMember] public string IndexType { get; set; }
+        [DataMember] public bool IsUnique { get; set; }
+        [DataMember] public List<IndexColumns> IndexColumns { get; set; }
     }
 
     [DataContract]
     public class IndexColumns
     {
-        public string Name { get; set; }
-        public string DataType { get; set; }
-        public string SortOrder { get; set; }
-        public int Sizeno { get; set; }
-        public string IsIdentity { get; set; }
-        public string IsAllowNull { get; set; }
+        [DataMember] public string Name { get; set; }
+        [DataMember] public string DataType { get; set; }
+        [DataMember] public string SortOrder { get; set; }
+        [DataMember] public int Sizeno { get; set; }
+        [DataMember] public string IsIdentity { get; set; }
+        [DataMember] public string IsAllowNull { get; set; }
     }
 }
