@@ -20,6 +20,7 @@ namespace BrideDex.Wrapper.Sql.DataContract.Programmability
         [DataMember]
         public DateTime CreateDate { get; set; }
         
+        [DataMember]
         public List<Permission> Permission { get; set; }
         [DataMember]
         public List<DBExtendedProperties> ExtendedProperties { get; set; }
