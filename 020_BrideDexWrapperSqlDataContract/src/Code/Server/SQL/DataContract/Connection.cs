@@ -24,7 +24,7 @@ namespace BrideDex.Wrapper.Sql.DataContract
         {
             get
             {
-                return this.User.Split('\\')[1];
+                return this.User.Contains("\\") ? this.User.Split('\\')[1] : this.User;
             }
         }
 
