@@ -77,30 +77,43 @@ namespace BrideDex.Wrapper.Sql.DataContract
     [DataContract]
     public class Jobs_Notifications
     {
+        [DataMember]
         public bool IsEmail { get; set; }
 
+        [DataMember]
         public bool IsPage { get; set; }
 
+        [DataMember]
         public bool IsNetSend { get; set; }
 
+        [DataMember]
         public bool IsWindowsAuthenticationEventLog { get; set; }
 
+        [DataMember]
         public bool IsAutomaticallyDeleteJob { get; set; }
 
+        [DataMember]
         public string EmailOperator { get; set; }
 
+        [DataMember]
         public string EmailLevel { get; set; }
 
+        [DataMember]
         public string PageOperator { get; set; }
 
+        [DataMember]
         public string NetLevel { get; set; }
 
+        [DataMember]
         public string PageLevel { get; set; }
 
+        [DataMember]
         public string NetOperator { get; set; }
 
+        [DataMember]
         public string WindowsApplicationLevel { get; set; }
 
+        [DataMember]
         public string DeleteLevel { get; set; }
     }
 
