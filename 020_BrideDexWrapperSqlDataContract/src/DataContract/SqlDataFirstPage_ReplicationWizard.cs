@@ -12,43 +12,52 @@ namespace BrideDex.Wrapper.Sql.DataContract
         private PullSnapshotProperties pvtsnapshot;
         private PullSynchronization pvtsynschronization;
         private PullWebSynchronization pvtwebsynchronization;
+        [DataMember]
         public PublicationIdentification PublicationIdentifications
         {
             get { return prvtidentification; }
             set { prvtidentification = value; }
         }
+        [DataMember]
         public Security SecurityInSubscription
         {
             get { return pvtsecurity; }
             set { pvtsecurity = value; }
         }
+        [DataMember]
         public SubscriptionIdentification SubscriptionIdentifications
         {
             get { return pvtidentification; }
             set { pvtidentification = value; }
         }
+        [DataMember]
         public Options SubscriptionOptions
         {
             get { return pvtpotion; }
             set { pvtpotion = value; }
         }
+        [DataMember]
         public PullSnapshotProperties SnapShot
         {
             get { return pvtsnapshot; }
             set { pvtsnapshot = value; }
         }
+        [DataMember]
         public PullSynchronization Synchronization
         {
             get { return pvtsynschronization; }
             set { pvtsynschronization = value; }
         }
+        [DataMember]
         public PullWebSynchronization WebSynchronization
         {
             get { return pvtwebsynchronization; }
             set { pvtwebsynchronization = value; }
         }
 
+        [DataMember]
         public string LastSynchronizationDate { get; set; }
+        [DataMember]
         public string Status { get; set; }
     }
 
