@@ -59,11 +59,11 @@ namespace BrideDex.Aura.Instruments.Bridge
         {
             var exeFile = new ExeConfigurationFileMap { ExeConfigFilename = Paths.BridgeExeConfigFile };
             var cfg = ConfigurationManager.OpenMappedExeConfiguration(exeFile, ConfigurationUserLevel.None);
-            cfg.AppSettings.Settings["ServicePort"].Value = newConfig.Port.ToString();
-            cfg.AppSettings.Settings["SSL"].Value = newConfig.SSL.ToString().ToLowerInvariant();
-            cfg.AppSettings.Settings["db2lookPath"].Value = newConfig.DB2LookupDir;
-            cfg.AppSettings.Settings["WorkSpacePath"] .Value = newConfig.TempTFSWorkSpaceDir;
-            cfg.AppSettings.Settings["LogError"].Value = newConfig.LogError.ToString().ToLowerInvariant();
+            SetSetting(cfg.AppSettings.Settings, "ServicePort", newConfig.Port.ToString());
+            SetSetting(cfg.AppSettings.Settings, "SSL", newConfig.SSL.ToString().ToLowerInvariant());
+            SetSetting(cfg.AppSettings.Settings, "db2lookPath", newConfig.DB2LookupDir);
+            SetSetting(cfg.AppSettings.Settings, "WorkSpacePath", newConfig.TempTFSWorkSpaceDir);
+            SetSetting(cfg.AppSettings.Settings, "LogError", newConfig.LogError.ToString().ToLowerInvariant());
 
             if (cfg.AppSettings.Settings["MySqlCharSet"] == null)
             {
@@ -75,6 +75,18 @@ namespace BrideDex.Aura.Instruments.Bridge
             }
 
             cfg.Save(ConfigurationSaveMode.Modified);
+        }
+
+        private static void SetSetting(KeyValueConfigurationCollection settings, string key, string value)
+        {
+            if (settings[key] == null)
+            {
+                settings.Add(key, value);
+            }
+            else
+            {
+                settings[key].Value = value;
+            }
         }
     }
 }
