@@ -11,26 +11,36 @@ namespace BrideDex.Aura.Instruments.HTTP
     public class WebApiClient
     {
         private readonly string url;
+        private static readonly object callbackLock = new object();
         public WebApiClient(string url)
         {
             this.url = url;
         }
         public R Post<T, R>(T data, bool validateSSL)
         {
-            if (!validateSSL)
+            HttpResponseMessage result;
+            lock (callbackLock)
             {
-                System.Net.ServicePointManager.ServerCertificateValidationCallback =
-                    new RemoteCertificateValidationCallback
-                    (
-                        delegate { return true; }
-                    );
-            }
+                if (!validateSSL)
+                {
+                    System.Net.ServicePointManager.ServerCertificateValidationCallback =
+                        new RemoteCertificateValidationCallback
+                        (
+                            delegate { return true; }
+                        );
+                }
 
-            var result = CreateClient().PostAsJsonAsync(url, data).Result;
-
-            if (!validateSSL)
-            {
-                System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+                try
+                {
+                    result = CreateClient().PostAsJsonAsync(url, data).Result;
+                }
+                finally
+                {
+                    if (!validateSSL)
+                    {
+                        System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
+                    }
+                }
             }
 
             return JsonConvert.DeserializeObject<R>(result.Content.ReadAsStringAsync().Result);
