@@ -29,7 +29,7 @@ namespace BrideDex.Wrapper.PostgreSql
         private const string GetSchemas = "SELECT SCHEMA_NAME FROM INFORMATION_SCHEMA.SCHEMATA";
 
         private const string GetSequences = "SELECT SEQUENCE_NAME, INCREMENT as INCREMENT , " +
-                         "NEXTVAL(QUOTE_IDENT(SEQUENCE_SCHEMA) || '.' || QUOTE_IDENT(SEQUENCE_NAME)) NEXT_VALUE " +
+                         "(SELECT COALESCE(PS.LAST_VALUE + PS.INCREMENT_BY, PS.START_VALUE) FROM PG_SEQUENCES PS WHERE PS.SCHEMANAME = SEQUENCE_SCHEMA AND PS.SEQUENCENAME = SEQUENCE_NAME) NEXT_VALUE " +
                          "FROM INFORMATION_SCHEMA.SEQUENCES " +
                          "WHERE SEQUENCE_SCHEMA= :schema";
 
