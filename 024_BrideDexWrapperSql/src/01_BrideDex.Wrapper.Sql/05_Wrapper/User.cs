@@ -149,7 +149,7 @@ namespace BrideDex.Wrapper.Sql
                             }
                             else if (user_with_login.UserType == UserType.NoLogin)
                             {
-                                userproperty.Without = false;
+                                userproperty.Without = true;
                                 userproperty.WitoutLogin = user_with_login.Login;
                             }
 
@@ -642,6 +642,9 @@ namespace BrideDex.Wrapper.Sql
 
                     }
                 }
+
+                reader.Dispose();
+                sqlConnection.Dispose();
 
                 //For Short Out Type Of The Database Type
                 if (typeDescription == dbT_SQLobject)
