@@ -90,6 +90,9 @@ namespace BrideDex.Wrapper.Sql
                     }
                 }
                 
+                reader.Close();
+                command.Dispose();
+                connection.Close();
                 if(schemadbo ==dbT_SQLobject)
                 {
                     if(type==dbTable|| type==dbView)
