@@ -21,7 +21,14 @@ namespace BrideDex.Wrapper.Sql
             get
             {
                 IntPtr bstr = Marshal.SecureStringToBSTR(password);
-                return Marshal.PtrToStringUni(bstr);
+                try
+                {
+                    return Marshal.PtrToStringBSTR(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             set
             {
