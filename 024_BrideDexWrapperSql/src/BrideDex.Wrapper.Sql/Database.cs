@@ -305,31 +305,28 @@ namespace BrideDex.Wrapper.Sql
                             }
                         }
 
-                        foreach (Microsoft.SqlServer.Management.Smo.FileGroup fileGroup in db.FileGroups)
+                        foreach (Microsoft.SqlServer.Management.Smo.LogFile logFile in db.LogFiles)
                         {
-                            foreach (Microsoft.SqlServer.Management.Smo.LogFile logFile in db.LogFiles)
+                            objSysFile = new DatabaseFiles();
+                            objSysFile.Path = db.PrimaryFilePath;
+                            objSysFile.FileName = logFile.FileName;
+                            objSysFile.InitialSize = logFile.Size;
+                            objSysFile.FileGroup = string.Empty;
+                            objSysFile.FileType = "Log";
+                            if (logFile.MaxSize != 0)
                             {
-                                objSysFile = new DatabaseFiles();
-                                objSysFile.Path = db.PrimaryFilePath;
-                                objSysFile.FileName = logFile.FileName;
-                                objSysFile.InitialSize = logFile.Size;
-                                objSysFile.FileGroup = fileGroup.Name;
-                                objSysFile.FileType = "Log";
-                                if (logFile.MaxSize != 0)
-                                {
-                                    objSysFile.AutoGrowth = true;
-                                }
-                                else
-                                {
-                                    objSysFile.AutoGrowth = false;
-                                }
-                                objSysFile.FileGrowth = logFile.Growth;
-                                Microsoft.SqlServer.Management.Smo.FileGrowthType fileGrowthTemp = logFile.GrowthType;
-                                objSysFile.GrowthType = fileGrowthTemp.ToString();
-
-                                objSysFile.MaxFileSize = logFile.MaxSize;
-                                lstFile.Add(objSysFile);
+                                objSysFile.AutoGrowth = true;
                             }
+                            else
+                            {
+                                objSysFile.AutoGrowth = false;
+                            }
+                            objSysFile.FileGrowth = logFile.Growth;
+                            Microsoft.SqlServer.Management.Smo.FileGrowthType fileGrowthTemp = logFile.GrowthType;
+                            objSysFile.GrowthType = fileGrowthTemp.ToString();
+
+                            objSysFile.MaxFileSize = logFile.MaxSize;
+                            lstFile.Add(objSysFile);
                         }
 
                         objSysFiles.DatabaseFile = lstFile;
@@ -523,7 +520,7 @@ namespace BrideDex.Wrapper.Sql
                         objSysDBPermissions.Databasename = db.Name;
                         var lstExplicitPermissions = new List<Permissions.ExplicitPermissionCls>();
                         var lstEffectivePermissions = new List<Permissions.EffectivePermissionCls>();
-                        var srv = new Microsoft.SqlServer.Management.Smo.Server();
+                        var srv = db.Parent;
                         objSysDBPermissions.Servername = srv.Name;
                         foreach (Microsoft.SqlServer.Management.Smo.User dbu in db.Users)
                         {
@@ -553,14 +550,14 @@ namespace BrideDex.Wrapper.Sql
                                 }
                                 else
                                 {
-                                    objSysExplicitPermissions.WithGrant = "0";
+                                    objSysExplicitPermissions.Grant = "0";
                                 }
 
                                 if ((PermissionState.GrantWithGrant == perm.PermissionState))
                                 {
                                     objSysExplicitPermissions.WithGrant = "1";
                                     Permissions.EffectivePermissionCls objSysEffectivePermissions = new Permissions.EffectivePermissionCls();
-                                    objSysEffectivePermissions.Permission = perm.ColumnName;
+                                    objSysEffectivePermissions.Permission = perm.PermissionType.ToString();
                                     objSysEffectivePermissions.UserName = dbu.Name;
                                     objSysEffectivePermissions.ObjectType = objects;
                                     lstEffectivePermissions.Add(objSysEffectivePermissions);
@@ -570,7 +567,7 @@ namespace BrideDex.Wrapper.Sql
                                     objSysExplicitPermissions.WithGrant = "0";
                                 }
 
-                                objSysExplicitPermissions.Deny = perm.PermissionState.CompareTo(PermissionState.Deny).ToString();
+                                objSysExplicitPermissions.Deny = (perm.PermissionState == PermissionState.Deny) ? "1" : "0";
                                 lstExplicitPermissions.Add(objSysExplicitPermissions);
                             }
                         }
@@ -602,10 +599,10 @@ namespace BrideDex.Wrapper.Sql
                     {
                         DBExtendedProperties objSysDBExtendedProperties = new DBExtendedProperties();
                         List<DBExtendedProperties.ExtPropertiesCls> lstPropertiesCls = new List<DBExtendedProperties.ExtPropertiesCls>();
+                        objSysDBExtendedProperties.DatabaseName = db.Name;
+                        objSysDBExtendedProperties.Collation = db.Collation;
                         foreach (Microsoft.SqlServer.Management.Smo.ExtendedProperty extendedProperty in db.ExtendedProperties)
                         {
-                            objSysDBExtendedProperties.DatabaseName = db.Name;
-                            objSysDBExtendedProperties.Collation = db.Collation;
                             DBExtendedProperties.ExtPropertiesCls objSysExtPropertiesCls = new DBExtendedProperties.ExtPropertiesCls();
                             objSysExtPropertiesCls.Name = extendedProperty.Name;
                             objSysExtPropertiesCls.Value = extendedProperty.Value.ToString();
