@@ -78,7 +78,7 @@ namespace BrideDex.Wrapper.Sql
                             }
                             else if (per.ObjectClass.ToString() == DatabaseObjectTypes.UserDefinedFunction.ToString())
                             {
-                                UserDefinedFunction udf = dbt.UserDefinedFunctions[per.ObjectName];
+                                UserDefinedFunction udf = dbt.UserDefinedFunctions[per.ObjectName, per.ObjectSchema];
                                 #region Function Types
                                 if (udf.FunctionType.Equals(UserDefinedFunctionType.Inline))
                                 {
