@@ -46,7 +46,7 @@ namespace BrideDex.Wrapper.Sql
                     if (column.ColumnName == "Name")
                     {
                         Microsoft.SqlServer.Management.Smo.Agent.Job job = serverInstance.JobServer.Jobs[dataRow[column].ToString()];
-                        if (job.CurrentRunStatus==Microsoft.SqlServer.Management.Smo.Agent.JobExecutionStatus.BetweenRetries)
+                        if (job.CurrentRunStatus==Microsoft.SqlServer.Management.Smo.Agent.JobExecutionStatus.Executing || job.CurrentRunStatus==Microsoft.SqlServer.Management.Smo.Agent.JobExecutionStatus.BetweenRetries)
                         {
                             data.InstanceId = "0";
                             data.Status = "4"; //job is in progress
@@ -196,7 +196,7 @@ namespace BrideDex.Wrapper.Sql
                                     {
                                         int int32_1 = Convert.ToInt32(format.Substring(0, 1));
                                         int int32_2 = Convert.ToInt32(format.Substring(1, 2));
-                                        int int32_3 = Convert.ToInt32(format.Substring(2, 2));
+                                        int int32_3 = Convert.ToInt32(format.Substring(3, 2));
                                         TimeSpan timeSpan = new TimeSpan(int32_1, int32_2, int32_3);
                                         data.Durations = timeSpan.ToString();
                                     }
@@ -277,7 +277,8 @@ namespace BrideDex.Wrapper.Sql
             List<JobHistory> jobHistoryList1 = new List<JobHistory>();
             JobHistory data = new JobHistory();
             List<JobHistory> jobHistoryList2 = this.GetJobsList();
-            foreach (JobHistory jobHistory in jobHistoryList2.Where(job => job.JobName == Jobname).OrderBy(job => job.InstanceId).Reverse().ToList())
+            List<JobHistory> jobHistoryList3 = jobHistoryList2.Where(job => job.JobName == Jobname).OrderBy(job => Convert.ToInt32(job.InstanceId)).Reverse().ToList();
+            foreach (JobHistory jobHistory in jobHistoryList3)
             {
                 if (num == 0 | num != Convert.ToInt32(jobHistory.InstanceId))
                 {
@@ -324,8 +325,8 @@ namespace BrideDex.Wrapper.Sql
                 else if (num == Convert.ToInt32(jobHistory.InstanceId))
                 {
                     int num1 = num - 1;
-                    int index = jobHistoryList2.IndexOf(jobHistory);
-                    JobHistory jobHistory1 = jobHistoryList2[index + 1];
+                    int index = jobHistoryList3.IndexOf(jobHistory);
+                    JobHistory jobHistory1 = index + 1 < jobHistoryList3.Count ? jobHistoryList3[index + 1] : jobHistory;
                     if (num1 == Convert.ToInt32(jobHistory1.InstanceId))
                     {
                         data.InstanceId = jobHistory1.InstanceId;
