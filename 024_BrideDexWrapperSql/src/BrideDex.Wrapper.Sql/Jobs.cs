@@ -95,7 +95,8 @@ namespace BrideDex.Wrapper.Sql
                             getjobswithproperty.Enabled = "no";
                         }
                         getjobswithproperty.Status = jobs.CurrentRunStatus.ToString();
-                        if (jobs.LastRunDate.ToString() != "01-01-0001 00:00:00")
+                        getjobswithproperty.LastRunOutcome = jobs.LastRunOutcome.ToString();
+                        if (jobs.LastRunDate != DateTime.MinValue)
                         {
                             getjobswithproperty.LastRun = jobs.LastRunDate.ToString();
 
@@ -104,7 +105,7 @@ namespace BrideDex.Wrapper.Sql
                         {
                             getjobswithproperty.LastRun = "never";
                         }
-                        if (jobs.NextRunDate.ToString() != "01-01-0001 00:00:00")
+                        if (jobs.NextRunDate != DateTime.MinValue)
                         {
                             getjobswithproperty.NextRun = jobs.NextRunDate.ToString();
 
@@ -460,6 +461,15 @@ namespace BrideDex.Wrapper.Sql
                                 if (schedule.FrequencyTypes.Equals(FrequencyTypes.AutoStart))
                                 {
                                     Description.Append("Starts automatically when SQL Server Agent starts");
+                                    GetJobScheduleProperties.Description = Description.ToString();
+                                    schedulelist.Add(new Jobs_Schedules
+                                    {
+                                        Id = GetJobScheduleProperties.Id,
+                                        Name = GetJobScheduleProperties.Name,
+                                        Enabled = GetJobScheduleProperties.Enabled,
+                                        Description = GetJobScheduleProperties.Description
+                                    });
+                                    Description.Clear();
 
 
                                 }
@@ -467,11 +477,11 @@ namespace BrideDex.Wrapper.Sql
                                 {
 
 
-                                    string daysselection = GetDaysSelection(schedule.FrequencyInterval);
+                                    string daysselection = GetRelativeDaySelection(schedule.FrequencyInterval);
                                     string intervals = GetFreqencyInterval(schedule.FrequencyRelativeIntervals);
                                     if (schedule.FrequencySubDayTypes.Equals(FrequencySubDayTypes.Once))
                                     {
-                                        if (schedule.ActiveEndDate == Convert.ToDateTime("31-12-9999 00:00:00"))
+                                        if (schedule.ActiveEndDate == new DateTime(9999, 12, 31))
                                         {
                                             description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at " + schedule.ActiveStartTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
                                         }
@@ -493,13 +503,13 @@ namespace BrideDex.Wrapper.Sql
                                     }
                                     else if (schedule.FrequencySubDayTypes.Equals(FrequencySubDayTypes.Hour))
                                     {
-                                        if (schedule.ActiveEndDate == Convert.ToDateTime("31-12-9999 00:00:00"))
+                                        if (schedule.ActiveEndDate == new DateTime(9999, 12, 31))
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " hour(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " hour(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
                                         }
                                         else
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " hour(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " hour(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
 
                                         }
 
@@ -516,13 +526,13 @@ namespace BrideDex.Wrapper.Sql
 
                                     else if (schedule.FrequencySubDayTypes.Equals(FrequencySubDayTypes.Second))
                                     {
-                                        if (schedule.ActiveEndDate == Convert.ToDateTime("31-12-9999 00:00:00"))
+                                        if (schedule.ActiveEndDate == new DateTime(9999, 12, 31))
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " second(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " second(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
                                         }
                                         else
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " second(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " second(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
 
                                         }
                                         GetJobScheduleProperties.Description = description;
@@ -537,13 +547,13 @@ namespace BrideDex.Wrapper.Sql
 
                                     else if (schedule.FrequencySubDayTypes.Equals(FrequencySubDayTypes.Minute))
                                     {
-                                        if (schedule.ActiveEndDate == Convert.ToDateTime("31-12-9999 00:00:00"))
+                                        if (schedule.ActiveEndDate == new DateTime(9999, 12, 31))
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " minute(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " minute(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used starting on" + schedule.DateCreated.ToShortDateString();
                                         }
                                         else
                                         {
-                                            description = "Occurs every " + intervals + "(DaysOfWeek) of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " minute(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
+                                            description = "Occurs every " + intervals + " " + daysselection + " of every " + schedule.FrequencyRecurrenceFactor.ToString() + " month(s) at every " + schedule.FrequencySubDayInterval.ToString() + " minute(s) between " + schedule.ActiveStartTimeOfDay.ToString() + " and " + schedule.ActiveEndTimeOfDay.ToString() + ".Schedule will be used between " + schedule.DateCreated.ToShortDateString() + " and " + schedule.ActiveEndDate.ToShortDateString();
                                         }
                                         GetJobScheduleProperties.Description = description;
                                         schedulelist.Add(new Jobs_Schedules
@@ -700,6 +710,11 @@ namespace BrideDex.Wrapper.Sql
             }
             return relativeinterval;
         }
+        private string GetRelativeDaySelection(int frequencyinterval)
+        {
+            string[] days = { "Sunday", "Monday", "Tuesday", "Wednesday", "Thursday", "Friday", "Saturday", "day", "weekday", "weekend day" };
+            return (frequencyinterval >= 1 && frequencyinterval <= days.Length) ? days[frequencyinterval - 1] : null;
+        }
         private string GetDaysSelection(int frequencyinterval)
         {
             string recurrenceInterval = null;
@@ -772,7 +787,7 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Monday,Tuesday,Thursday";
                     break;
                 case 23:
-                    recurrenceInterval = "Wednesday,Thursday,Sunday";
+                    recurrenceInterval = "Monday,Tuesday,Thursday,Sunday";
                     break;
                 case 24:
                     recurrenceInterval = "Wednesday,Thursday";
@@ -820,7 +835,7 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Monday,Tuesday,Friday";
                     break;
                 case 39:
-                    recurrenceInterval = "Monday,Tuesday,Friday";
+                    recurrenceInterval = "Monday,Tuesday,Friday,Sunday";
                     break;
                 case 40:
                     recurrenceInterval = "Wednesday,Friday";
@@ -865,7 +880,7 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Tuesday,Thursday,Friday,Sunday";
                     break;
                 case 54:
-                    recurrenceInterval = "Monday,Tuesday,Thursday,Friday,Saturday";
+                    recurrenceInterval = "Monday,Tuesday,Thursday,Friday";
                     break;
                 case 55:
                     recurrenceInterval = "Monday,Tuesday,Thursday,Friday,Sunday";
@@ -958,13 +973,13 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Tuesday,Thursday,Saturday";
                     break;
                 case 85:
-                    recurrenceInterval = "Monday,Tuesday,Thursday,Saturday,Sunday";
+                    recurrenceInterval = "Tuesday,Thursday,Saturday,Sunday";
                     break;
                 case 86:
                     recurrenceInterval = "Monday,Tuesday,Thursday,Saturday";
                     break;
                 case 87:
-                    recurrenceInterval = "Monday,Wednesday,Thursday,Saturday,Sunday";
+                    recurrenceInterval = "Monday,Tuesday,Thursday,Saturday,Sunday";
                     break;
                 case 88:
                     recurrenceInterval = "Wednesday,Thursday,Saturday";
@@ -979,10 +994,10 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Monday,Wednesday,Thursday,Saturday,Sunday";
                     break;
                 case 92:
-                    recurrenceInterval = "Wednesday,Thursday,Saturday";
+                    recurrenceInterval = "Tuesday,Wednesday,Thursday,Saturday";
                     break;
                 case 93:
-                    recurrenceInterval = "Wednesday,Thursday,Saturday,Sunday";
+                    recurrenceInterval = "Tuesday,Wednesday,Thursday,Saturday,Sunday";
                     break;
                 case 94:
                     recurrenceInterval = "Monday,Tuesday,Wednesday,Thursday,Saturday";
@@ -1009,25 +1024,25 @@ namespace BrideDex.Wrapper.Sql
                     recurrenceInterval = "Tuesday,Friday,Saturday,Sunday";
                     break;
                 case 102:
-                    recurrenceInterval = "Thursday,Friday,Saturday";
+                    recurrenceInterval = "Monday,Tuesday,Friday,Saturday";
                     break;
                 case 103:
-                    recurrenceInterval = "Monday,Thursday,Friday,Saturday,Sunday";
+                    recurrenceInterval = "Monday,Tuesday,Friday,Saturday,Sunday";
                     break;
                 case 104:
-                    recurrenceInterval = " Monday,Thursday,Friday,Saturday";
+                    recurrenceInterval = "Wednesday,Friday,Saturday";
                     break;
                 case 105:
-                    recurrenceInterval = "Wednesday,Thursday,Friday,Saturday";
+                    recurrenceInterval = "Wednesday,Friday,Saturday,Sunday";
                     break;
                 case 106:
-                    recurrenceInterval = "Wednesday,Thursday,Friday,Saturday,Sunday";
+                    recurrenceInterval = "Monday,Wednesday,Friday,Saturday";
                     break;
                 case 107:
-                    recurrenceInterval = "Wednesday,Thursday,Friday,Saturday,Sunday";
+                    recurrenceInterval = "Monday,Wednesday,Friday,Saturday,Sunday";
                     break;
                 case 108:
-                    recurrenceInterval = "Monday,Tuesday,Thursday,Friday,Saturday";
+                    recurrenceInterval = "Tuesday,Wednesday,Friday,Saturday";
                     break;
                 case 109:
                     recurrenceInterval = "Tuesday,Wednesday,Friday,Saturday,Sunday";
@@ -1207,19 +1222,19 @@ namespace BrideDex.Wrapper.Sql
                             else if (jobs.NetSendLevel.Equals(CompletionAction.Always))
                             {
                                 GetJobNotificationProperties.IsNetSend = true;
-                                GetJobNotificationProperties.NetOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.NetOperator = jobs.OperatorToNetSend;
                                 GetJobNotificationProperties.NetLevel = "When the job completes";
                             }
                             else if (jobs.NetSendLevel.Equals(CompletionAction.OnFailure))
                             {
                                 GetJobNotificationProperties.IsNetSend = true;
-                                GetJobNotificationProperties.NetOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.NetOperator = jobs.OperatorToNetSend;
                                 GetJobNotificationProperties.NetLevel = "When the job fails";
                             }
                             else if (jobs.NetSendLevel.Equals(CompletionAction.OnSuccess))
                             {
                                 GetJobNotificationProperties.IsNetSend = true;
-                                GetJobNotificationProperties.NetOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.NetOperator = jobs.OperatorToNetSend;
                                 GetJobNotificationProperties.NetLevel = "When the job succeeds";
                             }
 
@@ -1232,19 +1247,19 @@ namespace BrideDex.Wrapper.Sql
                             else if (jobs.PageLevel.Equals(CompletionAction.Always))
                             {
                                 GetJobNotificationProperties.IsPage = true;
-                                GetJobNotificationProperties.PageOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.PageOperator = jobs.OperatorToPage;
                                 GetJobNotificationProperties.PageLevel = "When the job completes";
                             }
                             else if (jobs.PageLevel.Equals(CompletionAction.OnFailure))
                             {
                                 GetJobNotificationProperties.IsPage = true;
-                                GetJobNotificationProperties.PageOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.PageOperator = jobs.OperatorToPage;
                                 GetJobNotificationProperties.PageLevel = "When the job fails";
                             }
                             else if (jobs.PageLevel.Equals(CompletionAction.OnSuccess))
                             {
                                 GetJobNotificationProperties.IsPage = true;
-                                GetJobNotificationProperties.PageOperator = jobs.OperatorToEmail;
+                                GetJobNotificationProperties.PageOperator = jobs.OperatorToPage;
                                 GetJobNotificationProperties.PageLevel = "When the job succeeds";
                             }
                             if (jobs.EventLogLevel.Equals(CompletionAction.Never))
