@@ -169,195 +169,199 @@ namespace BrideDex.Wrapper.Sql
                         AuditSpecificationDetail detail = new AuditSpecificationDetail(AuditActionType.ApplicationRoleChangePasswordGroup);
                         spec.AddAuditSpecificationDetail(detail);
                     }
-                    if (AuditActionType.AuditChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.AuditChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail0 = new AuditSpecificationDetail(AuditActionType.AuditChangeGroup);
                         spec.AddAuditSpecificationDetail(detail0);
                     }
-                    if (AuditActionType.BackupRestoreGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.BackupRestoreGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail1 = new AuditSpecificationDetail(AuditActionType.BackupRestoreGroup);
                         spec.AddAuditSpecificationDetail(detail1);
                     }
-                    if (AuditActionType.BrokerLoginGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.BrokerLoginGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail2 = new AuditSpecificationDetail(AuditActionType.BrokerLoginGroup);
                         spec.AddAuditSpecificationDetail(detail2);
                     }
-                    if (AuditActionType.DatabaseChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail3 = new AuditSpecificationDetail(AuditActionType.DatabaseChangeGroup);
                         spec.AddAuditSpecificationDetail(detail3);
                     }
-                    if (AuditActionType.DatabaseMirroringLoginGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseMirroringLoginGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail4 = new AuditSpecificationDetail(AuditActionType.DatabaseMirroringLoginGroup);
                         spec.AddAuditSpecificationDetail(detail4);
                     }
-                    if (AuditActionType.DatabaseObjectAccessGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseObjectAccessGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail6 = new AuditSpecificationDetail(AuditActionType.DatabaseObjectAccessGroup);
                         spec.AddAuditSpecificationDetail(detail6);
                     }
-                    if (AuditActionType.DatabaseObjectChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseObjectChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail7 = new AuditSpecificationDetail(AuditActionType.DatabaseObjectChangeGroup);
                         spec.AddAuditSpecificationDetail(detail7);
                     }
-                    if (AuditActionType.DatabaseObjectOwnershipChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseObjectOwnershipChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail8 = new AuditSpecificationDetail(AuditActionType.DatabaseObjectOwnershipChangeGroup);
                         spec.AddAuditSpecificationDetail(detail8);
                     }
-                    if (AuditActionType.DatabaseObjectAccessGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseObjectAccessGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail9 = new AuditSpecificationDetail(AuditActionType.DatabaseObjectAccessGroup);
                         spec.AddAuditSpecificationDetail(detail9);
                     }
-                    if (AuditActionType.DatabaseObjectPermissionChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseObjectPermissionChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail10 = new AuditSpecificationDetail(AuditActionType.DatabaseObjectPermissionChangeGroup);
                         spec.AddAuditSpecificationDetail(detail10);
                     }
-                    if (AuditActionType.DatabaseOperationGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseOperationGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail11 = new AuditSpecificationDetail(AuditActionType.DatabaseOperationGroup);
                         spec.AddAuditSpecificationDetail(detail11);
                     }
-                    if (AuditActionType.DatabaseOwnershipChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseOwnershipChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail12 = new AuditSpecificationDetail(AuditActionType.DatabaseOwnershipChangeGroup);
                         spec.AddAuditSpecificationDetail(detail12);
                     }
-                    if (AuditActionType.DatabasePermissionChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabasePermissionChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail13 = new AuditSpecificationDetail(AuditActionType.DatabasePermissionChangeGroup);
                         spec.AddAuditSpecificationDetail(detail13);
                     }
-                    if (AuditActionType.DatabasePrincipalChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabasePrincipalChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail14 = new AuditSpecificationDetail(AuditActionType.DatabasePrincipalChangeGroup);
                         spec.AddAuditSpecificationDetail(detail14);
                     }
-                    if (AuditActionType.DatabaseOwnershipChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseOwnershipChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail15 = new AuditSpecificationDetail(AuditActionType.DatabaseOwnershipChangeGroup);
                         spec.AddAuditSpecificationDetail(detail15);
                     }
-                    if (AuditActionType.DatabasePrincipalChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabasePrincipalChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail16 = new AuditSpecificationDetail(AuditActionType.DatabasePrincipalChangeGroup);
                         spec.AddAuditSpecificationDetail(detail16);
                     }
-                    if (AuditActionType.DatabasePrincipalImpersonationGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabasePrincipalImpersonationGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail17 = new AuditSpecificationDetail(AuditActionType.DatabasePrincipalImpersonationGroup);
                         spec.AddAuditSpecificationDetail(detail17);
                     }
-                    if (AuditActionType.DatabaseRoleMemberChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DatabaseRoleMemberChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail18 = new AuditSpecificationDetail(AuditActionType.DatabaseRoleMemberChangeGroup);
                         spec.AddAuditSpecificationDetail(detail18);
                     }
-                    if (AuditActionType.DbccGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.DbccGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail19 = new AuditSpecificationDetail(AuditActionType.DbccGroup);
                         spec.AddAuditSpecificationDetail(detail19);
                     }
-                    if (AuditActionType.FailedLoginGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.FailedLoginGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail20 = new AuditSpecificationDetail(AuditActionType.FailedLoginGroup);
                         spec.AddAuditSpecificationDetail(detail20);
                     }
-                    if (AuditActionType.FullTextGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.FullTextGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail21 = new AuditSpecificationDetail(AuditActionType.FullTextGroup);
                         spec.AddAuditSpecificationDetail(detail21);
                     }
-                    if (AuditActionType.LoginChangePasswordGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.LoginChangePasswordGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail22 = new AuditSpecificationDetail(AuditActionType.LoginChangePasswordGroup);
                         spec.AddAuditSpecificationDetail(detail22);
                     }
-                    if (AuditActionType.LogoutGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.LogoutGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail23 = new AuditSpecificationDetail(AuditActionType.LogoutGroup);
                         spec.AddAuditSpecificationDetail(detail23);
                     }
-                    if (AuditActionType.SchemaObjectAccessGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.SchemaObjectAccessGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail24 = new AuditSpecificationDetail(AuditActionType.SchemaObjectAccessGroup);
                         spec.AddAuditSpecificationDetail(detail24);
                     }
-                    if (AuditActionType.SchemaObjectChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.SchemaObjectChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail25 = new AuditSpecificationDetail(AuditActionType.SchemaObjectChangeGroup);
                         spec.AddAuditSpecificationDetail(detail25);
                     }
-                    if (AuditActionType.SchemaObjectOwnershipChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.SchemaObjectOwnershipChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail26 = new AuditSpecificationDetail(AuditActionType.SchemaObjectOwnershipChangeGroup);
                         spec.AddAuditSpecificationDetail(detail26);
                     }
-                    if (AuditActionType.SchemaObjectPermissionChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.SchemaObjectPermissionChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail27 = new AuditSpecificationDetail(AuditActionType.SchemaObjectPermissionChangeGroup);
                         spec.AddAuditSpecificationDetail(detail27);
                     }
-                    if (AuditActionType.ServerObjectChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerObjectChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail28 = new AuditSpecificationDetail(AuditActionType.ServerObjectChangeGroup);
                         spec.AddAuditSpecificationDetail(detail28);
                     }
-                    if (AuditActionType.ServerObjectOwnershipChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerObjectOwnershipChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail29 = new AuditSpecificationDetail(AuditActionType.ServerObjectOwnershipChangeGroup);
                         spec.AddAuditSpecificationDetail(detail29);
                     }
-                    if (AuditActionType.ServerObjectPermissionChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerObjectPermissionChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail30 = new AuditSpecificationDetail(AuditActionType.ServerObjectPermissionChangeGroup);
                         spec.AddAuditSpecificationDetail(detail30);
                     }
-                    if (AuditActionType.ServerOperationGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerOperationGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail31 = new AuditSpecificationDetail(AuditActionType.ServerOperationGroup);
                         spec.AddAuditSpecificationDetail(detail31);
                     }
-                    if (AuditActionType.ServerPermissionChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerPermissionChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail32 = new AuditSpecificationDetail(AuditActionType.ServerPermissionChangeGroup);
                         spec.AddAuditSpecificationDetail(detail32);
                     }
-                    if (AuditActionType.ServerPrincipalChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerPrincipalChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail34 = new AuditSpecificationDetail(AuditActionType.ServerPrincipalChangeGroup);
                         spec.AddAuditSpecificationDetail(detail34);
                     }
-                    if (AuditActionType.ServerPrincipalImpersonationGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerPrincipalImpersonationGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail35 = new AuditSpecificationDetail(AuditActionType.ServerPrincipalImpersonationGroup);
                         spec.AddAuditSpecificationDetail(detail35);
                     }
-                    if (AuditActionType.ServerRoleMemberChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerRoleMemberChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail36 = new AuditSpecificationDetail(AuditActionType.ServerRoleMemberChangeGroup);
                         spec.AddAuditSpecificationDetail(detail36);
                     }
-                    if (AuditActionType.ServerStateChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.ServerStateChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail37 = new AuditSpecificationDetail(AuditActionType.ServerStateChangeGroup);
                         spec.AddAuditSpecificationDetail(detail37);
                     }
-                    if (AuditActionType.SuccessfulLoginGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.SuccessfulLoginGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail38 = new AuditSpecificationDetail(AuditActionType.SuccessfulLoginGroup);
                         spec.AddAuditSpecificationDetail(detail38);
                     }
-                    if (AuditActionType.TraceChangeGroup.ToString().Equals(actionname))
+                    else if (AuditActionType.TraceChangeGroup.ToString().Equals(actionname))
                     {
                         AuditSpecificationDetail detail39 = new AuditSpecificationDetail(AuditActionType.TraceChangeGroup);
                         spec.AddAuditSpecificationDetail(detail39);
+                    }
+                    else
+                    {
+                        spec.AddAuditSpecificationDetail(new AuditSpecificationDetail((AuditActionType)Enum.Parse(typeof(AuditActionType), actionname)));
                     }
                 }
                 else
