@@ -364,13 +364,14 @@ namespace BrideDex.Wrapper.Sql
 				dTCls.Name = item.Name;
 				dTCls.Value = item.Value.ToString();
 				extPropertiesCls.Add(new DTC.DBExtendedProperties.ExtPropertiesCls() { Name = dTCls.Name, Value = dTCls.Value });
-				dBExtendedProperties.Add(new DTC.DBExtendedProperties
-				{
-					DatabaseName = d.DatabaseName,
-					Collation = d.Collation,
+				if (dBExtendedProperties.Count == 0)
+					dBExtendedProperties.Add(new DTC.DBExtendedProperties
+					{
+						DatabaseName = d.DatabaseName,
+						Collation = d.Collation,
 
-					ExtProperties = extPropertiesCls
-				});
+						ExtProperties = extPropertiesCls
+					});
 			}
 			if (column.ExtendedProperties.Count == 0)
 			{
@@ -474,6 +475,7 @@ namespace BrideDex.Wrapper.Sql
 					dr["Allow Nulls"] = item.AllowNull;
 					dt.Rows.Add(dr);
 				}
+				IKC.Clear();
 			}
 			generalProperties.IndexKeyColumns = dt;
 			return generalProperties;
@@ -594,11 +596,17 @@ namespace BrideDex.Wrapper.Sql
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				if (script)
+				{
+					SMOConnection.ConnectionContext.CapturedSql.Clear();
+					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
+				}
 				throw ex;
 			}
 			if (script)
 			{
 				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
+				SMOConnection.ConnectionContext.CapturedSql.Clear();
 				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
@@ -708,11 +716,17 @@ namespace BrideDex.Wrapper.Sql
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				if (script)
+				{
+					SMOConnection.ConnectionContext.CapturedSql.Clear();
+					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
+				}
 				throw ex;
 			}
 			if (script)
 			{
 				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
+				SMOConnection.ConnectionContext.CapturedSql.Clear();
 				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
@@ -751,11 +765,17 @@ namespace BrideDex.Wrapper.Sql
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				if (script)
+				{
+					SMOConnection.ConnectionContext.CapturedSql.Clear();
+					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
+				}
 				throw ex;
 			}
 			if (script)
 			{
 				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
+				SMOConnection.ConnectionContext.CapturedSql.Clear();
 				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
