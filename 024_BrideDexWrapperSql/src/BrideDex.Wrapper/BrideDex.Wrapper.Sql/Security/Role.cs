@@ -446,6 +446,9 @@ namespace BrideDex.Wrapper.Sql
                         });
                     }
                 }
+                dr.Close();
+                command.Dispose();
+                sqlcon.Close();
                 if (val == dbT_SQLobject)
                 {
                     if (type == dbTable || type == dbView)
