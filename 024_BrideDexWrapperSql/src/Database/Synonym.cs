@@ -44,7 +44,7 @@ namespace BrideDex.Wrapper.Sql
                         synonyms_General.SynonymSchema = sym.Schema;
                         synonyms_General.ServerName = sym.BaseServer;
                         synonyms_General.DatabaseName = sym.BaseDatabase;
-                        synonyms_General.Schema = sym.Schema;
+                        synonyms_General.Schema = sym.BaseSchema;
                         synonyms_General.ObjectType = sym.BaseType.ToString();
                         synonyms_General.ObjectName = sym.BaseObject;
                     }
