@@ -181,7 +181,6 @@ namespace BrideDex.Wrapper.Sql
 
                         if (eventlog.Log == "Security")
                         {
-                            lstwindows.Clear();
                             windowsnt.ErrorLevel = string.Empty;
                             windowsnt.Date = string.Empty;
                             windowsnt.Source = string.Empty;
@@ -192,10 +191,7 @@ namespace BrideDex.Wrapper.Sql
                             windowsnt.Event = string.Empty;
                             windowsnt.User = string.Empty;
                             windowsnt.Computer = string.Empty;
-                            lstwindows.Add(windowsnt);
-                            e1log.WindowsLogs = lstwindows;
-                            lsterrorslog.Add(e1log);
-                            return lsterrorslog;
+                            lstwindows.Add(new WindowsNTLog { ErrorLevel = windowsnt.ErrorLevel, Date = windowsnt.Date, Source = windowsnt.Source, Message = windowsnt.Message, LogType = windowsnt.LogType, LogSource = windowsnt.LogSource, Category = windowsnt.Category, Event = windowsnt.Event, User = windowsnt.User, Computer = windowsnt.Computer });
                         }
                         else
                         {
@@ -620,6 +616,8 @@ namespace BrideDex.Wrapper.Sql
                     table6.Columns.Add(column73);
                     table6.Columns.Add(column74);
 
+                    lstsqlassistantlog = GetErrorsList(errorlog);
+
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
                         DataRow row = table6.NewRow();
@@ -881,6 +879,8 @@ namespace BrideDex.Wrapper.Sql
                     table.Columns.Add(cole16);
                     table.Columns.Add(cole17);
 
+                    lstsqlassistantlog = GetErrorsList(errorlog);
+
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
                         DataRow row = table.NewRow();
@@ -952,6 +952,8 @@ namespace BrideDex.Wrapper.Sql
                     table10.Columns.Add(column129);
                     table10.Columns.Add(column130);
                     table10.Columns.Add(column131);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
@@ -1031,6 +1033,8 @@ namespace BrideDex.Wrapper.Sql
                     table11.Columns.Add(column151);
                     table11.Columns.Add(column152);
                     table11.Columns.Add(column153);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
@@ -1242,12 +1246,15 @@ namespace BrideDex.Wrapper.Sql
                     table15.Columns.Add(column195);
                     table15.Columns.Add(column196);
                     table15.Columns.Add(column197);
+                    table15.Columns.Add(column198);
                     table15.Columns.Add(column199);
                     table15.Columns.Add(column200);
                     table15.Columns.Add(column201);
                     table15.Columns.Add(column202);
                     table15.Columns.Add(column203);
                     table15.Columns.Add(column204);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
 
                     foreach (ErrorLogs lst in lstsqlassistantlog)
@@ -1518,6 +1525,8 @@ namespace BrideDex.Wrapper.Sql
                     table19.Columns.Add(column396);
                     table19.Columns.Add(column397);
 
+                    lstsqlassistantlog = GetErrorsList(errorlog);
+
 
 
 
@@ -1600,6 +1609,8 @@ namespace BrideDex.Wrapper.Sql
                     table20.Columns.Add(column418);
                     table20.Columns.Add(column419);
                     table20.Columns.Add(column420);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
 
 
@@ -1687,6 +1698,8 @@ namespace BrideDex.Wrapper.Sql
                     table21.Columns.Add(column441);
                     table21.Columns.Add(column442);
                     table21.Columns.Add(column443);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
 
 
@@ -2036,6 +2049,8 @@ namespace BrideDex.Wrapper.Sql
                     table26.Columns.Add(column123z);
                     table26.Columns.Add(column124z);
 
+                    lstsqlassistantlog = GetErrorsList(errorlog);
+
 
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
@@ -2126,6 +2141,8 @@ namespace BrideDex.Wrapper.Sql
                     table27.Columns.Add(column521);
                     table27.Columns.Add(column522);
                     table27.Columns.Add(column523);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
 
 
@@ -2294,6 +2311,8 @@ namespace BrideDex.Wrapper.Sql
                     table31.Columns.Add(column627);
                     table31.Columns.Add(column628);
                     table31.Columns.Add(column629);
+
+                    lstsqlassistantlog = GetErrorsList(errorlog);
 
                     foreach (ErrorLogs lst in lstsqlassistantlog)
                     {
