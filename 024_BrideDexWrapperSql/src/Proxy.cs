@@ -367,7 +367,7 @@ namespace BrideDex.Wrapper.Sql
                         if (j.Name == proxyname)
                         {
                             DataTable dtt = js.EnumJobs();
-                            if (proxyname.StartsWith("[REPL"))
+                            if (proxyname.StartsWith("[REPL") && proxyname.Length > 84)
                             {
                                 string proxyfilter = proxyname.Remove(0, 25).Remove(59);
                                 foreach (DataRow dr in dtt.Rows)
@@ -385,6 +385,20 @@ namespace BrideDex.Wrapper.Sql
                                     }
                                 }
 
+                            }
+                            else
+                            {
+                                foreach (Job job in js.Jobs)
+                                {
+                                    foreach (JobStep step in job.JobSteps)
+                                    {
+                                        if (step.ProxyName == proxyname)
+                                        {
+                                            string stepsubsystem = GetProxieName(step.SubSystem.ToString()) ?? GetProxieName(step.SubSystem.ToString().ToUpper());
+                                            proxy_refer.Add(new Proxy_References() { JobName = job.Name, JobStep = step.Name, SubSystem = stepsubsystem });
+                                        }
+                                    }
+                                }
                             }
 
                             DataTable dtreferencetable = new DataTable();
