@@ -137,7 +137,7 @@ namespace BrideDex.Wrapper.Sql
                     catalog.ItemCount = full_Text.ItemCount;
                     catalog.Owner = full_Text.Owner;
                     catalog.AccentSensitive = full_Text.IsAccentSensitive;
-                    catalog.CatalogSize = full_Text.ErrorLogSize;
+                    catalog.CatalogSize = full_Text.FullTextIndexSize;
                     catalog.DefaultCatalog = full_Text.IsDefault;
                     catalog.Name = full_Text.Name;
                     catalog.Populationstatus = full_Text.PopulationStatus.ToString();
