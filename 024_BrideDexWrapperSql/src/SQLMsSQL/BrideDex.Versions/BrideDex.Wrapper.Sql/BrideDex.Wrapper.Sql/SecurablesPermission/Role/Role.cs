@@ -120,7 +120,7 @@ namespace BrideDex.Wrapper.Sql
 
                             case (int)Objectclassvalues.Assymetrickey:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.AsymmetricKeys.Contains(ObjectName))
                                 {
                                     switch (Permission_name)
                                     {
@@ -330,7 +330,7 @@ namespace BrideDex.Wrapper.Sql
                                 break;
                             case (int)Objectclassvalues.Storedprocudre:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.StoredProcedures.Contains(ObjectName))
                                 {
 
                                     switch (Permission_name)
@@ -386,7 +386,7 @@ namespace BrideDex.Wrapper.Sql
                                 break;
                             case (int)Objectclassvalues.Xmlschemacollection:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.XmlSchemaCollections.Contains(ObjectName))
                                 {
                                     switch (Permission_name)
                                     {
@@ -472,7 +472,7 @@ namespace BrideDex.Wrapper.Sql
 
                                         ObjectPermission15.Add(ObjectPermission.Control);
 
-                                        SchemaObjectPermission(permission_type, ObjectPermission15, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission15, role, ObjectName, database);
                                         break;
 
                                     case (int)PermissionNameValue.Receive:
@@ -480,7 +480,7 @@ namespace BrideDex.Wrapper.Sql
                                         ObjectPermissionSet ObjectPermission14 = new ObjectPermissionSet(ObjectPermission.Receive);
 
                                         ObjectPermission14.Add(ObjectPermission.Receive);
-                                        DatabaseRoleObjectPermission(permission_type, ObjectPermission14, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission14, role, ObjectName, database);
                                         break;
                                     case (int)PermissionNameValue.References:
                                         permission_type = GetPermissionTypeValue(PermissionTypeName);
@@ -488,7 +488,7 @@ namespace BrideDex.Wrapper.Sql
 
                                         ObjectPermission13.Add(ObjectPermission.References);
 
-                                        SchemaObjectPermission(permission_type, ObjectPermission13, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission13, role, ObjectName, database);
                                         break;
 
                                     case (int)PermissionNameValue.Select:
@@ -497,7 +497,7 @@ namespace BrideDex.Wrapper.Sql
 
                                         ObjectPermission12.Add(ObjectPermission.Select);
 
-                                        SchemaObjectPermission(permission_type, ObjectPermission12, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission12, role, ObjectName, database);
                                         break;
 
                                     case (int)PermissionNameValue.Takeownership:
@@ -506,7 +506,7 @@ namespace BrideDex.Wrapper.Sql
 
                                         ObjectPermission11.Add(ObjectPermission.TakeOwnership);
 
-                                        SchemaObjectPermission(permission_type, ObjectPermission11, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission11, role, ObjectName, database);
                                         break;
 
                                     case (int)PermissionNameValue.Viewdefination:
@@ -515,7 +515,7 @@ namespace BrideDex.Wrapper.Sql
 
                                         ObjectPermission1.Add(ObjectPermission.ViewDefinition);
 
-                                        SchemaObjectPermission(permission_type, ObjectPermission1, role, ObjectName, database);
+                                        ServerBrokerObjectPermission(permission_type, ObjectPermission1, role, ObjectName, database);
                                         break;
                                 }
                                 break;
@@ -582,7 +582,7 @@ namespace BrideDex.Wrapper.Sql
 
                             case (int)Objectclassvalues.Fulltextcatalog:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.FullTextCatalogs.Contains(ObjectName))
                                 {
                                     switch (Permission_name)
                                     {
@@ -734,7 +734,7 @@ namespace BrideDex.Wrapper.Sql
 
                             case (int)Objectclassvalues.Userdefinedfunctionscalar:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.UserDefinedFunctions.Contains(ObjectName))
                                 {
                                     Microsoft.SqlServer.Management.Smo.UserDefinedFunction functiontype = dbase.UserDefinedFunctions[ObjectName];
 
@@ -947,7 +947,7 @@ namespace BrideDex.Wrapper.Sql
 
                             case (int)Objectclassvalues.Certificate:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.Certificates.Contains(ObjectName))
                                 {
                                     switch (Permission_name)
                                     {
@@ -1002,7 +1002,7 @@ namespace BrideDex.Wrapper.Sql
 
                             case (int)Objectclassvalues.Symmetrickey:
 
-                                if (dbase.Name == dbMaster)
+                                if (dbase.Name == dbMaster || dbase.SymmetricKeys.Contains(ObjectName))
                                 {
                                     switch (Permission_name)
                                     {
