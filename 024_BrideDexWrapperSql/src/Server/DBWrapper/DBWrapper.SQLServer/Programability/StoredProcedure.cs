@@ -89,7 +89,8 @@ namespace BrideDex.Wrapper.Sql
                     Value = item.Value.ToString()
                 });
                 properties.ExtProperties = extPropertiesClses;
-                THF.ExtendedProperties.Add(properties);
+                if (!THF.ExtendedProperties.Contains(properties))
+                    THF.ExtendedProperties.Add(properties);
             }
 
             if (sp.ExtendedProperties.Count == 0)
