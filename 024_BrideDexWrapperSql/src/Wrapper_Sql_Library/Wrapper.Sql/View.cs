@@ -349,12 +349,13 @@ namespace BrideDex.Wrapper.Sql
 					Name = extendedPropertiesCls.Name,
 					Value = extendedPropertiesCls.Value
 				});
-				list.Add(new DataContract.DBExtendedProperties()
-				{
-					DatabaseName = extendedProperties.DatabaseName,
-					Collation = extendedProperties.Collation,
-					ExtProperties = extendedPropertiesList,
-				} as DataContract.DBExtendedProperties);
+				if (list.Count == 0)
+					list.Add(new DataContract.DBExtendedProperties()
+					{
+						DatabaseName = extendedProperties.DatabaseName,
+						Collation = extendedProperties.Collation,
+						ExtProperties = extendedPropertiesList,
+					} as DataContract.DBExtendedProperties);
 			}
 
 			if (selectColumn.ExtendedProperties.Count == 0)
