@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 using System.Linq;
 using BrideDex.Wrapper.TFS.Entity;
@@ -19,7 +20,8 @@ namespace BrideDex.Wrapper.TFS
         {
             var service = oConnection.GetTfsConnection(collectionId).GetService<VersionControlServer>();
             var branches = service.QueryRootBranchObjects(RecursionType.Full)
-                .Where(b => b.Properties.RootItem.Item.StartsWith("$/" + project));
+                .Where(b => b.Properties.RootItem.Item.StartsWith("$/" + project + "/", StringComparison.OrdinalIgnoreCase)
+                    || string.Equals(b.Properties.RootItem.Item, "$/" + project, StringComparison.OrdinalIgnoreCase));
             return EntityTranslator.ToModel(branches);
         }
     }
