@@ -173,6 +173,8 @@ namespace Microsoft.TeamFoundation.VersionControl.Client
 
         public PendingChange[] GetPendingChanges() => pending.ToArray();
 
+        public PendingChange[] GetPendingChanges(string item) => pending.Where(p => string.Equals(p.ServerItem, item, StringComparison.OrdinalIgnoreCase)).ToArray();
+
         /// <summary>Checks in the pending changes with the local files' content: the new changeset's number.</summary>
         public int CheckIn(PendingChange[] changes, string comment)
         {

@@ -221,7 +221,7 @@ namespace BrideDex.Wrapper.TFS
             {
                 string item = ws.GetLocalItemForServerItem(path);
                 File.WriteAllText(item, content);
-                ws.CheckIn(ws.GetPendingChanges(), comment);
+                ws.CheckIn(ws.GetPendingChanges(path), comment);
             }
             else
             {
@@ -417,13 +417,14 @@ namespace BrideDex.Wrapper.TFS
                 {
                     Name = xe.Attribute("Name").Value,
                     Path = xe.Attribute("Path").Value,
-                    Id = xe.Attribute("NodeID").Value
+                    Id = xe.Attribute("NodeID").Value,
+                    FullName = string.Join("\\", xe.AncestorsAndSelf("Node").Reverse().Skip(1).Select(n => n.Attribute("Name").Value))
                 });
 
             List<string> result = new List<string> { projectName };
             result.AddRange(from a in areas
                             where a.Name != type
-                            select string.Format("{0}\\{1}", projectName, a.Name));
+                            select string.Format("{0}\\{1}", projectName, a.FullName));
             return result;
         }
 
