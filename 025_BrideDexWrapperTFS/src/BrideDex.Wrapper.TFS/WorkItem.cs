@@ -91,6 +91,7 @@ namespace BrideDex.Wrapper.TFS
         {
             var service = oConnection.GetTfsConnection(collectionId).GetService<VersionControlServer>();
             var changesets = Store(collectionId).GetWorkItem((int)id).Links.OfType<ExternalLink>()
+                .Where(l => l.LinkedArtifactUri != null && l.LinkedArtifactUri.StartsWith("vstfs:///VersionControl/Changeset/", StringComparison.OrdinalIgnoreCase))
                 .Select(l => service.ArtifactProvider.GetChangeset(new Uri(l.LinkedArtifactUri)))
                 .ToArray();
             return EntityTranslator.ToModel(changesets);
