@@ -500,7 +500,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
                 }
             }
             else if (node.Type == SolutionItemType.File && node.Childs.Count == 0
-                     && node.ProjectItem.ProjectItems.Count > 0)
+                     && !(node.ProjectItem.ProjectItems is null) && node.ProjectItem.ProjectItems.Count > 0)
             {
                 foreach (ProjectItem item in node.ProjectItem.ProjectItems)
                 {
@@ -1220,7 +1220,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
             if (!string.IsNullOrWhiteSpace(id))
             {
                 var projectItem = this.FindVSProjectContainer(id);
-                var references = projectItem.Childs.Single(a => a.Type == SolutionItemType.References).Childs;
+                var references = projectItem?.Childs.FirstOrDefault(a => a.Type == SolutionItemType.References)?.Childs ?? new List<SolutionItem>();
                 filteredGac = GacList().Where(a => a != null && a.Version != null && references.All(reference => reference.Reference.Name != a.Name));
             }
             else
@@ -1273,7 +1273,10 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
             {
                 var referenceNode = projectItem.Childs
                     .FirstOrDefault(a => a.Type == SolutionItemType.References);
-                this.LoadReference(existing, referenceNode);
+                if (referenceNode != null)
+                {
+                    this.LoadReference(existing, referenceNode);
+                }
             }
 
             this.solution.SaveAs(this.solution.FullName);
