@@ -85,7 +85,15 @@ namespace BrideDex.Bridge.VisualStudio
                 requestedAssembly.SetPublicKeyToken(new AssemblyName("x, PublicKeyToken=" + publicKeyToken).GetPublicKeyToken());
                 requestedAssembly.CultureInfo = System.Globalization.CultureInfo.InvariantCulture;
 
-                return Assembly.Load(requestedAssembly);
+                AppDomain.CurrentDomain.AssemblyResolve -= handler;
+                try
+                {
+                    return Assembly.Load(requestedAssembly);
+                }
+                finally
+                {
+                    AppDomain.CurrentDomain.AssemblyResolve += handler;
+                }
             };
             AppDomain.CurrentDomain.AssemblyResolve += handler;
         }
