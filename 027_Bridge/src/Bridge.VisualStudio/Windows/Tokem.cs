@@ -135,10 +135,15 @@ namespace BrideDex.Bridge.Windows
         {
             get
             {
-                return Marshal.PtrToStringUni
-                (
-                    Marshal.SecureStringToBSTR(password)
-                );
+                var ptr = Marshal.SecureStringToBSTR(password);
+                try
+                {
+                    return Marshal.PtrToStringUni(ptr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(ptr);
+                }
             }
             set
             {
