@@ -207,7 +207,7 @@ namespace BrideDex.Bridge.VisualStudio.Reflector
                 parent.AssemblyDefinition.Members.Add(typeItem);
             }
 
-            Task.Factory.StartNew(() => LoadMembers(typeItem));
+            LoadMembers(typeItem);
             return typeItem;
         }
 
