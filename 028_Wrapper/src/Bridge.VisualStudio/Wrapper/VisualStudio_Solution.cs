@@ -148,7 +148,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
                     }
                 }
             }
-            else if (node.Type == SolutionItemType.File && node.Childs.Count == 0 && node.ProjectItem.ProjectItems.Count > 0)
+            else if (node.Type == SolutionItemType.File && node.Childs.Count == 0 && !(node.ProjectItem.ProjectItems is null) && node.ProjectItem.ProjectItems.Count > 0)
             {
                 foreach (ProjectItem item in node.ProjectItem.ProjectItems)
                 {
