@@ -3,6 +3,7 @@ using System.Runtime.Serialization;
 
 namespace BrideDex.Aura.Request
 {
+    [DataContract]
     public class Matrix : Base
     {
         public Matrix()
