@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
 using System.Linq;
+using System.Reflection;
 
 namespace BrideDex.Wrapper.ActiveDirectory
 {
@@ -72,8 +73,18 @@ namespace BrideDex.Wrapper.ActiveDirectory
             user.Mail = Utils.Value(entry, "mail");
             user.UserAccountControl = Convert.ToInt32(Utils.Value(entry, "userAccountControl") ?? "0");
             user.Enabled = (user.UserAccountControl & AccountDisabled) == 0;
-            user.IsLocked = Convert.ToInt64(Utils.Value(entry, "lockoutTime") ?? "0") != 0;
+            user.IsLocked = LargeInteger(entry.Properties.Contains("lockoutTime") && entry.Properties["lockoutTime"].Count > 0 ? entry.Properties["lockoutTime"][0] : null) != 0;
             return user;
+        }
+
+        private static long LargeInteger(object value)
+        {
+            if (value == null) return 0;
+            if (value is IConvertible) return Convert.ToInt64(value);
+            var type = value.GetType();
+            var high = (int)type.InvokeMember("HighPart", BindingFlags.GetProperty, null, value, null);
+            var low = (int)type.InvokeMember("LowPart", BindingFlags.GetProperty, null, value, null);
+            return ((long)high << 32) | (uint)low;
         }
 
         public bool IsAccountActive() => Enabled;
@@ -103,9 +114,9 @@ namespace BrideDex.Wrapper.ActiveDirectory
             var groups = entry.Properties["memberOf"].Cast<string>().ToList();
             if (recursive)
             {
-                foreach (var group in groups.ToList())
+                for (var i = 0; i < groups.Count; i++)
                 {
-                    groups.AddRange(ADManager.MemberOf(group).Where(g => !groups.Contains(g)));
+                    groups.AddRange(ADManager.MemberOf(groups[i]).Where(g => !groups.Contains(g)).ToList());
                 }
             }
             return groups;
