@@ -114,7 +114,8 @@ namespace BrideDex.Wrapper.Sql
                     Value = item.Value.ToString()
                 });
                 properties.ExtProperties = extPropertiesClses;
-                THF.ExtendedProperties.Add(properties);
+                if (!THF.ExtendedProperties.Contains(properties))
+                    THF.ExtendedProperties.Add(properties);
             }
             if (userDefinedAggregate.ExtendedProperties.Count == 0)
             {
@@ -196,7 +197,8 @@ namespace BrideDex.Wrapper.Sql
                     Value = item.Value.ToString()
                 });
                 properties.ExtProperties = extendedProperties;
-                THF.ExtendedProperties.Add(properties);
+                if (!THF.ExtendedProperties.Contains(properties))
+                    THF.ExtendedProperties.Add(properties);
             }
             if (userDefinedFunction.ExtendedProperties.Count == 0)
             {

@@ -96,7 +96,8 @@ namespace BrideDex.Wrapper.Sql
                     Value = ex.Value.ToString()
                 });
                 prop.ExtProperties = li;
-                udtprop.ExtendedProperties.Add(prop);               
+                if (!udtprop.ExtendedProperties.Contains(prop))
+                    udtprop.ExtendedProperties.Add(prop);
             }
             if (udt.ExtendedProperties.Count == 0)
             {
@@ -133,7 +134,8 @@ namespace BrideDex.Wrapper.Sql
                     Value = ex.Value.ToString()
                 });
                 prop.ExtProperties = li;
-                udtprop.ExtendedProperties.Add(prop);
+                if (!udtprop.ExtendedProperties.Contains(prop))
+                    udtprop.ExtendedProperties.Add(prop);
             }
             if (udt.ExtendedProperties.Count == 0)
             {
@@ -317,12 +319,13 @@ namespace BrideDex.Wrapper.Sql
                     Name = prop1.Name,
                     Value = prop1.Value
                 });
-                liProperties.Add(new DBExtendedProperties()
-                {
-                    DatabaseName = prop.DatabaseName,
-                    Collation = prop.Collation,
-                    ExtProperties = list
-                });
+                if (liProperties.Count == 0)
+                    liProperties.Add(new DBExtendedProperties()
+                    {
+                        DatabaseName = prop.DatabaseName,
+                        Collation = prop.Collation,
+                        ExtProperties = list
+                    });
             }
             if (c.ExtendedProperties.Count == 0)
             {
