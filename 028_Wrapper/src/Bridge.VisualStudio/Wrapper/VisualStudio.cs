@@ -790,7 +790,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
             if (!string.IsNullOrWhiteSpace(id))
             {
                 var project = this.FindVSProjectContainer(id);
-                var refereces = project.Childs.Single(a => a.Type == SolutionItemType.References).Childs;
+                var refereces = project?.Childs.FirstOrDefault(a => a.Type == SolutionItemType.References)?.Childs ?? new List<SolutionItem>();
                 gacAssemblies =
                 GacList()
                     .Where(
@@ -853,7 +853,10 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
             if (exists != null)
             {
                 var refNode = project.Childs.FirstOrDefault(a => a.Type == SolutionItemType.References);
-                this.LoadReference(exists, refNode);
+                if (refNode != null)
+                {
+                    this.LoadReference(exists, refNode);
+                }
             }
 
             this.solution.SaveAs(this.solution.FullName);
