@@ -13,7 +13,15 @@ namespace BrideDex.Wrapper.PostgreSql
         {
             get
             {
-                return Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(password));
+                var bstr = Marshal.SecureStringToBSTR(password);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             set
             {

@@ -17,7 +17,15 @@ namespace BrideDex.Wrapper.Oracle
         {
             get
             {
-                return Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(this.password));
+                var bstr = Marshal.SecureStringToBSTR(this.password);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             set
             {

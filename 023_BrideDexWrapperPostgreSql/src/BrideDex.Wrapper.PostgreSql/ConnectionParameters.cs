@@ -13,7 +13,14 @@ namespace BrideDex.Wrapper.PostgreSql
             get
             {
                 IntPtr bstr = Marshal.SecureStringToBSTR(password);
-                return Marshal.PtrToStringUni(bstr);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
             set
             {

@@ -27,7 +27,18 @@ namespace BrideDex.Wrapper.DB2
         /// </value>
         public string Password
         {
-            get { return Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(password)); }
+            get
+            {
+                var bstr = Marshal.SecureStringToBSTR(password);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
+            }
             set
             {
                 var passwordchars = value.ToCharArray();

@@ -14,7 +14,15 @@ namespace BrideDex.Wrapper.MongoDB
         {
             get
             {
-                return Marshal.PtrToStringUni(Marshal.SecureStringToBSTR(password));
+                var bstr = Marshal.SecureStringToBSTR(password);
+                try
+                {
+                    return Marshal.PtrToStringUni(bstr);
+                }
+                finally
+                {
+                    Marshal.ZeroFreeBSTR(bstr);
+                }
             }
 
             set
