@@ -14,7 +14,7 @@ namespace BrideDex.Wrapper.PostgreSql
 
         private const string GetDomains = "SELECT DOMAIN_NAME, DATA_TYPE FROM INFORMATION_SCHEMA.DOMAINS WHERE DOMAIN_SCHEMA= :schema";
 
-        private const string GetIndexColumns = "select a.attname as COLUMN_NAME from pg_class t, pg_class i, pg_index ix, pg_attribute a where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid and a.attnum = any(ix.indkey) and t.relkind = 'r' and i.relname= :index and t.relname= :table";
+        private const string GetIndexColumns = "select a.attname as COLUMN_NAME from pg_class t, pg_class i, pg_index ix, pg_attribute a where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid and a.attnum = any(ix.indkey) and t.relkind = 'r' and i.relname= :index and t.relname= :table order by array_position(ix.indkey::int2[], a.attnum)";
 
         private const string GetSchemas = "SELECT SCHEMA_NAME FROM INFORMATION_SCHEMA.SCHEMATA";
 

@@ -24,7 +24,7 @@ namespace BrideDex.Wrapper.PostgreSql
                         "from pg_class t, pg_class i, pg_index ix, pg_attribute a " +
                         "where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and a.attrelid = t.oid " +
                         "and a.attnum = any(ix.indkey) and t.relkind = 'r' " +
-                        "and i.relname= :index and t.relname= :table";
+                        "and i.relname= :index and t.relname= :table order by array_position(ix.indkey::int2[], a.attnum)";
 
         private const string GetSchemas = "SELECT SCHEMA_NAME FROM INFORMATION_SCHEMA.SCHEMATA";
 

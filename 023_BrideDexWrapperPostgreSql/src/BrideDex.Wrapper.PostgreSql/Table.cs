@@ -40,7 +40,7 @@ namespace BrideDex.Wrapper.PostgreSql
                         "from pg_class t, pg_class i, pg_index ix, pg_attribute a " +
                         "where  t.oid = ix.indrelid  and i.oid = ix.indexrelid and " +
                         "a.attrelid = t.oid and a.attnum = any(ix.indkey) and t.relkind = 'r' " +
-                        "and i.relname= :index and t.relname= :table";
+                        "and i.relname= :index and t.relname= :table order by array_position(ix.indkey::int2[], a.attnum)";
 
         private const string GetTableColumns = "SELECT COLUMN_NAME,DATA_TYPE,CHARACTER_MAXIMUM_LENGTH, NUMERIC_PRECISION, " +
                         "NUMERIC_SCALE, IS_NULLABLE, COLUMN_DEFAULT, IS_IDENTITY  " +
