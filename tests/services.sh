@@ -18,8 +18,8 @@ if ! mariadb-admin --no-defaults --socket=$M/run/mysqld.sock -uroot ping >/dev/n
 fi
 mariadb --no-defaults --socket=$M/run/mysqld.sock -uroot -e "CREATE USER IF NOT EXISTS 'bridge'@'%' IDENTIFIED BY 'bridge'; GRANT ALL ON *.* TO 'bridge'@'%' WITH GRANT OPTION; FLUSH PRIVILEGES;"
 
-# The MongoDB stand-in (stubs/MongoDB.Server, built with the solution) on 127.0.0.1:27018, user bridge/bridge.
+# The MongoDB stand-in (stubs/MongoDB.Server, built with the solution) on 127.0.0.1:27018, users bridge/bridge and rui/p@ss/1.
 if ! (exec 3<>/dev/tcp/127.0.0.1/27018) 2>/dev/null; then
-  nohup mono "$(dirname "$0")/../stubs/MongoDB.Server/bin/Debug/net48/MongoDB.Server.exe" 27018 bridge:bridge </dev/null >/tmp/mongodb-backend.log 2>&1 &
+  nohup mono "$(dirname "$0")/../stubs/MongoDB.Server/bin/Debug/net48/MongoDB.Server.exe" 27018 bridge:bridge rui:p@ss/1 </dev/null >/tmp/mongodb-backend.log 2>&1 &
   for i in $(seq 30); do (exec 3<>/dev/tcp/127.0.0.1/27018) 2>/dev/null && break; sleep 1; done
 fi

@@ -45,6 +45,8 @@ namespace BackEnd.Tests
             Assert.Equal(31m, (decimal)customers[0]["age"]);
             Assert.Equal("Porto", (string)customers[1]["city"]);
             Assert.Equal(new DateTime(2024, 5, 1), (DateTime)customers[1]["since"]);
+            Execute(token, db, "{ insert: 'tags', documents: [ { code: 'A' }, { code: 5 }, { code: 'C' } ] }");
+            Assert.Equal(new[] { "A", "5", "C" }, Column(Rows(token, "Browse", db, "tags"), "code"));
             var index = Rows(token, "Indexes", db, "customers").Single();
             Assert.Equal("_id_", (string)index["Name"]);
             Assert.Equal("{ \"_id\" : 1 }", (string)index["Key"]);
@@ -74,6 +76,9 @@ namespace BackEnd.Tests
         public void WrongPasswordsUnknownCommandsAndBadWritesAnswerTheServersErrors()
         {
             Assert.Contains("Authentication failed", (string)Call(string.Format(Bridge, "Database"), "Databases", Token("wrong"))["Message"]);
+            var uid = SignIn();
+            var rui = (string)Value(string.Format(Bridge, "Connection"), "GetToken", "127.0.0.1:27018", "rui", Encryption.Encrypt("p@ss/1", uid), "N", uid);
+            Assert.Contains("admin", Column(Rows(rui, "Databases"), "Name"));
             Assert.Contains(EvviVio.Resources.Messages.MSG_005, (string)Call(string.Format(Bridge, "Database"), "Collections", "never-issued", "admin")["Message"]);
             var token = Token();
             var db = "shop" + Guid.NewGuid().ToString("N");

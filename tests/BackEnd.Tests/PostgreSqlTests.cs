@@ -80,6 +80,7 @@ INSERT INTO shop.orders (id, customer_id, qty) VALUES (10, 1, 3);", db).ExecuteN
             var sequence = Rows("Database", "Sequences", token, Db, "shop").Single();
             Assert.Equal("order_seq", (string)sequence["sequence_name"]);
             Assert.Equal("5", (string)sequence["increment"]);
+            Assert.Equal("1", (string)Rows("Database", "Sequences", token, Db, "shop").Single()["next_value"]);
             Assert.Equal("positive", (string)Rows("Database", "Domains", token, Db, "shop").Single()["domain_name"]);
             Assert.Equal("positive_check", (string)Rows("Database", "DomainConstraints", token, Db, "positive", "shop").Single()["constraint_name"]);
 

@@ -41,6 +41,7 @@ namespace BackEnd.Tests
             Assert.Equal(new[] { "$/Shop" }, Column((JArray)Tfs("Server", "SourceControl", token, collection, null), "Name"));
 
             Assert.Equal("console.log('shop');", (string)Tfs("Server", "CheckOut", token, collection, "history", "$/Shop/Main/src/app.js"));
+            Tfs("Server", "CheckOut", token, collection, "history", "$/Shop/Main/readme.txt");
             Tfs("Server", "CheckIn", token, collection, "history", "$/Shop/Main/src/app.js", "console.log('shop 2');", "greets twice");
             var file = Tfs("Server", "SourceControl", token, collection, "$/Shop/Main/src").Single();
             Assert.Equal("$/Shop/Main/src/app.js", (string)file["Name"]);
@@ -54,6 +55,7 @@ namespace BackEnd.Tests
             Assert.Equal("Ana Lima", (string)history[0]["Owner"]);
             Assert.Equal("greets twice", (string)history[0]["Comment"]);
             Assert.Equal("Edit", (string)Tfs("Changeset", "Changes", token, collection, changeset).Single()["Change"]);
+            Tfs("Server", "UndoPendingChanges", token, collection, "history", "$/Shop/Main/readme.txt");
             Assert.Empty(Tfs("WorkItem", "ChangesetWorkItems", token, collection, changeset));
             Assert.Equal(new[] { "$/Shop/Main", "$/Shop/Dev" }, Column((JArray)Tfs("Branch", "Branches", token, collection, "Shop"), "Branch"));
             Assert.Equal(new[] { "$/Shop/Main/readme.txt", "$/Shop/Main/src/app.js" }, Column((JArray)Tfs("Server", "GetLabelItems", token, collection, "Shop", "v1.0"), "Name"));
