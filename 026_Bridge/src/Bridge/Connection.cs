@@ -92,7 +92,7 @@ namespace BrideDex.Bridge.MongoDB {
                 
                 try
                 {                   
-                    message = Converter.FormatJson((conn.MangoClient.GetDatabase(dbName).RunCommand<BsonDocument>( qry ).ToJson()));                    
+                    message = Converter.FormatJson((conn.MongoClient.GetDatabase(dbName).RunCommand<BsonDocument>( qry ).ToJson()));                    
                 }
                 catch (Exception ex)
                 {

@@ -18,10 +18,10 @@ namespace BrideDex.Wrapper.MongoDB
             string pwd = Uri.EscapeDataString(connectionParameters.Password);
             string connectionString = $"{preAddress}{user}:{pwd}@{connectionParameters.ServerUrl}";
 
-            this.MangoClient = new MongoClient(connectionString);
+            this.MongoClient = new MongoClient(connectionString);
         }
 
-        public IMongoClient MangoClient { get; set; }
+        public IMongoClient MongoClient { get; set; }
         public ConnectionParameters Parameters { get; set; }
 
         protected override void DisposeManagedResources()

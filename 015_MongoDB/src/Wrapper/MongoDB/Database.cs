@@ -19,7 +19,7 @@ namespace BrideDex.Wrapper.MongoDB
 
         public DataTable Databases()
         {
-            List<BsonDocument> list = connection.MangoClient.ListDatabases().ToList();
+            List<BsonDocument> list = connection.MongoClient.ListDatabases().ToList();
 
             OrderedDictionary<string, string> columns = new OrderedDictionary<string, string>()
             {
@@ -34,7 +34,7 @@ namespace BrideDex.Wrapper.MongoDB
 
         public DataTable Collections(string dbName)
         {
-            var list = connection.MangoClient.GetDatabase(dbName).ListCollectionNames().ToList();
+            var list = connection.MongoClient.GetDatabase(dbName).ListCollectionNames().ToList();
             var dt = new DataTable("Collections");
             dt.Columns.Add("Collection", typeof(string));
             foreach (var item in list)
@@ -46,7 +46,7 @@ namespace BrideDex.Wrapper.MongoDB
 
         public DataTable Users(string dbName)
         {
-            var list = connection.MangoClient.GetDatabase(dbName)
+            var list = connection.MongoClient.GetDatabase(dbName)
                     .GetCollection<BsonDocument>("system.users")
                     .Find("{}").ToList();
 
@@ -63,7 +63,7 @@ namespace BrideDex.Wrapper.MongoDB
         public DataTable Browse(string dbName, string collName)
         {
 
-            var collection = connection.MangoClient.GetDatabase(dbName).GetCollection<BsonDocument>(collName);
+            var collection = connection.MongoClient.GetDatabase(dbName).GetCollection<BsonDocument>(collName);
             var result = collection.Find(new BsonDocument()).FirstOrDefault();
             OrderedDictionary<string, string> columns = new OrderedDictionary<string, string>();
             if (result != null)
@@ -149,7 +149,7 @@ namespace BrideDex.Wrapper.MongoDB
 
         public DataTable Indexes(string dbName, string collName)
         {
-            var index = connection.MangoClient.GetDatabase(dbName).GetCollection<BsonDocument>(collName).Indexes.List().ToList();
+            var index = connection.MongoClient.GetDatabase(dbName).GetCollection<BsonDocument>(collName).Indexes.List().ToList();
             var table = new DataTable();
             table.Columns.Add("Name", typeof(string));
             table.Columns.Add("Key", typeof(string));
