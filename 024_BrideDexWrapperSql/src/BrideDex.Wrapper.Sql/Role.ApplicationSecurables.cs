@@ -29,48 +29,48 @@ namespace BrideDex.Wrapper.Sql
         {
           foreach (ObjectPermissionInfo permissionInfo in datab.EnumObjectPermissions(rolename))
           {
-            if (!ht.ContainsKey(((PermissionInfo)permissionInfo).ObjectName))
+            if (!ht.ContainsKey(permissionInfo.ObjectName))
             {
-              ht.Add(((PermissionInfo)permissionInfo).ObjectName, 0);
-              securables.Name = ((PermissionInfo)permissionInfo).ObjectName;
-              string objectname = ((PermissionInfo)permissionInfo).ObjectName;
-              securables.Scheme = ((PermissionInfo)permissionInfo).ObjectSchema;
-              if (((PermissionInfo)permissionInfo).ObjectClass.Equals((object)ObjectClass.ObjectOrColumn))
+              ht.Add(permissionInfo.ObjectName, 0);
+              securables.Name = permissionInfo.ObjectName;
+              string objectname = permissionInfo.ObjectName;
+              securables.Scheme = permissionInfo.ObjectSchema;
+              if (permissionInfo.ObjectClass.Equals(ObjectClass.ObjectOrColumn))
                 securables.Type = this.GetApplicationTypeName(database, rolename, objectname);
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.DatabaseRole).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.DatabaseRole.ToString())
                 securables.Type = Role.dbgridDatabaseRole;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.ApplicationRole).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.ApplicationRole.ToString())
                 securables.Type = Role.dbgridApplicationRole;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.SqlAssembly).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.SqlAssembly.ToString())
                 securables.Type = Role.dbAssembly;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.AsymmetricKey).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.AsymmetricKey.ToString())
                 securables.Type = Role.dbgridAssymetricKey;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.FullTextCatalog).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.FullTextCatalog.ToString())
                 securables.Type = Role.dbgridfulltextcatalog;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.SymmetricKey).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.SymmetricKey.ToString())
                 securables.Type = Role.dbgridSymmetricKeys;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.UserDefinedFunction).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.UserDefinedFunction.ToString())
               {
-                UserDefinedFunction definedFunction = datab.UserDefinedFunctions[((PermissionInfo)permissionInfo).ObjectName, ((PermissionInfo)permissionInfo).ObjectSchema];
-                if (definedFunction.FunctionType.Equals((object)UserDefinedFunctionType.Inline))
+                UserDefinedFunction definedFunction = datab.UserDefinedFunctions[permissionInfo.ObjectName, permissionInfo.ObjectSchema];
+                if (definedFunction.FunctionType.Equals(UserDefinedFunctionType.Inline))
                   securables.Type = Role.dbgridInlinefunction;
-                if (definedFunction.FunctionType.Equals((object)UserDefinedFunctionType.Scalar))
+                if (definedFunction.FunctionType.Equals(UserDefinedFunctionType.Scalar))
                   securables.Type = Role.dbgridScalarFunctions;
-                if (definedFunction.FunctionType.Equals((object)UserDefinedFunctionType.Table))
+                if (definedFunction.FunctionType.Equals(UserDefinedFunctionType.Table))
                   securables.Type = Role.dbgridTableValuesFunction;
               }
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.UserDefinedAggregate).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.UserDefinedAggregate.ToString())
                 securables.Type = "Aggregate function";
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.UserDefinedTableTypes).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.UserDefinedTableTypes.ToString())
                 securables.Type = Role.dbgridUserdefiendtabletypes;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.UserDefinedDataType).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.UserDefinedDataType.ToString())
                 securables.Type = Role.dbgriduserdefineddatatypes;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.XmlSchemaCollection).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.XmlSchemaCollection.ToString())
                 securables.Type = Role.dbgridXMLSchema;
-              else if (((PermissionInfo)permissionInfo).ObjectClass.ToString() == ((object)DatabaseObjectTypes.ExtendedStoredProcedure).ToString())
+              else if (permissionInfo.ObjectClass.ToString() == DatabaseObjectTypes.ExtendedStoredProcedure.ToString())
                 securables.Type = Role.dbgridExtendedStoredProcedure;
               else
-                securables.Type = ((PermissionInfo)permissionInfo).ObjectClass.ToString();
+                securables.Type = permissionInfo.ObjectClass.ToString();
               secur.Add(new Securables_Secuarble { Scheme = securables.Scheme, Name = securables.Name, Type = securables.Type });
             }
           }
@@ -83,9 +83,9 @@ namespace BrideDex.Wrapper.Sql
           foreach (Securables_Secuarble sc in secur.OrderBy(Browse => Browse.Scheme).ThenBy(Browse => Browse.Name).ToList())
           {
             DataRow row = table.NewRow();
-            row["Name"] = (object)sc.Name;
-            row["Type"] = (object)sc.Type;
-            row["Schema"] = (object)sc.Scheme;
+            row["Name"] = sc.Name;
+            row["Type"] = sc.Type;
+            row["Schema"] = sc.Scheme;
             table.Rows.Add(row);
           }
         }

@@ -413,7 +413,7 @@ namespace BrideDex.Wrapper.Sql
                 DataContract.Explicit perexplorer = new Explicit();
 
                 SqlCommand command = new SqlCommand(sqlquery, sqlcon);
-                command.Parameters.AddWithValue("@securableClass", (object)val ?? string.Empty);
+                command.Parameters.AddWithValue("@securableClass", val ?? string.Empty);
                 sqlcon.Open();
 
                 SqlDataReader dr = command.ExecuteReader();

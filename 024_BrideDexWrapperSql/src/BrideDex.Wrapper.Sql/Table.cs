@@ -510,7 +510,7 @@ namespace BrideDex.Wrapper.Sql
 				if (item.FillFactor > 0)
 				{
 					op.IsSetFactor = true;
-					op.SetFactor = (int)item.FillFactor;
+					op.SetFactor = item.FillFactor;
 				}
 				else
 				{

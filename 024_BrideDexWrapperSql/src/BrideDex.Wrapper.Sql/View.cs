@@ -355,7 +355,7 @@ namespace BrideDex.Wrapper.Sql
 						DatabaseName = extendedProperties.DatabaseName,
 						Collation = extendedProperties.Collation,
 						ExtProperties = extendedPropertiesList,
-					} as DataContract.DBExtendedProperties);
+					});
 			}
 
 			if (selectColumn.ExtendedProperties.Count == 0)

@@ -29,7 +29,7 @@ namespace BrideDex.Bridge.VisualStudio
         {
             base.Initialize();
 
-            var version = Version.Parse(((DTE)Wrapper.VisualStudio.Instance.DTE).Version);
+            var version = Version.Parse(Wrapper.VisualStudio.Instance.DTE.Version);
             string versionName = version.Major.ToString();
 
             // This is for temporary workaround until VS employs new Newtonsoft.Json 11.0.2 as a dependency
@@ -48,7 +48,7 @@ namespace BrideDex.Bridge.VisualStudio
             var commandService = GetService(typeof(IMenuCommandService)) as OleMenuCommandService;
             if (null != commandService)
             {
-                CommandID menuCommandID = new CommandID(GuidList.GuidBridgeStudioCmdSet, (int)0x100);
+                CommandID menuCommandID = new CommandID(GuidList.GuidBridgeStudioCmdSet, 0x100);
                 MenuCommand menuItem = new MenuCommand(MenuItemCallback, menuCommandID);
                 commandService.AddCommand(menuItem);
             }
@@ -105,7 +105,7 @@ namespace BrideDex.Bridge.VisualStudio
                 FormMain = new FrmMain();
             }
 
-            IntPtr hWnd = (IntPtr)((DTE)Wrapper.VisualStudio.Instance.DTE).MainWindow.HWnd;
+            IntPtr hWnd = (IntPtr)Wrapper.VisualStudio.Instance.DTE.MainWindow.HWnd;
             IDEWindow window = new IDEWindow(hWnd);
             FormMain.Show(window);
         }

@@ -7,7 +7,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
         /// <summary>Follows the build a client asked for: its begin and end, and the build pane it writes.</summary>
         private void BindBuildEvents()
         {
-            var events = ((DTE)this.DTE).Events;
+            var events = this.DTE.Events;
             this.buildEvents = events.BuildEvents;
             this.buildEvents.OnBuildBegin += this.BuildEvents_OnBuildBegin;
             this.buildEvents.OnBuildDone += this.BuildEvents_OnBuildDone;

@@ -272,7 +272,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
         public string GetTextFromOutputWindow(string windowName)
         {
             var textDocument = this.GetOutputWindow(windowName).TextDocument;
-            return ((EditPoint2)(textDocument.StartPoint.CreateEditPoint()) as EditPoint2).GetText(textDocument.EndPoint);
+            return ((EditPoint2)textDocument.StartPoint.CreateEditPoint()).GetText(textDocument.EndPoint);
         }
 
         public OutputWindowPane GetOutputWindow(string windowName)
@@ -1346,7 +1346,7 @@ namespace BrideDex.Bridge.VisualStudio.Wrapper
                     assemblies.Add(assemblyName);
                 }
 
-                State.Add(GlobalAssemblyCache, assemblies, TimeSpan.FromMinutes((double)Settings.Default.SessionTimeOut));
+                State.Add(GlobalAssemblyCache, assemblies, TimeSpan.FromMinutes(Settings.Default.SessionTimeOut));
             }
             else
             {

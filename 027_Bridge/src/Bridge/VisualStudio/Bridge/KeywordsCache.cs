@@ -83,7 +83,7 @@ namespace BrideDex.Bridge.VisualStudio.Bridge
                 var response = BridgeRedirector.ForwardCalls("BackOffice.Service.KeywordsProvider, BackOffice.Service", "GetKeywords", parameters);
                 if (response.Success)
                 {
-                    keywords = (string)((List<object>)response.Rows)[0];
+                    keywords = (string)response.Rows[0];
                 }
             }
             catch (Exception)

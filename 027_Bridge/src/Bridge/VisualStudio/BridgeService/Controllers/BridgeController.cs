@@ -48,7 +48,7 @@ namespace EvviVio.Bridge.Controllers
                 }
                 var result = methodInfo.Invoke(
                     null,
-                    ((System.Collections.Generic.List<object>)request.Parameters).ToArray());
+                    request.Parameters.ToArray());
                 var rows = new System.Collections.Generic.List<object>();
                 if (result is System.Collections.Generic.List<object>)
                 {
