@@ -12,7 +12,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     UserDefinedFunction _dfunction = SMOConnection.Databases[database].UserDefinedFunctions[granteename];
                     var _dfpermission = _dfunction.EnumObjectPermissions(grantorname, permissionset)
                                                   .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -30,13 +30,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     UserDefinedFunction _gfunction = SMOConnection.Databases[database].UserDefinedFunctions[granteename];
                     _gfunction.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     UserDefinedFunction _rfunction = SMOConnection.Databases[database].UserDefinedFunctions[granteename];
                     int _i2 = 0;
                     foreach (ObjectPermissionInfo permission in _rfunction.EnumObjectPermissions())
@@ -50,7 +50,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     UserDefinedFunction _wfunction = SMOConnection.Databases[database].UserDefinedFunctions[granteename];
                     _wfunction.Grant(permissionset, grantorname, true);
                 break;
@@ -60,7 +60,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Smo.Table _tTable = SMOConnection.Databases[database].Tables[granteename];
                     var _tpermission = _tTable.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -77,13 +77,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Smo.Table _gTable = SMOConnection.Databases[database].Tables[granteename];
                     _gTable.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Smo.Table _rTable = SMOConnection.Databases[database].Tables[granteename];
 
                     int _i2 = 0;
@@ -97,7 +97,7 @@ namespace BrideDex.Wrapper.Sql
                         _rTable.Revoke(permissionset, grantorname);
                 break;
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Smo.Table _wTable = SMOConnection.Databases[database].Tables[granteename];
                     _wTable.Grant(permissionset, grantorname, true);
                 break;
@@ -107,7 +107,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Microsoft.SqlServer.Management.Smo.Broker.ServiceQueue _bqueue = SMOConnection.Databases[database].ServiceBroker.Queues[granteename];
                     var _bqpermission = _bqueue.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -124,13 +124,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Microsoft.SqlServer.Management.Smo.Broker.ServiceQueue _gqueue = SMOConnection.Databases[database].ServiceBroker.Queues[granteename];
                     _gqueue.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Microsoft.SqlServer.Management.Smo.Broker.ServiceQueue _rqueue = SMOConnection.Databases[database].ServiceBroker.Queues[granteename];
 
                     int _i2 = 0;
@@ -145,7 +145,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Microsoft.SqlServer.Management.Smo.Broker.ServiceQueue _wqueue = SMOConnection.Databases[database].ServiceBroker.Queues[granteename];
                     _wqueue.Grant(permissionset, grantorname, true);
                 break;
@@ -155,7 +155,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     SqlAssembly _aAssembly = SMOConnection.Databases[database].Assemblies[granteename];
                     var _apermission = _aAssembly.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -172,13 +172,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     SqlAssembly _gAssembly = SMOConnection.Databases[database].Assemblies[granteename];
                     _gAssembly.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     SqlAssembly _rAssembly = SMOConnection.Databases[database].Assemblies[granteename];
 
                     int _i2 = 0;
@@ -193,7 +193,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     SqlAssembly _wAssembly = SMOConnection.Databases[database].Assemblies[granteename];
                     _wAssembly.Grant(permissionset, grantorname, true);
                 break;
@@ -203,7 +203,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Smo.View _dview = SMOConnection.Databases[database].Views[granteename];
                     var _dpermission = _dview.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -220,13 +220,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Smo.View _gview = SMOConnection.Databases[database].Views[granteename];
                     _gview.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Smo.View _rview = SMOConnection.Databases[database].Views[granteename];
 
                     int _i2 = 0;
@@ -241,7 +241,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Smo.View _wview = SMOConnection.Databases[database].Views[granteename];
                     _wview.Grant(permissionset, grantorname, true);
                 break;
@@ -252,7 +252,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     ApplicationRole _dAppRole = SMOConnection.Databases[database].ApplicationRoles[granteename];
                     var _dpermission = _dAppRole.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -269,14 +269,14 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     ApplicationRole _gAppRole = SMOConnection.Databases[database].ApplicationRoles[granteename];
                     _gAppRole.Grant(permissionset, grantorname);
                     _gAppRole.Alter();
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     ApplicationRole _rAppRole = SMOConnection.Databases[database].ApplicationRoles[granteename];
 
                     int _i2 = 0;
@@ -291,7 +291,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     ApplicationRole _wAppRole = SMOConnection.Databases[database].ApplicationRoles[granteename];
                     _wAppRole.Grant(permissionset, grantorname, true);
                 break;
@@ -301,7 +301,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Smo.Schema _dSchema = SMOConnection.Databases[database].Schemas[granteename];
                     var _dpermission = _dSchema.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -318,14 +318,14 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Smo.Schema _gSchema = SMOConnection.Databases[database].Schemas[granteename];
                     _gSchema.Grant(permissionset, grantorname);
                     _gSchema.Alter();
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Smo.Schema _rSchema = SMOConnection.Databases[database].Schemas[granteename];
 
                     int _i2 = 0;
@@ -340,7 +340,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Smo.Schema _wSchema = SMOConnection.Databases[database].Schemas[granteename];
                     _wSchema.Grant(permissionset, grantorname, true);
                 break;
@@ -350,7 +350,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Smo.User _dUser = SMOConnection.Databases[database].Users[granteename];
                     var _dpermission = _dUser.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -367,14 +367,14 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Smo.User _gUser = SMOConnection.Databases[database].Users[granteename];
                     _gUser.Grant(permissionset, grantorname);
                     _gUser.Alter();
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Smo.User _rUser = SMOConnection.Databases[database].Users[granteename];
 
                     int _i2 = 0;
@@ -389,7 +389,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Smo.User _wUser = SMOConnection.Databases[database].Users[granteename];
                     _wUser.Grant(permissionset, grantorname, true);
                 break;
@@ -399,7 +399,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     XmlSchemaCollection _dXmlSchema = SMOConnection.Databases[database].XmlSchemaCollections[granteename];
                     var _dpermission = _dXmlSchema.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -416,13 +416,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     XmlSchemaCollection _gXmlSchema = SMOConnection.Databases[database].XmlSchemaCollections[granteename];
                     _gXmlSchema.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     XmlSchemaCollection _rXmlSchema = SMOConnection.Databases[database].XmlSchemaCollections[granteename];
 
                     int _i2 = 0;
@@ -437,7 +437,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     XmlSchemaCollection _wXmlSchema = SMOConnection.Databases[database].XmlSchemaCollections[granteename];
                     _wXmlSchema.Grant(permissionset, grantorname, true);
                 break;
@@ -448,7 +448,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     SymmetricKey _dSymmy = SMOConnection.Databases[database].SymmetricKeys[granteename];
                     var _dpermission = _dSymmy.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -465,13 +465,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     SymmetricKey _gSymmy = SMOConnection.Databases[database].SymmetricKeys[granteename];
                     _gSymmy.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     SymmetricKey _rSymmy = SMOConnection.Databases[database].SymmetricKeys[granteename];
 
                     int _i2 = 0;
@@ -486,7 +486,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     SymmetricKey _wSymmy = SMOConnection.Databases[database].SymmetricKeys[granteename];
                     _wSymmy.Grant(permissionset, grantorname, true);
                 break;
@@ -496,7 +496,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     FullTextCatalog _dCatalog = SMOConnection.Databases[database].FullTextCatalogs[granteename];
                     var _dpermission = _dCatalog.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -513,13 +513,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     FullTextCatalog _gCatalog = SMOConnection.Databases[database].FullTextCatalogs[granteename];
                     _gCatalog.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     FullTextCatalog _rCatalog = SMOConnection.Databases[database].FullTextCatalogs[granteename];
 
                     int _i2 = 0;
@@ -534,7 +534,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     FullTextCatalog _wCatalog = SMOConnection.Databases[database].FullTextCatalogs[granteename];
                     _wCatalog.Grant(permissionset, grantorname, true);
                 break;
@@ -544,7 +544,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     Certificate _dCert = SMOConnection.Databases[database].Certificates[granteename];
                     var _dpermission = _dCert.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -561,13 +561,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     Certificate _gCert = SMOConnection.Databases[database].Certificates[granteename];
                     _gCert.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     Certificate _rCert = SMOConnection.Databases[database].Certificates[granteename];
 
                     int _i2 = 0;
@@ -582,7 +582,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     Certificate _wCert = SMOConnection.Databases[database].Certificates[granteename];
                     _wCert.Grant(permissionset, grantorname, true);
                 break;
@@ -592,7 +592,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     AsymmetricKey _dAssy = SMOConnection.Databases[database].AsymmetricKeys[granteename];
                     var _dpermission = _dAssy.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -609,13 +609,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     AsymmetricKey _gAssy = SMOConnection.Databases[database].AsymmetricKeys[granteename];
                     _gAssy.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     AsymmetricKey _rAssy = SMOConnection.Databases[database].AsymmetricKeys[granteename];
 
                     int _i2 = 0;
@@ -630,7 +630,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     AsymmetricKey _wAssy = SMOConnection.Databases[database].AsymmetricKeys[granteename];
                     _wAssy.Grant(permissionset, grantorname, true);
                 break;
@@ -641,7 +641,7 @@ namespace BrideDex.Wrapper.Sql
         {
             switch (permissiontype)
             {
-                case 68:
+                case (int)PermissionState.Deny:
                     ExtendedStoredProcedure _dxp = SMOConnection.Databases[database].ExtendedStoredProcedures[granteename];
                     var _dpermission = _dxp.EnumObjectPermissions(grantorname, permissionset)
                                                  .Where<ObjectPermissionInfo>(info => info.Grantee == grantorname);
@@ -658,13 +658,13 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 71:
+                case (int)PermissionState.Grant:
                     ExtendedStoredProcedure _gxp = SMOConnection.Databases[database].ExtendedStoredProcedures[granteename];
                     _gxp.Grant(permissionset, grantorname);
                 break;
 
 
-                case 82:
+                case (int)PermissionState.Revoke:
                     ExtendedStoredProcedure _rxp = SMOConnection.Databases[database].ExtendedStoredProcedures[granteename];
 
                     int _i2 = 0;
@@ -679,7 +679,7 @@ namespace BrideDex.Wrapper.Sql
                 break;
 
 
-                case 87:
+                case (int)PermissionState.GrantWithGrant:
                     ExtendedStoredProcedure _wxp = SMOConnection.Databases[database].ExtendedStoredProcedures[granteename];
                     _wxp.Grant(permissionset, grantorname, true);
                 break;
