@@ -12,15 +12,7 @@ namespace BrideDex.Wrapper.MySql
         {
             get
             {
-                IntPtr bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return password.ToPlainString();
             }
             set
             {

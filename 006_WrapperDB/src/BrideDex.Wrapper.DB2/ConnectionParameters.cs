@@ -27,18 +27,7 @@ namespace BrideDex.Wrapper.DB2
         /// </value>
         public string Password
         {
-            get
-            {
-                var bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
-            }
+            get { return password.ToPlainString(); }
             set
             {
                 var passwordchars = value.ToCharArray();

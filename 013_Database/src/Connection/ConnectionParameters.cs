@@ -13,15 +13,7 @@ namespace BrideDex.Wrapper.PostgreSql
         {
             get
             {
-                var bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return password.ToPlainString();
             }
             set
             {

@@ -17,15 +17,7 @@ namespace BrideDex.Wrapper.Oracle
         {
             get
             {
-                var bstr = Marshal.SecureStringToBSTR(this.password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return this.password.ToPlainString();
             }
             set
             {

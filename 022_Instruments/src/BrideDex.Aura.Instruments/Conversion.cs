@@ -34,5 +34,19 @@ namespace BrideDex.Aura.Instruments
 
         /// <summary>S (sim) for true, N (não) for false.</summary>
         public static string ToSN(this bool value) => value ? "S" : "N";
+
+        /// <summary>The secure string's text; the unmanaged copy read for it is zeroed and freed.</summary>
+        public static string ToPlainString(this System.Security.SecureString value)
+        {
+            var bstr = System.Runtime.InteropServices.Marshal.SecureStringToBSTR(value);
+            try
+            {
+                return System.Runtime.InteropServices.Marshal.PtrToStringUni(bstr);
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.ZeroFreeBSTR(bstr);
+            }
+        }
     }
 }

@@ -12,15 +12,7 @@ namespace BrideDex.Wrapper.PostgreSql
         {
             get
             {
-                IntPtr bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return password.ToPlainString();
             }
             set
             {

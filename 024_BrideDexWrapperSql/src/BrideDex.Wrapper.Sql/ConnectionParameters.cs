@@ -20,15 +20,7 @@ namespace BrideDex.Wrapper.Sql
         {
             get
             {
-                IntPtr bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringBSTR(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return password.ToPlainString();
             }
             set
             {

@@ -16,15 +16,7 @@ namespace BrideDex.Bridge.Windows
         {
             get
             {
-                IntPtr bstr = Marshal.SecureStringToBSTR(this.password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return this.password.ToPlainString();
             }
             set
             { 

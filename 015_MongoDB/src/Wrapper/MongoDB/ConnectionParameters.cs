@@ -14,15 +14,7 @@ namespace BrideDex.Wrapper.MongoDB
         {
             get
             {
-                var bstr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(bstr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(bstr);
-                }
+                return password.ToPlainString();
             }
 
             set

@@ -15,7 +15,7 @@ namespace BrideDex.Wrapper.Access
         /// </summary>
         public string Password
         {
-            get => ReadSecure(password);
+            get => password?.ToPlainString();
             set
             {
                 var passwordChars = value.ToCharArray();
@@ -32,7 +32,7 @@ namespace BrideDex.Wrapper.Access
         /// </summary>
         public string DatabasePassword
         {
-            get => ReadSecure(dbpassword);
+            get => dbpassword?.ToPlainString();
             set
             {
                 var passwordChars = value.ToCharArray();
@@ -42,20 +42,6 @@ namespace BrideDex.Wrapper.Access
                     dbpassword.AppendChar(passwordChar);
                 }
                 dbpassword.MakeReadOnly();
-            }
-        }
-
-        private static string ReadSecure(SecureString value)
-        {
-            if (value == null) return null;
-            var ptr = Marshal.SecureStringToBSTR(value);
-            try
-            {
-                return Marshal.PtrToStringUni(ptr);
-            }
-            finally
-            {
-                Marshal.ZeroFreeBSTR(ptr);
             }
         }
 

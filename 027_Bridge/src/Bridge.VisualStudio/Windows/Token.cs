@@ -135,15 +135,7 @@ namespace BrideDex.Bridge.Windows
         {
             get
             {
-                var ptr = Marshal.SecureStringToBSTR(password);
-                try
-                {
-                    return Marshal.PtrToStringUni(ptr);
-                }
-                finally
-                {
-                    Marshal.ZeroFreeBSTR(ptr);
-                }
+                return password.ToPlainString();
             }
             set
             {
