@@ -64,15 +64,7 @@ namespace BrideDex.Aura.Instruments.Bridge
             SetSetting(cfg.AppSettings.Settings, "db2lookPath", newConfig.DB2LookupDir);
             SetSetting(cfg.AppSettings.Settings, "WorkSpacePath", newConfig.TempTFSWorkSpaceDir);
             SetSetting(cfg.AppSettings.Settings, "LogError", newConfig.LogError.ToString().ToLowerInvariant());
-
-            if (cfg.AppSettings.Settings["MySqlCharSet"] == null)
-            {
-                cfg.AppSettings.Settings.Add("MySqlCharSet",newConfig.MySqlCharSet);
-            }
-            else
-            {
-                cfg.AppSettings.Settings["MySqlCharSet"].Value = newConfig.MySqlCharSet;
-            }
+            SetSetting(cfg.AppSettings.Settings, "MySqlCharSet", newConfig.MySqlCharSet);
 
             cfg.Save(ConfigurationSaveMode.Modified);
         }
