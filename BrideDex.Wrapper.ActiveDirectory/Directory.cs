@@ -12,8 +12,10 @@ namespace BrideDex.Wrapper.ActiveDirectory
         public static string ConvertDomainNameToDN(string domainName) =>
             string.Join(",", domainName.Split(new[] { '.' }, StringSplitOptions.RemoveEmptyEntries).Select(part => "DC=" + part));
 
-        internal static string Value(DirectoryEntry entry, string property) =>
-            entry.Properties.Contains(property) && entry.Properties[property].Count > 0 ? entry.Properties[property][0]?.ToString() : null;
+        internal static object RawValue(DirectoryEntry entry, string property) =>
+            entry.Properties.Contains(property) && entry.Properties[property].Count > 0 ? entry.Properties[property][0] : null;
+
+        internal static string Value(DirectoryEntry entry, string property) => RawValue(entry, property)?.ToString();
 
         internal static DateTime WhenCreated(DirectoryEntry entry) =>
             entry.Properties.Contains("whenCreated") ? Convert.ToDateTime(entry.Properties["whenCreated"][0]) : DateTime.MinValue;
@@ -73,7 +75,7 @@ namespace BrideDex.Wrapper.ActiveDirectory
             user.Mail = Utils.Value(entry, "mail");
             user.UserAccountControl = Convert.ToInt32(Utils.Value(entry, "userAccountControl") ?? "0");
             user.Enabled = (user.UserAccountControl & AccountDisabled) == 0;
-            user.IsLocked = LargeInteger(entry.Properties.Contains("lockoutTime") && entry.Properties["lockoutTime"].Count > 0 ? entry.Properties["lockoutTime"][0] : null) != 0;
+            user.IsLocked = LargeInteger(Utils.RawValue(entry, "lockoutTime")) != 0;
             return user;
         }
 
