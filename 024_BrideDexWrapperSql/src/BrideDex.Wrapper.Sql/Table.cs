@@ -592,22 +592,21 @@ namespace BrideDex.Wrapper.Sql
 				SMOConnection.ConnectionContext.BeginTransaction();
 				sqlTable.Drop();
 				SMOConnection.ConnectionContext.CommitTransaction();
+				if (script)
+					message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
 			}
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				throw ex;
+			}
+			finally
+			{
 				if (script)
 				{
 					SMOConnection.ConnectionContext.CapturedSql.Clear();
 					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 				}
-				throw ex;
-			}
-			if (script)
-			{
-				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
-				SMOConnection.ConnectionContext.CapturedSql.Clear();
-				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
 		}
@@ -712,22 +711,21 @@ namespace BrideDex.Wrapper.Sql
 				}
 
 				SMOConnection.ConnectionContext.CommitTransaction();
+				if (script)
+					message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
 			}
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				throw ex;
+			}
+			finally
+			{
 				if (script)
 				{
 					SMOConnection.ConnectionContext.CapturedSql.Clear();
 					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 				}
-				throw ex;
-			}
-			if (script)
-			{
-				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
-				SMOConnection.ConnectionContext.CapturedSql.Clear();
-				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
 		}
@@ -761,22 +759,21 @@ namespace BrideDex.Wrapper.Sql
 				if (idx.IndexedColumns.Count > 0)
 					idx.Create();
 				SMOConnection.ConnectionContext.CommitTransaction();
+				if (script)
+					message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
 			}
 			catch (Exception ex)
 			{
 				SMOConnection.ConnectionContext.RollBackTransaction();
+				throw ex;
+			}
+			finally
+			{
 				if (script)
 				{
 					SMOConnection.ConnectionContext.CapturedSql.Clear();
 					SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 				}
-				throw ex;
-			}
-			if (script)
-			{
-				message = Conversion.ToString(SMOConnection.ConnectionContext.CapturedSql.Text);
-				SMOConnection.ConnectionContext.CapturedSql.Clear();
-				SMOConnection.ConnectionContext.SqlExecutionModes = Microsoft.SqlServer.Management.Common.SqlExecutionModes.ExecuteSql;
 			}
 			return message;
 		}
