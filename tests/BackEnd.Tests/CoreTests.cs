@@ -40,6 +40,7 @@ namespace BackEnd.Tests
             Assert.False((bool)again["Success"]);
             Assert.Contains("Directory not exists.", (string)again["Message"]);
             Assert.Contains("Nope.Type, Nope not available.", (string)Call("Nope.Type, Nope", "Any")["Message"]);
+            Assert.Contains("System.Environment, mscorlib not available.", (string)Call("System.Environment, mscorlib", "GetEnvironmentVariable", "HOME")["Message"]);
             Assert.Contains(FileBrowser + ".Nope not available.", (string)Call(FileBrowser, "Nope")["Message"]);
         }
 

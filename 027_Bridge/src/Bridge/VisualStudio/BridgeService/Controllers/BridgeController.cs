@@ -15,6 +15,15 @@ namespace EvviVio.Bridge.Controllers
     /// </summary>
     public class BridgeController : ApiController
     {
+        #region Static Fields
+
+        /// <summary>
+        ///     The namespaces whose public static methods a request may call: the Bridge parts, the back office and the file browser.
+        /// </summary>
+        private static readonly string[] CallableNamespaces = { "BrideDex.Bridge.", "BackOffice.", "BrideDex.Aura.Instruments.FileManager." };
+
+        #endregion
+
         #region Public Methods and Operators
 
         public string Get()
@@ -29,7 +38,7 @@ namespace EvviVio.Bridge.Controllers
             try
             {
                 var type = Type.GetType(request.Type);
-                if (type == null)
+                if (type == null || !CallableNamespaces.Any(n => (type.Namespace + ".").StartsWith(n, StringComparison.Ordinal)))
                 {
                     throw new Exception(
                         string.Format(
