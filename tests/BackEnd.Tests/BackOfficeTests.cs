@@ -2,6 +2,10 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Configuration;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading.Tasks;
 using BackOffice.Service;
 using BrideDex.Aura.Instruments;
 using EvviVio.Database;
@@ -140,6 +144,31 @@ namespace BackEnd.Tests
                 settings["LogErrors"] = false;
             }
             Assert.Contains("forwarded from studio", File.ReadAllText(Log.LogFile));
+        }
+
+        [Fact]
+        public void ForwardingWithoutCertificateValidationLeavesOtherRequestsChecked()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            var url = "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port + "/api/Bridge";
+            var post = Task.Run(() => new BrideDex.Aura.Instruments.HTTP.WebApiClient(url).Post<string, string>("x", false));
+            using (var client = listener.AcceptTcpClient())
+            {
+                // while the forward waits for its answer, the rest of the process still validates certificates
+                Assert.Null(ServicePointManager.ServerCertificateValidationCallback);
+                var stream = client.GetStream();
+                var request = "";
+                while (!request.Contains("\"x\""))
+                {
+                    var buffer = new byte[4096];
+                    request += Encoding.ASCII.GetString(buffer, 0, stream.Read(buffer, 0, buffer.Length));
+                }
+                var answer = Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: application/json\r\nContent-Length: 4\r\nConnection: close\r\n\r\n\"ok\"");
+                stream.Write(answer, 0, answer.Length);
+            }
+            listener.Stop();
+            Assert.Equal("ok", post.Result);
         }
 
         [Fact]

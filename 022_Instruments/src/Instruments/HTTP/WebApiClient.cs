@@ -11,44 +11,26 @@ namespace BrideDex.Aura.Instruments.HTTP
     public class WebApiClient
     {
         private readonly string url;
-        private static readonly object callbackLock = new object();
         public WebApiClient(string url)
         {
             this.url = url;
         }
         public R Post<T, R>(T data, bool validateSSL)
         {
-            HttpResponseMessage result;
-            lock (callbackLock)
-            {
-                if (!validateSSL)
-                {
-                    System.Net.ServicePointManager.ServerCertificateValidationCallback =
-                        new RemoteCertificateValidationCallback
-                        (
-                            delegate { return true; }
-                        );
-                }
-
-                try
-                {
-                    result = CreateClient().PostAsJsonAsync(url, data).Result;
-                }
-                finally
-                {
-                    if (!validateSSL)
-                    {
-                        System.Net.ServicePointManager.ServerCertificateValidationCallback = null;
-                    }
-                }
-            }
+            var result = CreateClient(validateSSL).PostAsJsonAsync(url, data).Result;
 
             return JsonConvert.DeserializeObject<R>(result.Content.ReadAsStringAsync().Result);
         }
 
-        private HttpClient CreateClient()
+        private HttpClient CreateClient(bool validateSSL)
         {
-            return new HttpClient
+            // without validation only this client accepts every server certificate, not the whole process
+            var handler = new HttpClientHandler();
+            if (!validateSSL)
+            {
+                handler.ServerCertificateCustomValidationCallback = delegate { return true; };
+            }
+            return new HttpClient(handler)
             {
                 BaseAddress = new Uri(url),
                 DefaultRequestHeaders = { Accept = { new MediaTypeWithQualityHeaderValue("application/json") } }
