@@ -41,10 +41,10 @@ namespace BrideDex.Bridge.Windows
         {
             var objtkn = Token.GetTokenConnection(tokenid);
             var machinename = objtkn.Machine;
+            var requestedState = (RequestedState)Enum.Parse(typeof(RequestedState), state);
 
             var impersonation = new Impersonation();
             impersonation.ImpersonateValidUser(objtkn.User, objtkn.Domain, objtkn.Password);
-            var requestedState = (RequestedState)Enum.Parse(typeof(RequestedState), state);
             try
             {
                 if (requestedState == RequestedState.Shutdown)
