@@ -188,8 +188,6 @@ namespace BrideDex.Bridge.Windows
         public static DataSet GetUserMemberof(string tokenid, string userdn)
         {
             var objtkn = Token.GetTokenConnection(tokenid);
-            var user = ADManager.GetUserByDN(userdn);
-            var memberOf = user.GetMemberOfDN(false);
             var dataSet = new DataSet("Groups");
             var table = new DataTable();
             table.Columns.Add("Group");
@@ -199,6 +197,8 @@ namespace BrideDex.Bridge.Windows
             impersonation.ImpersonateValidUser(objtkn.User, objtkn.Domain, objtkn.Password);
             try
             {
+                var user = ADManager.GetUserByDN(userdn);
+                var memberOf = user.GetMemberOfDN(false);
                 var group = ADUtil.GetGroups(objtkn.Domain);
                 var builtins = ADUtil.GetBuiltIn(objtkn.Domain);
                 foreach (var grp in memberOf)
@@ -245,11 +245,11 @@ namespace BrideDex.Bridge.Windows
             string password)
         {
             var objtkn = Token.GetTokenConnection(tokenid);
-            var users = "CN=Users," + Utils.ConvertDomainNameToDN(ADManager.FriendlyDomainToLdapDomain(objtkn.Domain));
             var impersonation = new Impersonation();
             impersonation.ImpersonateValidUser(objtkn.User, objtkn.Domain, objtkn.Password);
             try
             {
+                var users = "CN=Users," + Utils.ConvertDomainNameToDN(ADManager.FriendlyDomainToLdapDomain(objtkn.Domain));
                 var newUser = new User
                 {
                     FirstName = firstname,
