@@ -1373,6 +1373,7 @@ namespace BrideDex.Wrapper.Sql
                     dataTable1 = newdataTable10;
                     break;
                 case 11111:
+                default: // a combination without a table of its own is listed with every column
                     DataTable newdataTable11 = new DataTable("AllLogs");
 
                     System.Data.DataColumn AllJoblogserrorType = new System.Data.DataColumn("ErrorType", System.Type.GetType("System.String"));

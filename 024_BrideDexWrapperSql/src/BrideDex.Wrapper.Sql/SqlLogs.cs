@@ -2250,6 +2250,7 @@ namespace BrideDex.Wrapper.Sql
                     dt = table28;
                     break;
                 case 11111:
+                default: // a combination without a table of its own is listed with every column
                     DataTable table31 = new DataTable("AllLogs");
                     DataColumn column601 = new DataColumn("InstanceId", Type.GetType("System.String"));
                     DataColumn column602 = new DataColumn("ErrorType", Type.GetType("System.String"));
