@@ -165,9 +165,9 @@ namespace BrideDex.Bridge.Sql
         [PrincipalPermission(SecurityAction.Demand, Role = "Databases")]
         [PrincipalPermission(SecurityAction.Demand, Role = "Instances")]
         public Wrapper.Sql.DataContract.IndexGeneral GetIndexGeneralProperties(string tablename = null,
-            string schema = null, string database = null)
+            string schema = null, string database = null, string indexname = null)
         {
-            return table.GetIndexGeneralProperties(tablename, schema, database);
+            return table.GetIndexGeneralProperties(tablename, schema, database, indexname);
         }
 
         [PrincipalPermission(SecurityAction.Demand, Role = "Administrator Users")]
@@ -175,9 +175,9 @@ namespace BrideDex.Bridge.Sql
         [PrincipalPermission(SecurityAction.Demand, Role = "Databases")]
         [PrincipalPermission(SecurityAction.Demand, Role = "Instances")]
         public Wrapper.Sql.DataContract.IndexOptions GetIndexOptionsProperties(string tablename = null,
-            string schema = null, string database = null)
+            string schema = null, string database = null, string indexname = null)
         {
-            return table.GetIndexOptionsProperties(tablename, schema, database);
+            return table.GetIndexOptionsProperties(tablename, schema, database, indexname);
         }
 
         [PrincipalPermission(SecurityAction.Demand, Role = "Administrator Users")]

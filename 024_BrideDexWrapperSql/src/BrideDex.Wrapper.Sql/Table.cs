@@ -389,7 +389,7 @@ namespace BrideDex.Wrapper.Sql
 		}
 
 
-		public DTC.IndexGeneral GetIndexGeneralProperties(string table = null, string schema = null, string database = null)
+		public DTC.IndexGeneral GetIndexGeneralProperties(string table = null, string schema = null, string database = null, string indexname = null)
 		{
 			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
 			MS::Table sqlTable;
@@ -403,6 +403,8 @@ namespace BrideDex.Wrapper.Sql
 			DataTable dt = new DataTable();
 			foreach (MS::Index index in sqlTable.Indexes)
 			{
+				if (indexname != null && index.Name != indexname)
+					continue;
 				generalProperties.TableName = sqlTable.Name;
 				generalProperties.IndexName = index.Name;
 				if (index.IsClustered.Equals(true))
@@ -481,7 +483,7 @@ namespace BrideDex.Wrapper.Sql
 			return generalProperties;
 		}
 
-		public DTC.IndexOptions GetIndexOptionsProperties(string table = null, string schema = null, string database = null)
+		public DTC.IndexOptions GetIndexOptionsProperties(string table = null, string schema = null, string database = null, string indexname = null)
 		{
 			MS::Database tempDatabase = string.IsNullOrEmpty(database) ? Database : SMOConnection.Databases[database];
 			MS::Table sqlTable;
@@ -493,6 +495,8 @@ namespace BrideDex.Wrapper.Sql
 
 			foreach (MS::Index item in sqlTable.Indexes)
 			{
+				if (indexname != null && item.Name != indexname)
+					continue;
 				op.IsIgnoreDuplicateValues = item.IgnoreDuplicateKeys;
 				if (item.NoAutomaticRecomputation.Equals(true))
 					op.IsAutomaticallyRecompute = false;
