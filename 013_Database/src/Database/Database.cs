@@ -141,8 +141,9 @@ namespace BrideDex.Wrapper.PostgreSql
 
         private DataTable GenerateTableScript(string database, string[] table, string schema)
         {
-            string sql = "select pg_catalog.pg_get_tabledef(:name) AS text";
-            return connection.GetDataTable(sql, database, (Dictionary<string, object>)Conversion.DictionaryWithObjects(new object[] { ":name", schema + "." + table[0] }));
+            // PostgreSQL has no pg_get_tabledef: the definition is built from the catalog.
+            string sql = "SELECT 'CREATE TABLE ' || QUOTE_IDENT(NS.NSPNAME) || '.' || QUOTE_IDENT(CL.RELNAME) || E' (\\n    ' || STRING_AGG(QUOTE_IDENT(AT.ATTNAME) || ' ' || FORMAT_TYPE(AT.ATTTYPID, AT.ATTTYPMOD) || CASE WHEN AT.ATTNOTNULL THEN ' NOT NULL' ELSE '' END || COALESCE(' DEFAULT ' || PG_GET_EXPR(DF.ADBIN, DF.ADRELID), ''), E',\\n    ' ORDER BY AT.ATTNUM) || COALESCE((SELECT STRING_AGG(E',\\n    CONSTRAINT ' || QUOTE_IDENT(CN.CONNAME) || ' ' || PG_GET_CONSTRAINTDEF(CN.OID), '' ORDER BY CN.CONNAME) FROM PG_CONSTRAINT CN WHERE CN.CONRELID = CL.OID), '') || E'\\n);' AS text FROM PG_CLASS CL JOIN PG_NAMESPACE NS ON NS.OID = CL.RELNAMESPACE JOIN PG_ATTRIBUTE AT ON AT.ATTRELID = CL.OID AND AT.ATTNUM > 0 AND NOT AT.ATTISDROPPED LEFT JOIN PG_ATTRDEF DF ON DF.ADRELID = CL.OID AND DF.ADNUM = AT.ATTNUM WHERE CL.RELNAME = :table AND NS.NSPNAME = :schema GROUP BY NS.NSPNAME, CL.RELNAME, CL.OID";
+            return connection.GetDataTable(sql, database, (Dictionary<string, object>)Conversion.DictionaryWithObjects(new object[] { ":table", table[0], ":schema", schema }));
         }
 
         private DataTable GenerateTriggerScript(string database, string[] trigger, string schema)
