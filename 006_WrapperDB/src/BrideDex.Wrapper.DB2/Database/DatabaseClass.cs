@@ -102,7 +102,7 @@ namespace BrideDex.Wrapper.DB2
                 case "TABLE":
                 case "VIEW":
                 {
-                        var script = TableViewScript(objectname, objecttype);
+                        var script = TableViewScript(objectname, schema, objecttype);
                         code.Columns.Add("TEXT");
                         code.Rows.Add(script);
                         code.AcceptChanges();
@@ -165,13 +165,14 @@ namespace BrideDex.Wrapper.DB2
         /// Tables the view script.
         /// </summary>
         /// <param name="objectname">The objectname.</param>
+        /// <param name="schema">The schema.</param>
         /// <param name="objecttype">The objecttype.</param>
         /// <returns>System.String.</returns>
-        private string TableViewScript(string objectname, string objecttype)
+        private string TableViewScript(string objectname, string schema, string objecttype)
         {
             var typename = objecttype == "TABLE" ? "-t" : "-v";
 
-            const string db2Command = @"-d ""{0}"" {1}  ""'{2}'""  -a -e  -l  -x  -c -u ""'{3}'"" -w ""'{4}'"" -server ""{5}""";
+            const string db2Command = @"-d ""{0}"" -z ""'{6}'"" {1}  ""'{2}'""  -a -e  -l  -x  -c -u ""'{3}'"" -w ""'{4}'"" -server ""{5}""";
 
             var parameters = connection.Parameters;
 
@@ -179,7 +180,7 @@ namespace BrideDex.Wrapper.DB2
                 ? $"{parameters.Server}:50000"
                 : $"{parameters.Server}:{parameters.Port}";
 
-            string arguments = string.Format(db2Command, CleanArgument(parameters.Database), typename, CleanArgument(objectname), CleanArgument(parameters.User), CleanArgument(parameters.Password), CleanArgument(server));
+            string arguments = string.Format(db2Command, CleanArgument(parameters.Database), typename, CleanArgument(objectname), CleanArgument(parameters.User), CleanArgument(parameters.Password), CleanArgument(server), CleanArgument(schema));
 
             var startInfo = new ProcessStartInfo
             {
