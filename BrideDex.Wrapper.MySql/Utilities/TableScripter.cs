@@ -11,10 +11,11 @@ namespace BrideDex.Wrapper.MySql.Utilities
     /// </summary>
     public static class TableScripter
     {
+        // enum and set are left out: a column the client sends carries no list of their values
         public static readonly string[] DataTypes =
         {
-            "bigint", "binary", "bit", "blob", "char", "date", "datetime", "decimal", "double", "enum", "float", "int",
-            "longblob", "longtext", "mediumblob", "mediumint", "mediumtext", "set", "smallint", "text", "time",
+            "bigint", "binary", "bit", "blob", "char", "date", "datetime", "decimal", "double", "float", "int",
+            "longblob", "longtext", "mediumblob", "mediumint", "mediumtext", "smallint", "text", "time",
             "timestamp", "tinyblob", "tinyint", "tinytext", "varbinary", "varchar", "year"
         };
 

@@ -81,7 +81,9 @@ INSERT INTO customer VALUES (1, 'Ana'), (2, 'Rui'); INSERT INTO orders (customer
             Assert.Equal(new[] { "YES", "NO", "NO" }, Column(columns, "IS_PRIMARYKEY"));
             Assert.Equal("auto_increment", (string)columns[0]["EXTRA"]);
             Assert.Equal("INSERT", (string)Rows("Table", "Triggers", token, "orders", Db).Single()["EVENT_MANIPULATION"]);
-            Assert.Contains("varchar", Call(string.Format(Bridge, "Table"), "DataTypes", token)["Rows"].Select(t => (string)t));
+            var dataTypes = Call(string.Format(Bridge, "Table"), "DataTypes", token)["Rows"].Select(t => (string)t).ToList();
+            Assert.Contains("varchar", dataTypes);
+            Assert.DoesNotContain("enum", dataTypes);
             Assert.Equal("customer_orders", (string)Rows("View", "Views", token, Db).Single()["TABLE_NAME"]);
             Assert.Equal(new[] { "name", "qty" }, Column(Rows("View", "Columns", token, "customer_orders", Db), "COLUMN_NAME"));
             Assert.Equal("add_order", (string)Rows("Procedure", "Procedures", token, Db).Single()["ROUTINE_NAME"]);
