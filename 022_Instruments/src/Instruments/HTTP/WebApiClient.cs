@@ -3,8 +3,6 @@ using System;
 using System.Net.Http;
 using System.Net.Http.Formatting;
 using System.Net.Http.Headers;
-using System.Net.Security;
-using System.Security.Cryptography.X509Certificates;
 
 namespace BrideDex.Aura.Instruments.HTTP
 {
